@@ -1,0 +1,13 @@
+namespace SelviTix.GeoData.Common.DataAccess
+{
+    /// <summary>
+    /// Role of a feature within a network.
+    /// </summary>
+    public enum LhNetworkType
+    {
+        None,
+        Edge,
+        Junction,
+        Anno
+    }
+}
