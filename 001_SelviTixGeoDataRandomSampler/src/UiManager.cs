@@ -77,7 +77,7 @@ namespace SelviTix.GeoData.RandomSampler
             GdrsTable gdrsTable = new GdrsTableFactory(workspace).GetGdrsTable();
 
             // Check the state of the grds connection from the tool.
-            if (gdrsTable.Information.State == GdrsTable.ConnectionState.NotInitialized)
+            if (gdrsTable.Information.State == GdrsTable.ConnectionState.InvalidPermissions)
             {
                 // Weed out the null connection state.  Should only be checked for advanced.
                 var message = string.Format("Invalid permissions on Random Sampler Table ({0}).", gdrsTable.Information.TableName);
@@ -95,7 +95,7 @@ namespace SelviTix.GeoData.RandomSampler
                 success = false;
             }
 
-            // Any state other than NotInitialized and TableNotPresent counts as available. Each
+            // Any state other than InvalidPermissions and TableNotPresent counts as available. Each
             // failure shows exactly one message before returning false.
             return success;
         }

@@ -136,7 +136,7 @@ namespace SelviTix.GeoData.RandomSampler.Commands
           mxApp = hook as IApplication;
           // The extension is looked up by this exact name, so the string must match the name the
           // extension is registered under.
-          RandomSampleExtension ext = (RandomSampleExtension)mxApp.FindExtensionByName("SelviTix.GeoData.RandomSampler.Commands.RandomSampleExtension");
+          RandomSampleExtension ext = (RandomSampleExtension)mxApp.FindExtensionByName(Settings.Default.ProductCategory);
           singleLicenseMode = ext.SingleLicenseMode;
         }
       }

@@ -134,9 +134,9 @@ namespace SelviTix.GeoData.RandomSampler.Commands
             if (hook is IMxApplication)
             {
                 _mxApp = hook as IApplication;
-                // The extension is looked up by its ProgId string, which must match the ProgId
-                // declared on RandomSampleExtension.
-                var app = _mxApp.FindExtensionByName("SelviTix.GeoData.RandomSampler.Commands.RandomSampleExtension");
+                // The extension is looked up by its Name, which RandomSampleExtension takes from
+                // the product category setting.
+                var app = _mxApp.FindExtensionByName(Settings.Default.ProductCategory);
                 var sampleExtension = (RandomSampleExtension)app;
 
                 // The licence mode is copied once at creation, so a later change in the extension

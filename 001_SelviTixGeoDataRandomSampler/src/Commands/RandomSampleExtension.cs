@@ -91,6 +91,17 @@ namespace SelviTix.GeoData.RandomSampler.Commands
 
         #region IExtension Members
         
+        /// <summary>
+        /// Starts the extension: keeps the application and adds the menu when a document is
+        /// created or opened.
+        /// </summary>
+        public void Startup(ref object initializationData)
+        {
+            _application = initializationData as IApplication;
+            _docEvents = (IDocumentEvents_Event)_application.Document;
+            _docEvents.NewDocument += OnNewDocument;
+            _docEvents.OpenDocument += OnOpenDocument;
+        }
 
         /// <summary>
         /// Shutdown extension. Unloads the KeyManager.

@@ -32,7 +32,7 @@ namespace SelviTix.GeoData.RandomSampler.Domain
             if (dto.VersionMajor < 1)
             {
                 // Check previous blob
-                if (details.SampleMethodOld == SampleMethodEnumOld.Default
+                if (details.SampleMethodOld == SampleMethodsOld.General
                     && details.SampleType == SampleType.AbsoluteValue)
                 {
                     details.SampleMethod = SampleMethods.Absolute;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using SelviTix.GeoData.RandomSampler.License.Ekc;
 using SelviTix.GeoData.RandomSampler.Util;
 
 namespace SelviTix.GeoData.RandomSampler.License

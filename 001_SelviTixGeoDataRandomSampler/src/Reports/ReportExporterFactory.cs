@@ -13,13 +13,13 @@ namespace SelviTix.GeoData.RandomSampler.Reports
         }
 
         /// <summary>
-        /// Only ExportType.Sample gets the sample exporter; every other value falls back to the
+        /// Only ExportType.Details gets the sample exporter; every other value falls back to the
         /// management view.
         /// </summary>
         public IReportExporter Create(ExportType exportType)
         {
             IReportExporter exporter;
-            if (exportType == ExportType.Sample)
+            if (exportType == ExportType.Details)
             {
                 exporter = new SampleExporter(new SampleExportFactory(this.datasetRepository));
             }

@@ -8,9 +8,9 @@ namespace SelviTix.GeoData.RandomSampler.Util
     /// These helpers return a default value (empty string, 0, Guid.Empty, false or null) instead of
     /// throwing when a property or column is missing or holds DBNull.
     /// </summary>
-    class DataTableUtil
+    static class DataTableUtil
     {
-        public static string GetValueAsString(DataTable dataTable, string key)
+        public static string GetValueAsString(this DataTable dataTable, string key)
         {
             string result = string.Empty;
 
@@ -26,7 +26,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
         /// Returns 0 when the value is missing, empty or not an integer, because TryParse writes 0
         /// on failure.
         /// </summary>
-        public static int GetValueAsInt(DataTable dataTable, string key)
+        public static int GetValueAsInt(this DataTable dataTable, string key)
         {
             int result = 0;
 
@@ -45,7 +45,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
             return result;
         }
 
-        public static string DateAsString(DataTable table, DataRow dataRow, string key)
+        public static string DateAsString(this DataTable table, DataRow dataRow, string key)
         {
             string result = string.Empty;
 
@@ -59,7 +59,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
             return result;
         }
 
-        public static int GetValueAsInt(DataTable table, DataRow dataRow, string key)
+        public static int GetValueAsInt(this DataTable table, DataRow dataRow, string key)
         {
             int result = 0;
 
@@ -74,7 +74,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
             return result;
         }
 
-        public static Guid GetValueAsGuid(DataTable table, DataRow dataRow, string key)
+        public static Guid GetValueAsGuid(this DataTable table, DataRow dataRow, string key)
         {
             Guid result = Guid.Empty;
 
@@ -86,7 +86,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
             return result;
         }
 
-        public static string GetValueAsString(DataTable table, DataRow dataRow, string key)
+        public static string GetValueAsString(this DataTable table, DataRow dataRow, string key)
         {
             string result = string.Empty;
 
@@ -98,7 +98,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
             return result;
         }
 
-        public static bool GetValueAsBool(DataTable table, DataRow dataRow, string key)
+        public static bool GetValueAsBool(this DataTable table, DataRow dataRow, string key)
         {
             bool result = false;
 
@@ -110,7 +110,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
             return result;
         }
 
-        public static DateTime? GetValueAsNullableDateTime(DataTable table, DataRow dataRow, string key)
+        public static DateTime? GetValueAsNullableDateTime(this DataTable table, DataRow dataRow, string key)
         {
             // Null keeps a missing column or DBNull apart from a real date, which the non-nullable
             // helpers cannot do.

@@ -219,7 +219,7 @@ namespace SelviTix.GeoData.RandomSampler.ViewModels
 
         /// <summary>
         /// OIDs from every layer in the request are merged into one array. Selection types other
-        /// than NewSelection and SelectedFeatures add nothing for that layer.
+        /// than FeatureLayers and SelectedFeatures add nothing for that layer.
         /// </summary>
         private SampleOid[] CreateOids(CreateSampleRequest request)
         {
@@ -230,7 +230,7 @@ namespace SelviTix.GeoData.RandomSampler.ViewModels
                 // InvalidCastException here.
                 var esriDataset = (EsriDatasetDetails) dataset;
                 var sample = request.SampleDetails;
-                if (sample.SampleSelectionType == DataAccess.SampleSelectionType.NewSelection)
+                if (sample.SampleSelectionType == DataAccess.SampleSelectionType.FeatureLayers)
                 {
                     if (esriDataset.DatasetType == EsriDatasetDetails.EsriDatasetType.FeatureClass)
                     {

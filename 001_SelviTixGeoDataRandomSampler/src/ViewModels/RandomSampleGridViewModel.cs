@@ -9,7 +9,7 @@ namespace SelviTix.GeoData.RandomSampler.ViewModels
 {
     internal class RandomSampleGridViewModel : ViewModel, IRandomSampleGridViewModel
     {
-        public static readonly string DefaultErrorType = Properties.Settings.Default.DefaultErrorType;
+        public static readonly string DefaultErrorType = Settings.Default.DefaultErrorType;
         public static readonly string[] ValidErrorTypes = new string[0];
         
         private readonly ISampleRepository sampleRepository;

@@ -32,7 +32,7 @@ namespace SelviTix.GeoData.RandomSampler.ViewModels
 
             // The check runs after the workspace is created, so an unsupported workspace still
             // makes construction throw and no view model is returned.
-            if(!ProductManager.Instance.IsWorkspaceSupportedWithLicense(FeatureWorkspace.Workspace))
+            if(!ProductManager.Instance.IsWorkspaceSupportedWithLicense((ESRI.ArcGIS.Geodatabase.IWorkspace)FeatureWorkspace.Workspace))
             {                
                 throw new LhLicenseException("License does not support SDE Datasets.  Please upgrade license to support SDE connections.");
             }

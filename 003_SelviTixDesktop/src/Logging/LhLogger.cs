@@ -1,5 +1,7 @@
 using System;
 using log4net;
+using log4net.Appender;
+using log4net.Repository.Hierarchy;
 
 namespace SelviTix.Desktop.Logging
 {

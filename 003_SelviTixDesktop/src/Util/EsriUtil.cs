@@ -5,11 +5,11 @@ namespace SelviTix.Desktop.Util
     public static class EsriUtil
     {
         /// <summary>
-        /// Null is ignored; only one reference is released.
+        /// Null and objects that are not COM objects are ignored; only one reference is released.
         /// </summary>
         public static void ReleaseComObject(object obj)
         {
-            if (obj != null)
+            if (obj != null && Marshal.IsComObject(obj))
             {
                 Marshal.ReleaseComObject(obj);
                 obj = null;
@@ -19,7 +19,7 @@ namespace SelviTix.Desktop.Util
         public static void ReleaseComObject(object obj, bool checkReferences)
         {
             int num;
-            if (obj != null)
+            if (obj != null && Marshal.IsComObject(obj))
             {
                 num = 0;
                 // Releases repeatedly until the count reaches zero, dropping every reference held

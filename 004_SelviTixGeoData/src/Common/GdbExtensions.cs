@@ -2,6 +2,7 @@ using ArcGIS.Core.Data;
 using ArcGIS.Core.Geometry;
 
 using SelviTix.GeoData.Common.DataAccess;
+using SelviTix.GeoData.Common.Util;
 
 using System;
 using System.Collections.Generic;
@@ -15,9 +16,17 @@ namespace SelviTix.GeoData.Common
     /// </summary>
     public static class GdbExtensions
     {
-        public static long FeatureCountSafe(this FeatureClass featureClass, QueryFilter queryFilter)
+        public static long FeatureCountSafe(this FeatureClass featureClass, QueryFilter queryFilter = null)
         {
             return featureClass.GetCount(queryFilter);
+        }
+
+        /// <summary>
+        /// Object IDs of the features matching the where clause (all when it is empty).
+        /// </summary>
+        public static List<long> GetIds(this FeatureClass featureClass, string whereClause)
+        {
+            return EsriUtil.GetIds(featureClass, whereClause);
         }
 
         public static object GetValue(this Row source, string fieldName, object def = null)

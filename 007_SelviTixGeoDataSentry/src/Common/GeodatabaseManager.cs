@@ -1,5 +1,4 @@
 using SelviTix.GeoData.Common.DataAccess;
-using SelviTix.GeoData.Sentry.Properties;
 
 
 namespace SelviTix.GeoData.Sentry.Common

@@ -54,7 +54,7 @@ namespace SelviTix.GeoData.Sentry.Reports
 
                     foreach (RunResult runResult in suiteRunResults.Results)
                     {
-                        RunData runData = runResult.Data;
+                        TestData runData = (TestData)runResult.Data;
                         CompletionCode completionCode = runResult.CompletionCode;
 
                         ReportParametersFactory.SummaryInfo info = GetSummaryInfo(runData, _gdb);

@@ -25,7 +25,7 @@ namespace SelviTix.GeoData.Sentry.Runs
             }
         }
 
-        protected void SetProgress(double? progress)
+        protected void SetProgress(double? progress = null)
         {
             _progress = progress;
         }
@@ -38,7 +38,7 @@ namespace SelviTix.GeoData.Sentry.Runs
         /// <summary>
         /// Starts from the current progress, or 0 when none has been set yet.
         /// </summary>
-        public ProgressManager GetProgressManager(int maxProgress)
+        public ProgressManager GetProgressManager(int maxProgress = 100)
         {
             return new ProgressManager(Progress ?? 0, maxProgress, SetProgress);
         }

@@ -148,6 +148,7 @@ namespace SelviTix.GeoData.Sentry.Runs
             lock (this)
             {
                 result = runResult;
+                runResult.SetStopDate(DateTime.Now);
                 // A run that was asked to stop is always reported as Stopped, whatever result it
                 // was given.
                 if (State == RunState.Stopping)

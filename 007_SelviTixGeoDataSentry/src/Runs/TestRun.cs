@@ -73,6 +73,7 @@ namespace SelviTix.GeoData.Sentry.Runs
             catch (Exception ex)
             {
                 result.ErrorMessage = ex.Message;
+                result.CompletionCode = CompletionCode.ErrorOccured;
                 var message = $"Exception: {ex.Message}. Stack Trace: {ex.StackTrace} Row Id: {Data.Id} ";
 
                 LogInfo("Failed: " + message);

@@ -67,7 +67,7 @@ namespace SelviTix.GeoData.Sentry.Utilities
             }
             else
             {
-                ((XSSFFont)font).SetColor(new XSSFColor(color));
+                ((XSSFFont)font).SetColor(new XSSFColor(new byte[] { color.R, color.G, color.B }));
             }
         }
 
@@ -113,8 +113,8 @@ namespace SelviTix.GeoData.Sentry.Utilities
             }
             else
             {
-                ((XSSFCellStyle)cellStyle).SetFillForegroundColor(new XSSFColor(color));
-                ((XSSFCellStyle)cellStyle).SetFillBackgroundColor(new XSSFColor(color));
+                ((XSSFCellStyle)cellStyle).SetFillForegroundColor(new XSSFColor(new byte[] { color.R, color.G, color.B }));
+                ((XSSFCellStyle)cellStyle).SetFillBackgroundColor(new XSSFColor(new byte[] { color.R, color.G, color.B }));
             }
         }
 

@@ -7,6 +7,7 @@ using NPOI.SS.Util;
 using NPOI.XSSF.UserModel;
 using System;
 using NPOI.XSSF.Streaming;
+using BorderStyle = NPOI.SS.UserModel.BorderStyle;
 
 namespace SelviTix.GeoData.Sentry.Utilities
 {

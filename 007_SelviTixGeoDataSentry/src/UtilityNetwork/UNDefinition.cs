@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using SelviTix.GeoData.Sentry.Analysis;
-using SelviTix.GeoData.Sentry.Extensions;
-using SelviTix.GeoData.Sentry.Configuration;
 using ArcGIS.Core.Data.UtilityNetwork;
 
 namespace SelviTix.GeoData.Sentry.UtilityNetwork

@@ -605,9 +605,22 @@ namespace SelviTix.GeoData.Common.DataAccess
             return orgDict.GetEnumerator();
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<KeyValuePair<string, T>> GetEnumerator()
         {
             return ((IEnumerable<KeyValuePair<string, T>>)this).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        /// <summary>
+        /// Throws LhInvalidTableException when no entry has this name.
+        /// </summary>
+        public void VerifyTableExists(string name)
+        {
+            if (!ContainsKey(name))
+            {
+                throw new LhInvalidTableException(name);
+            }
         }
 
         #endregion

@@ -8,6 +8,13 @@ namespace SelviTix.GeoData.Common.DataAccess
         None,
         Edge,
         Junction,
-        Anno
+        Anno,
+        Simple,
+        Utility,
+        PolygonNetwork,
+        Topology,
+        // Polyline classes, which are classed as edges.
+        Line = Edge,
+        LineFeatureClass = Edge
     }
 }

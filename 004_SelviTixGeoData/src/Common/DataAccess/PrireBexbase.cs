@@ -1,5 +1,4 @@
 using SelviTix.GeoData.Common.DataAccess.WorkspaceFactories;
-using SelviTix.GeoData.Common.Interfaces;
 using SelviTix.GeoData.Common.Util;
 using SelviTix.GeoData.Sentry.GDBDefinition;
 using System.Collections.Generic;

@@ -42,7 +42,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
 		{
 			var dataTests = new List<WhereClauseData>();
-			foreach (var featureClass in gdb.FeatureClasses)
+			foreach (KeyValuePair<string, LhFeatureClass> featureClass in gdb.FeatureClasses)
 			{
 				var fc = featureClass.Value;
 				var fcColumns = fc.Columns;
@@ -71,7 +71,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
 		{
 			var dataTests = new List<WhereClauseData>();
-			foreach (var table in gdb.Tables)
+			foreach (KeyValuePair<string, LhTable> table in gdb.Tables)
 			{
 				var tbl = table.Value;
 				var tblColumns = tbl.Columns;
@@ -102,7 +102,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 					tableName, new[] {column.Name},
 					singleValueGeneratorData.ColumnLength,
 					singleValueGeneratorData.LocatorColumns.Select(item => item.Name).ToArray()),
-				TestDataType.SingleValue, singleValueGeneratorData.AllowNulls);
+				TestDataType.ColumnLength, singleValueGeneratorData.AllowNulls);
 		}
 
 		#endregion -Runner

@@ -119,9 +119,8 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 							w.Name.ToUpper() ==
 							utilityNetworkData.DomainNetworkName
 							.ToUpper());
-				// A domain network name with no match returns null instead of a suite, so callers
-				// must handle a null result.
-				if (currentNetwork == null) return null;
+				// A domain network name with no match gives the suite with no test.
+				if (currentNetwork == null) return suite;
 
 				var testFeatures = new List<ConnectivityFilter>();
 

@@ -6,7 +6,6 @@ using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Connectivity;
 using SelviTix.GeoData.Sentry.GDBDefinition;
-using SelviTix.GeoData.Sentry.Properties;
 using SelviTix.GeoData.Sentry.UtilityNetwork;
 using ArcGIS.Core.Data.UtilityNetwork;
 

@@ -1,7 +1,6 @@
 using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
-using SelviTix.GeoData.Sentry.Properties;
 using System.Collections.Generic;
 
 namespace SelviTix.GeoData.Sentry.Controllers.Generators
@@ -52,7 +51,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private static void AddUniquesFromFeatureClasses(IPrireBexbase gdb, IEnumerable<LhColumn> allColumns,
             ICollection<WhereClauseData> whereClauseDatas)
         {
-            foreach (var f in gdb.FeatureClasses)
+            foreach (KeyValuePair<string, LhFeatureClass> f in gdb.FeatureClasses)
             {
                 foreach (var c in f.Value.Columns)
                 {
@@ -74,7 +73,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private static void AddUniquesFromTables(IPrireBexbase gdb, IEnumerable<LhColumn> selectedColumns, 
             ICollection<WhereClauseData> whereClauseDatas)
         {
-            foreach (var t in gdb.Tables)
+            foreach (KeyValuePair<string, LhTable> t in gdb.Tables)
             {
                 var table = t.Value;
                 foreach (var c in table.Columns)

@@ -82,6 +82,14 @@ namespace SelviTix.GeoData.Sentry.Data.Connectivity
     /// </summary>
     public class ConnectivityFilter : ICloneable
     {
+        /// <summary>
+        /// Terminal values a filter compares with; 0 is the "no terminal" the generators store.
+        /// </summary>
+        public static class EndpointType
+        {
+            public const short Any = 0;
+        }
+
         #region Constructors
 
         public ConnectivityFilter()
@@ -236,6 +244,28 @@ namespace SelviTix.GeoData.Sentry.Data.Connectivity
         }
 
         public bool UseTolerance { get; set; }
+
+        /// <summary>
+        /// The test's type, tables, where clauses, filters and tolerance as one line; two tests
+        /// that check the same thing give the same text.
+        /// </summary>
+        public string ParamatersAsString
+        {
+            get
+            {
+                var text = new System.Text.StringBuilder(TestDataType.ToString());
+                foreach (var table in new[] { TableOne, TableTwo })
+                {
+                    if (table != null)
+                        text.Append("|").Append(table.Name).Append(" where ").Append(table.WhereClause);
+                }
+
+                foreach (var filter in filters)
+                    text.Append("|").Append(filter.Table).Append(" where ").Append(filter.WhereClause);
+
+                return text.Append("|").Append(UseTolerance).ToString();
+            }
+        }
 
         #endregion
 

@@ -27,7 +27,7 @@ public class SubtypeData : WhereClauseData
 	/// Subtype tests never allow nulls; the base always gets allowNulls false.
 	/// </summary>
 	public SubtypeData(TableTestData tableTestData, string subtypeDomainName)
-		: base(tableTestData, TestDataType.Subtype, allowNulls: false)
+		: base(tableTestData, TestDataType.Subtype, allowNull: false)
 	{
 		this.subtypeDomainName = subtypeDomainName;
 	}

@@ -206,7 +206,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                             allCompareVertexData,
                             w => new XY { X = w.X, Y = w.Y },
                             x => new XY { X = x.X, Y = x.Y },
-                            (w, x) => new { CompareVertex = w, ReportVertex = x },
+                            (w, x) => new { ReportVertex = w, CompareVertex = x },
                             compareComparison).Where(w => w.CompareVertex.EndOrStart || w.ReportVertex.EndOrStart);
                         // When the two tables share a name but differ in where clause, a feature
                         // can still meet itself, so self matches are removed here as well.
@@ -356,8 +356,8 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                 {
                     compareCursor = EsriUtil.CreateCursor(GetCompareErrorsFilter(errorGeometry, geodatabase, connectivityData, compareFc), compareFc, compareFilter, false);
                     this.LogDebug("Getting compare row for error: " + id);
-                    // The first MoveNext gives the row that decides which branch runs. The while
-                    // loop below then goes on from the next row.
+                    // The first MoveNext gives the row that decides which branch runs. The
+                    // do/while loop below starts from that row.
                     compareCursor.MoveNext();
                     compareRow = compareCursor.Current;
                 }
@@ -387,7 +387,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                 else
                 {
                     outErrorCount++;
-                    while (compareCursor.MoveNext())
+                    do
                     {
                         compareRow = compareCursor.Current;
                         var isPastMax = outErrorCount > this.Data.MaxErrors;
@@ -405,6 +405,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                             }
                         }
                     }
+                    while (compareCursor.MoveNext());
                 }
 
                 this.LogDebug("Got rows for error: " + id);
@@ -421,13 +422,13 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 
         /// <summary>
         /// Because &amp;&amp; binds tighter than ||, Intersects is used for EdgeToEdge in a
-        /// Workspace geodatabase and for JunctionToEdge in any geodatabase. Everything else uses
+        /// file geodatabase and for JunctionToEdge in any geodatabase. Everything else uses
         /// Touches.
         /// </summary>
         private static SpatialQueryFilter GetCompareErrorsFilter(Geometry featureGeometry, IPrireBexbase geodatabase, TestData connectivityData, FeatureClass compareFc)
         {
             SpatialQueryFilter filter;
-            if (geodatabase.GeodatabaseType == GeodatabaseType.Workspace && connectivityData.TestDataType == TestDataType.EdgeToEdge ||
+            if (geodatabase.GeodatabaseType == GeodatabaseType.File && connectivityData.TestDataType == TestDataType.EdgeToEdge ||
                  connectivityData.TestDataType == TestDataType.JunctionToEdge)
             {
                 filter = EsriUtil.CreateSpatialFilter(featureGeometry, compareFc, false, SpatialRelationship.Intersects);
@@ -504,7 +505,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                                 allFeatureVertices,
                                 w => new XY { X = w.X, Y = w.Y },
                                 x => new XY { X = x.X, Y = x.Y },
-                                (w, x) => new { CompareVertex = w, ReportVertex = x },
+                                (w, x) => new { ReportVertex = w, CompareVertex = x },
                                 new ComparerXY(xyTolerance)).Where(w => w.CompareVertex.EndOrStart || w.ReportVertex.EndOrStart).ToList();
                             allValidIds.AddRange(filteredVertices.Select(w => w.ReportVertex));
                         }

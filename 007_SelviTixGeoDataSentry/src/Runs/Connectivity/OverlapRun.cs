@@ -331,11 +331,8 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		{
 			var rows = new List<ResultRow>();
 
-			string TableName;
-			if (OverlapData.TableTwo == null)
-				TableName = OverlapData.TableOne.Name;
-			else
-				TableName = OverlapData.TableTwo.Name;
+			// The other ID (SecondaryOid) always comes from layer one, which was indexed.
+			string TableName = OverlapData.TableOne.Name;
 
 			foreach (var reportRow in oids)
 			{
@@ -366,7 +363,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 					var defFirst = featureFirst.GetDefinition();
 					var rowFirst = featureFirst.GetRow(reportRow.SecondaryOid);
 
-					references.AddRange(ConnectivityRun.CreateReferenceColumns(geodatabase, OverlapData, rowSecond, defFirst, rowFirst, defSecond));
+					references.AddRange(ConnectivityRun.CreateReferenceColumns(geodatabase, OverlapData, rowFirst, defFirst, rowSecond, defSecond));
 				}
 				row = new ResultRow(Geodatabase, rowSecond, references.ToArray());
 

@@ -7,7 +7,6 @@ using SelviTix.GeoData.Sentry.Common;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Connectivity;
 using SelviTix.GeoData.Sentry.SpatialIndex;
-using SelviTix.GeoData.Sentry.SpatialIndex.STRTree;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -534,7 +533,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 			SpatialQueryFilter edgeFilter;
 			// Because && binds tighter than ||, JunctionToEdge data always uses Intersects, while
 			// EdgeToEdge uses it only in a file geodatabase; everything else uses Touches.
-			if (geodatabase.GeodatabaseType == GeodatabaseType.FileGdb &&
+			if (geodatabase.GeodatabaseType == GeodatabaseType.File &&
 				connectivityData.TestDataType == TestDataType.EdgeToEdge ||
 				connectivityData.TestDataType == TestDataType.JunctionToEdge)
 			{

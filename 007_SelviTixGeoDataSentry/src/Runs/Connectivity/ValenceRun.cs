@@ -283,9 +283,10 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                                     if (limitReached == false ||
                                         Data.ExportAllErrors)
                                     {
-                                        // Past the limit, a row is still built when
+                                        // Past the limit, a row is still built and raised when
                                         // ExportAllErrors is set, but it is not added to rrFailed.
                                         var rr = new ResultRow(Geodatabase, feature, referenceColumns);
+                                        OnTestErrorFound(rr);
                                         if (limitReached == false)
                                         {
                                             rrFailed.Add(rr);

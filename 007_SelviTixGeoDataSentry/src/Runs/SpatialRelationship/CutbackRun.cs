@@ -7,12 +7,10 @@ using System.ComponentModel.Design;
 using SelviTix.GeoData.Sentry.Data.SpatialRelationship;
 using ArcGIS.Core.Data;
 using ArcGIS.Core.Geometry;
-using SelviTix.GeoData.Common.Transformations;
 using SelviTix.GeoData.Common;
 using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Common.Util;
 using System.Diagnostics;
-using static SelviTix.GeoData.Common.GdbDatasetType;
 using System.Runtime;
 
 namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship;
@@ -133,7 +131,7 @@ public class CutbackRun : ProgressableTestRun
                 // bound memory from geometry and segment lists.
                 if (processdFeatures % 10000 == 0)
                 {
-                    Common.Util.Logger.Debug($"Completed {processdFeatures} of {totalRows} features from {cutbackData.TableOne.Name}");
+                    Logger.Debug($"Completed {processdFeatures} of {totalRows} features from {cutbackData.TableOne.Name}");
                     GC.Collect();
                 }
 

@@ -10,7 +10,6 @@ using SelviTix.GeoData.Sentry.SpatialIndex;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 
 namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
 {

@@ -8,11 +8,8 @@ using SelviTix.GeoData.Sentry.Common;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
 using SelviTix.GeoData.Sentry.Data.SpatialRelationship;
-using SelviTix.GeoData.Sentry.Resources.Loc;
 using ArcGIS.Core.Data;
 using ArcGIS.Core.Geometry;
-using SelviTix.GeoData.Common.Logging;
-using SelviTix.GeoData.Sentry.Util;
 
 namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
 {

@@ -130,7 +130,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
                 // Materialised into an array for GetFeatures.
                 long[] reportIdsArray = reportIds.ToArray();
 
-                using (RowCursor reportRows = reportFeatureClass.GetFeatures(reportIdsArray))
+                using (RowCursor reportRows = reportFeatureClass.GetFeatures(reportIdsArray, false))
                 {
                     while (reportRows.MoveNext())
                     {

@@ -72,7 +72,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
                 whereString = Data.TableOne.Columns[0] + " is NULL" + " OR " + whereString;
             }
             // If Nulls are allowed we don't want them to show up so we are filtering them out
-            else if (Gdb.GeodatabaseType == GeodatabaseType.FileBasedGdbType && Data.AllowNull)
+            else if (Gdb.GeodatabaseType == GeodatabaseType.File && Data.AllowNull)
             {
                 // Only file geodatabases get an explicit NOT NULL guard when nulls are allowed;
                 // other types keep the clause unchanged.

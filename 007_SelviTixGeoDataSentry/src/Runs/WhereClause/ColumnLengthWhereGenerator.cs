@@ -31,12 +31,12 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         {
             var classQuery = new StringBuilder();
 
-            if (Gdb.GeodatabaseType == GeodatabaseType.PersonalGdbType)
+            if (Gdb.GeodatabaseType == GeodatabaseType.PersonalGdb)
             {
                 classQuery.Append(LengthKeyWord);
             }
 
-            else if (Gdb.GeodatabaseType == GeodatabaseType.SdeGdbType)
+            else if (Gdb.GeodatabaseType == GeodatabaseType.Sde)
             {
                 if (Gdb.SdeConnectionType == SdeConnectionType.SqlServer)
                 {

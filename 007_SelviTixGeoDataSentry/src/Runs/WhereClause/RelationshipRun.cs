@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ArcGIS.Core.Data;
 using SelviTix.GeoData.Common;
-using SelviTix.GeoData.Common.Configuration;
 using SelviTix.GeoData.Common.DataAccess;
-using SelviTix.GeoData.Common.Database;
 using SelviTix.GeoData.Common.Util;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
@@ -67,8 +65,9 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
             backwardData.Id = relationshipData.Id;
             var queryResult = new RunResult(backwardData);
-            var queryTable = geodatabase.GetDataset(((WhereClauseData)Data).TableTwo.Name).OpenTable(geodatabase.WorkspaceCache);
-            ExecuteRun(backwardData,queryTable,dataset,geodatabase, ref queryResult);
+            var queryDataset = geodatabase.GetDataset(((WhereClauseData)Data).TableTwo.Name);
+            var queryTable = queryDataset.OpenTable(geodatabase.WorkspaceCache);
+            ExecuteRun(backwardData,queryTable,queryDataset,geodatabase, ref queryResult);
             return queryResult;
         }
 
@@ -110,7 +109,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             string subfields = EsriUtil.GetSubfields(whereData.TableOne.Columns, whereData.TableOne.ReferenceColumns, table,geodatabase.GetDataset(table.DatasetName()),
                 SentrySettings.Default.IsExceptionEnabled
                 , SentrySettings.Default.ExceptionColumn);
-            subfields = string.Join(',', subfields.Split(',').Distinct(StringComparer.OrdinalIgnoreCase).Select(w => whereData.TableOne.Name + "." + w));
+            subfields = string.Join(",", subfields.Split(',').Distinct(StringComparer.OrdinalIgnoreCase).Select(w => whereData.TableOne.Name + "." + w));
 
             QueryDef qd = new()
             {

@@ -35,7 +35,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
                 case GeodatabaseType.File:
                     relate = FilelGdbWhereClause;
                     break;
-                case GeodatabaseType.Personal:
+                case GeodatabaseType.PersonalGdb:
                     relate = PersonalGdbWhereClause;
                     break;
                 case GeodatabaseType.Sde:
@@ -51,7 +51,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             // Forward checks source rows against the destination; otherwise the roles swap and
             // destination rows without a source match are found. Only the first column of each
             // table is used.
-            if (data.Direction == RelationshipData.Directions.Forward)
+            if (data.Direction == RelationshipDirection.SourceToDestination)
             {
                 whereClause = string.Format(relate, new object[]
                                                         {

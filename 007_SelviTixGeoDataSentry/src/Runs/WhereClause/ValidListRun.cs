@@ -5,7 +5,6 @@ using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Common.Util;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
-using SelviTix.GeoData.Sentry.Data.TestRun;
 namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     /// <summary>
@@ -39,9 +38,8 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
                 // Matches rows whose first configured column contains the character with this code
                 // anywhere in its text; only Columns[0] is tested.
                 var filter = EsriUtil.CreateQueryFilter($"Instr( 1, {validListData.TableOne.Columns[0]}, chr({unicodeCharacter.AnsiCode})) > 0 ", subfields);
-                // The same result object is passed on every pass, so each character's query writes
-                // over the previous one's fields.
-                ProcessErrors(geodatabase, whereData, table, filter, result);
+                // Each character's query fills its own result.
+                ProcessErrors(geodatabase, whereData, table, filter, new RunResult(Data));
             }
 
             // Replaces the caller's result with a new object built from the gathered runs.
@@ -63,8 +61,12 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
                     if (!rows.Contains(row))
                         rows.Add(row);
                 }
+                compiledResult.TotalRowsTested = runResult.TotalRowsTested;
             }
 
+            compiledResult.Rows = rows.ToArray();
+            compiledResult.FailuresCount = rows.Count;
+            compiledResult.CompletionCode = rows.Count > 0 ? CompletionCode.Failed : CompletionCode.Passed;
             return compiledResult;
         }
 

@@ -7,8 +7,6 @@ using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Common.Util;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
-using SelviTix.GeoData.Sentry.Data.TestRun;
-using SelviTix.GeoData.Sentry.Data.TestRun.SentrySettings;
 
 namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {

@@ -47,11 +47,37 @@ namespace SelviTix.GeoData.Sentry.Ui
                     return;
                 }
 
-                Application.Run(new SuitesForm());
+                try
+                {
+                    // Registered like the command line does; a refusal is shown, then the
+                    // application ends.
+                    LoadKeyManager();
+                    Application.Run(new SuitesForm());
+                }
+                catch (License.LhLicenseException ex)
+                {
+                    MessageBox.Show(ex.Message, @"GeoData Sentry License");
+                }
+                finally
+                {
+                    License.KeyManager.UnRegister();
+                }
             }
             catch (Exception)
             {
             }
+        }
+
+        private static void LoadKeyManager()
+        {
+            License.KeyManager.ExecutablePath = Assembly.GetExecutingAssembly().Location;
+            License.KeyManager.LicenseServerPort = SentrySettings.Default.LicenseServerPort;
+            License.KeyManager.LicenseServerAddress = SentrySettings.Default.LicenseServerAddress.Trim();
+            License.KeyManager.StandaloneLicenseKey = Keys.StandaloneLicenseKey;
+            License.KeyManager.NetworkLicenseKey = Keys.NetworkLicenseKey;
+            License.KeyManager.ProgramId = 0;
+            License.KeyManager.ModuleId = 0;
+            License.KeyManager.Register();
         }
         /// <summary>
         /// Find the root folder where the ArcGIS Pro app is installed 

@@ -1,4 +1,4 @@
-namespace SelviTix.IxlaRio.Sentry.Ui
+namespace SelviTix.GeoData.Sentry.Ui
 {
     partial class SelectNetworkDialog
     {

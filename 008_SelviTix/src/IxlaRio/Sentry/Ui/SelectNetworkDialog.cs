@@ -1,14 +1,14 @@
 using ArcGIS.Core.Data;
 using ArcGIS.Core.Data.UtilityNetwork;
-using SelviTix.IxlaRio.Common.Util;
-using SelviTix.IxlaRio.Sentry.Common;
+using SelviTix.GeoData.Common.Util;
+using SelviTix.GeoData.Sentry.Common;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace SelviTix.IxlaRio.Sentry.Ui
+namespace SelviTix.GeoData.Sentry.Ui
 {
     public partial class SelectNetworkDialog : Form
     {
@@ -26,12 +26,12 @@ namespace SelviTix.IxlaRio.Sentry.Ui
 
         private void SelectNetworkDialog_Load(object sender, EventArgs e)
         {
-            var gdb = SessionManager.Instance.IxlariobaseManager.Db.Workspace;
+            var gdb = SessionManager.Instance.GeodatabaseManager.Db.Workspace;
             string owner = String.Empty;
 
             try
             {
-                owner = SessionManager.Instance.IxlariobaseManager.Db.DbOwner;
+                owner = SessionManager.Instance.GeodatabaseManager.Db.DbOwner;
             }
             catch { }
 

@@ -44,10 +44,10 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
                     columnsListBox.SelectedItems.ToStringArray());
 
                 
-                // The selected item is read as one comma-separated string of line feature class
+                // The checked line feature classes are joined into one comma-separated string of
                 // names, and each name is trimmed. For example, "Mains, Services" gives ["Mains",
                 // "Services"].
-                var edgeFeatureClasses = ((string) cboLineFeatureClasses.SelectedItem).Split(',').Select(w => w.Trim()).ToArray();
+                var edgeFeatureClasses = string.Join(",", cboLineFeatureClasses.CheckedItems).Split(',').Select(w => w.Trim()).ToArray();
                 var connectivityData = new UNConnectivityTestData(tableTestData, GetJunctionEdgeFilters(), GetEdgeJunctionEdgeFilters(), edgeFeatureClasses, chkTolerance.Checked);
                 connectivityData.UseTolerance = chkTolerance.Checked;
                 // Copying the Id keeps the rebuilt settings tied to the check being edited.

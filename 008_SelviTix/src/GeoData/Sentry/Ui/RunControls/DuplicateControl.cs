@@ -92,6 +92,12 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             columnsListBox.SelectItems(columns);
         }
 
+        private void PopulateDropDowns(IPrireBexbase gdb)
+        {
+            // Every feature class can hold duplicates, so none is filtered out.
+            UiUtil.PopulateDropDown(featureClassComboBox, gdb.FeatureClasses, new LhStringKeyDictionary<LhTable>());
+        }
+
         #region Component Designer generated code
         /// <summary> 
         /// Required method for Designer support - do not modify 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using ArcGIS.Core.Config;
 using ArcGIS.Core.Data;
 using SelviTix.GeoData.Common.Util;
-using SelviTix.GeoData.Sentry.Properties;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace SelviTix.GeoData.Sentry.Ui.SelectionControls
@@ -287,6 +286,7 @@ namespace SelviTix.GeoData.Sentry.Ui.SelectionControls
             geodatabaseLocationBox.Name = "geodatabaseLocationBox";
             geodatabaseLocationBox.Size = new Size(223, 20);
             geodatabaseLocationBox.TabIndex = 1;
+            geodatabaseLocationBox.TextChanged += TextChangedHandler;
             // 
             // label3
             // 

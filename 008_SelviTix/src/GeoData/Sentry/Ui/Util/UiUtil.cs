@@ -9,11 +9,9 @@ using SelviTix.GeoData.Common.DataAccess;
 
 namespace SelviTix.GeoData.Sentry.Ui.Util {
     /// <summary>
-    /// This class holds static helpers only. The private constructor stops it from being
-    /// instantiated.
+    /// This class holds static helpers only; the extension forms are called on the controls.
     /// </summary>
-    public class UiUtil {
-        private UiUtil() { }
+    public static class UiUtil {
 
         /// <summary>
         /// This overload leaves the box with no selection. The string[] overload below selects the
@@ -61,7 +59,7 @@ namespace SelviTix.GeoData.Sentry.Ui.Util {
                 selectFirst);
         }
 
-        public static void PopulateDropDown(ListControl box, LhColumn[] items) {
+        public static void PopulateDropDown(this ListControl box, LhColumn[] items) {
             if (box is ComboBox) { (box as ComboBox).Items.Clear(); }
             else { ((ListBox)box).Items.Clear(); }
             ArrayList al = new ArrayList();
@@ -151,7 +149,7 @@ namespace SelviTix.GeoData.Sentry.Ui.Util {
             return (string[])al.ToArray(typeof(string));
         }
 
-        public static string[] ToStringArray(ListBox.SelectedObjectCollection collection) {
+        public static string[] ToStringArray(this ListBox.SelectedObjectCollection collection) {
             List<string> results = new List<string>();
             foreach (object item in collection) {
                 results.Add(item.ToString());
@@ -163,7 +161,7 @@ namespace SelviTix.GeoData.Sentry.Ui.Util {
         /// <summary>
         /// An empty values array leaves the box with nothing selected.
         /// </summary>
-        public static void SelectItems(ListBox box, string[] values) {
+        public static void SelectItems(this ListBox box, string[] values) {
             box.ClearSelected();
             if (values.Length > 0) {
                 List<LhListItem> toSelect = new List<LhListItem>();
@@ -286,8 +284,8 @@ namespace SelviTix.GeoData.Sentry.Ui.Util {
             return columns;
         }
 
-        public static void PopulateDataGridComboBox(DataGridViewComboBoxColumn box,
-           LhStringKeyDictionary<LhFeatureClass> featureClasses, LhNetworkType[] networkTypes) {
+        public static void PopulateDataGridComboBox(this DataGridViewComboBoxColumn box,
+           LhStringKeyDictionary<LhFeatureClass> featureClasses, params LhNetworkType[] networkTypes) {
             LhFeatureClass[] fcs = LhFeatureClassUtil.FilterByEsriType(featureClasses, networkTypes).ToArray();
             Array.Sort(fcs);
             box.DataSource = fcs;

@@ -1,0 +1,65 @@
+using System.Linq;
+using System.Windows.Forms;
+
+namespace SelviTix.Tests.Ui
+{
+    /// <summary>
+    /// Drives forms the way a person would: finds their controls by name and answers the modal
+    /// dialogs they open (a WinForms timer ticks inside the dialog's own message loop).
+    /// </summary>
+    internal static class FormDriver
+    {
+        public static T Find<T>(this Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        public static void Click(this Control parent, string buttonName)
+        {
+            parent.Find<Button>(buttonName).PerformClick();
+        }
+
+        /// <summary>
+        /// Runs the action on the next visible form of type T, e.g. a dialog that a click opens.
+        /// </summary>
+        public static void WhenShown<T>(Action<T> action) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                action(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Lets queued UI work (BeginInvoke, timers) run until the condition holds or time runs out.
+        /// </summary>
+        public static bool PumpUntil(Func<bool> condition, int timeoutMs = 60000)
+        {
+            var end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
+        }
+    }
+}
+
+namespace SelviTix.Tests.Ui
+{
+    /// <summary>
+    /// The UI tests share one session and settings and run one after another.
+    /// </summary>
+    [Xunit.CollectionDefinition("Ui", DisableParallelization = true)]
+    public class UiCollection
+    {
+    }
+}

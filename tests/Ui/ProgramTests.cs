@@ -1,0 +1,33 @@
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using SelviTix.GeoData.Sentry.Ui;
+using Xunit;
+
+namespace SelviTix.Tests.Ui
+{
+    [Collection("Ui")]
+    public class ProgramTests
+    {
+        [Fact]
+        public void StartFindsArcGisProAndStopsAtItsLicence()
+        {
+            // The registry stand-in holds the InstallDir that Main reads first.
+            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(ProgramTests).Assembly.Location));
+            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "registry")))
+                dir = dir.Parent;
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir.FullName, "stubs", "registry"));
+            string title = null;
+            FormDriver.WhenShown<Form>(box =>
+            {
+                title = box.Text;
+                box.Close();
+            });
+
+            typeof(SuitesForm).Assembly.GetType("SelviTix.GeoData.Sentry.Ui.Program")
+                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+            Assert.Equal("ArcGIS License Failure", title);
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using SelviTix.GeoData.Sentry.Common;
+using SelviTix.GeoData.Sentry.Data;
+using SelviTix.GeoData.Sentry.Data.Sentry;
+using SelviTix.GeoData.Sentry.Data.SpatialRelationship;
+using SelviTix.GeoData.Sentry.Ui;
+using SelviTix.Tests.GeoData;
+using Xunit;
+
+namespace SelviTix.Tests.Ui
+{
+    /// <summary>
+    /// What each settings panel accepts (IsValid) and the test it builds (Data), in the test editor
+    /// on the connected .gdb made from Poles.sql.
+    /// </summary>
+    [Collection("Ui")]
+    public class RunControlTests : IDisposable
+    {
+        private readonly string gdbPath;
+
+        public RunControlTests()
+        {
+            TestGdb.InitializeLog();
+            gdbPath = TestGdb.Create("../Ui/Poles.sql", "Poles");
+            SessionManager.Instance.GeodatabaseManager.Connect(gdbPath, "");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Path.GetDirectoryName(gdbPath), true);
+        }
+
+        private static TestPropertiesForm Editor(TestDataType type, TestData test = null)
+        {
+            var editor = new TestPropertiesForm(type, test);
+            editor.Show();
+            return editor;
+        }
+
+        private static void SelectText(ComboBox box, string text)
+        {
+            box.SelectedIndex = box.FindStringExact(text);
+        }
+
+        [Fact]
+        public void ColumnLengthNeedsTableColumnAndWholeLength()
+        {
+            using (var editor = Editor(TestDataType.ColumnLength))
+            {
+                SelectText(editor.Find<ComboBox>("tablesComboBox"), "Inspections");
+                SelectText(editor.Find<ComboBox>("columnToTestComboBox"), "NOTE");
+                editor.Find<TextBox>("lengthTextBox").Text = "1.5";
+                Assert.False(editor.RunControl.IsValid);
+
+                editor.Find<TextBox>("lengthTextBox").Text = "40";
+                editor.Find<CheckBox>("allowNullChkBox").Checked = true;
+                Assert.True(editor.RunControl.IsValid);
+                var data = (WhereClauseData)editor.RunControl.Data;
+                Assert.Equal(TestDataType.ColumnLength, data.TestDataType);
+                Assert.Equal(("Inspections", "NOTE", "40"), (data.TableOne.Name, data.TableOne.Columns.Single(), data.TableOne.WhereClause));
+                Assert.True(data.AllowNull);
+            }
+        }
+
+        [Theory]
+        [InlineData("HEIGHT > 50", true)]
+        [InlineData("  ", false)]
+        [InlineData("HEIGHT > 50 or 1 = 1; drop table Poles", false)]
+        [InlineData("NAME = 'x'; Delete from Poles", false)]
+        public void CustomQueryRefusesEmptyAndChangingSql(string sql, bool valid)
+        {
+            using (var editor = Editor(TestDataType.CustomQuery))
+            {
+                SelectText(editor.Find<ComboBox>("tablesComboBox"), "Poles");
+                editor.Find<TextBox>("sqlQueryTextBox").Text = sql;
+
+                Assert.Equal(valid, editor.RunControl.IsValid);
+                if (valid)
+                    Assert.Equal(("Poles", sql), (editor.RunControl.Data.TableOne.Name, editor.RunControl.Data.TableOne.WhereClause));
+            }
+        }
+
+        [Theory]
+        [InlineData(TestDataType.Duplicate)]
+        [InlineData(TestDataType.Geometry)]
+        public void FeatureClassPanelsNeedAFeatureClassAndKeepFilterAndLocators(TestDataType type)
+        {
+            using (var editor = Editor(type))
+            {
+                Assert.False(editor.RunControl.IsValid);
+
+                SelectText(editor.Find<ComboBox>("featureClassComboBox"), "Poles");
+                editor.Find<TextBox>("featureWhereClauseTextBox").Text = " HEIGHT > 5 ";
+                editor.Find<ListBox>("columnsListBox").SelectedIndex = 0;
+
+                Assert.True(editor.RunControl.IsValid);
+                var data = editor.RunControl.Data;
+                Assert.Equal(type, data.TestDataType);
+                Assert.Equal(("Poles", "HEIGHT > 5"), (data.TableOne.Name, data.TableOne.WhereClause));
+                Assert.Single(data.TableOne.ReferenceColumns);
+            }
+        }
+
+        [Fact]
+        public void CutbackNeedsANumericAngle()
+        {
+            using (var editor = Editor(TestDataType.Cutback))
+            {
+                SelectText(editor.Find<ComboBox>("featureClassComboBox"), "Lines");
+                editor.Find<TextBox>("txtMinimumAngle").Text = "steep";
+                Assert.False(editor.RunControl.IsValid);
+
+                editor.Find<TextBox>("txtMinimumAngle").Text = "35";
+                Assert.True(editor.RunControl.IsValid);
+                Assert.Equal(35, ((CutbackTestData)editor.RunControl.Data).MinimumAngle);
+            }
+        }
+
+        [Fact]
+        public void EditingShowsTheTestAndKeepsItsId()
+        {
+            var test = new GeometryTestData(new TableTestData("Lines", new string[0], "NAME = 'L1'", new[] { "NAME" })) { Id = "7" };
+            using (var editor = Editor(TestDataType.Geometry, test))
+            {
+                Assert.Equal("Lines", editor.Find<ComboBox>("featureClassComboBox").Text);
+                Assert.Equal("NAME = 'L1'", editor.Find<TextBox>("featureWhereClauseTextBox").Text);
+
+                editor.Find<TextBox>("featureWhereClauseTextBox").Text = "NAME = 'L2'";
+                var data = editor.RunControl.Data;
+                Assert.Equal(("7", "NAME = 'L2'", "NAME"), (data.Id, data.TableOne.WhereClause, data.TableOne.ReferenceColumns.Single()));
+            }
+        }
+
+        [Fact]
+        public void OkKeepsTheEditorOpenWhileTheSettingsAreIncomplete()
+        {
+            using (var editor = Editor(TestDataType.Duplicate))
+            {
+                editor.Click("okButton");
+
+                Assert.True(editor.Visible);
+                Assert.Null(editor.Data);
+                Assert.NotEqual("", editor.Find<Label>("errorLabel").Text);
+            }
+        }
+    }
+}

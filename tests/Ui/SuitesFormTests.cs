@@ -1,0 +1,279 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SelviTix.GeoData.Sentry;
+using SelviTix.GeoData.Sentry.Common;
+using SelviTix.GeoData.Sentry.Data;
+using SelviTix.GeoData.Sentry.Runs;
+using SelviTix.GeoData.Sentry.Ui;
+using SelviTix.GeoData.Sentry.Ui.SelectionControls;
+using SelviTix.Tests.GeoData;
+using Xunit;
+
+namespace SelviTix.Tests.Ui
+{
+    /// <summary>
+    /// The window program's jobs, begun behind the licence gates with new SuitesForm() on a .gdb
+    /// made from Poles.sql, and driven through the forms' own buttons.
+    /// </summary>
+    [Collection("Ui")]
+    public class SuitesFormTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "selvitix-ui-" + Guid.NewGuid().ToString("N"));
+        private readonly string gdbPath;
+        private readonly SuitesForm form;
+
+        public SuitesFormTests()
+        {
+            Directory.CreateDirectory(folder);
+            TestGdb.InitializeLog();
+            gdbPath = TestGdb.Create("../Ui/Poles.sql", "Poles");
+            SentrySettings.Default.LastSuitesLocation = Path.Combine(folder, "suites.lh");
+            form = new SuitesForm();
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            form.Close();
+            form.Dispose();
+            Directory.Delete(folder, true);
+            Directory.Delete(Path.GetDirectoryName(gdbPath), true);
+        }
+
+        private void ToolClick(string name)
+        {
+            form.Find<ToolStrip>("toolStrip").Items[name].PerformClick();
+        }
+
+        private void Connect()
+        {
+            SessionManager.Instance.GeodatabaseManager.Connect(gdbPath, "");
+        }
+
+        private static void SelectRow(DataGridView grid, Func<DataGridViewRow, bool> which)
+        {
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(which).Selected = true;
+        }
+
+        private static void SelectText(ComboBox box, string text)
+        {
+            box.SelectedIndex = box.FindStringExact(text);
+        }
+
+        /// <summary>Adds a test of the type in the open suite form, filled in by the action.</summary>
+        private static void AddTest(SuitePropertiesForm suite, TestDataType type, Action<TestPropertiesForm> fill)
+        {
+            var types = suite.Find<ComboBox>("testTypeComboBox");
+            types.SelectedItem = types.Items.Cast<LhListItem>().Single(item => (TestDataType)item.LhValue == type);
+            FormDriver.WhenShown<TestPropertiesForm>(test =>
+            {
+                fill(test);
+                test.Click("okButton");
+            });
+            suite.Click("addTestButton");
+        }
+
+        private SuiteRunData AddSuite(string name, params TestData[] tests)
+        {
+            var suite = new SuiteRunData(name, "");
+            foreach (var test in tests)
+                suite.Add(test);
+            form.Controller.AddSuite(suite);
+            return form.Controller.ListOfSuites.Single(s => s.Id == name);
+        }
+
+        private static TestData CustomQuery(string table, string where)
+        {
+            return new GeoData.Sentry.Data.Sentry.WhereClauseData(new TableTestData(table, new string[0], where, new[] { "NAME" }),
+                TestDataType.CustomQuery);
+        }
+
+        [Fact]
+        public void ConnectThroughTheConnectFormShowsTheGeodatabase()
+        {
+            FormDriver.WhenShown<ConnectForm>(connect =>
+            {
+                connect.Find<TextBox>("geodatabaseLocationBox").Text = gdbPath;
+                connect.Click("okButton");
+            });
+            ToolClick("connectButton");
+
+            Assert.True(SessionManager.Instance.GeodatabaseManager.IsConnected);
+            Assert.Equal(gdbPath, SentrySettings.Default.LastConnection);
+            Assert.Contains("Poles.gdb", form.Find<StatusStrip>("statusStrip").Items["connectionStatusLabel"].Text);
+        }
+
+        [Fact]
+        public void ConnectFormAsksForAnOwnerOnlyForAnSdeConnection()
+        {
+            using (var connect = new ConnectForm("", false))
+            {
+                connect.Show();
+                var location = connect.Find<TextBox>("geodatabaseLocationBox");
+                var owner = connect.Find<TextBox>("ownerTextBox");
+                var ok = connect.Find<Button>("okButton");
+
+                location.Text = Path.Combine(folder, "server.sde");
+                Assert.True(owner.Enabled);
+                Assert.False(ok.Enabled);
+                owner.Text = "gis";
+                Assert.True(ok.Enabled);
+
+                location.Text = gdbPath;
+                Assert.False(owner.Enabled);
+                Assert.Equal("", owner.Text);
+                Assert.True(ok.Enabled);
+
+                location.Text = "relative.gdb";
+                Assert.False(ok.Enabled);
+            }
+        }
+
+        [Fact]
+        public void NewSuiteGetsTestsThroughTheirRunControlsAndOneIsEditedAndOneRemoved()
+        {
+            Connect();
+            FormDriver.WhenShown<SuitePropertiesForm>(suite =>
+            {
+                suite.Find<TextBox>("nameTextBox").Text = "Pole checks";
+                AddTest(suite, TestDataType.ColumnLength, test =>
+                {
+                    SelectText(test.Find<ComboBox>("tablesComboBox"), "Poles");
+                    SelectText(test.Find<ComboBox>("columnToTestComboBox"), "NAME");
+                    test.Find<TextBox>("lengthTextBox").Text = "10";
+                });
+                AddTest(suite, TestDataType.CustomQuery, test =>
+                {
+                    SelectText(test.Find<ComboBox>("tablesComboBox"), "Poles");
+                    test.Find<TextBox>("sqlQueryTextBox").Text = "HEIGHT > 50";
+                });
+                AddTest(suite, TestDataType.Duplicate, test =>
+                    test.Find<ComboBox>("featureClassComboBox").SelectedIndex = 1);
+                AddTest(suite, TestDataType.Geometry, test =>
+                    test.Find<ComboBox>("featureClassComboBox").SelectedIndex = 0);
+
+                var grid = suite.Find<DataGridView>("testsGrid");
+                SelectRow(grid, row => (string)row.Cells[1].Value == "Column Length");
+                FormDriver.WhenShown<TestPropertiesForm>(test =>
+                {
+                    Assert.Equal("10", test.Find<TextBox>("lengthTextBox").Text);
+                    test.Find<TextBox>("lengthTextBox").Text = "12";
+                    test.Click("okButton");
+                });
+                suite.Click("editTestButton");
+                SelectRow(grid, row => (string)row.Cells[1].Value == "Geometry");
+                suite.Click("removeTestButton");
+                suite.Click("okButton");
+            });
+            ToolClick("newSuiteButton");
+
+            var saved = form.Controller.ListOfSuites.Single(s => s.Id == "Pole checks");
+            Assert.Equal(new[] { TestDataType.ColumnLength, TestDataType.CustomQuery, TestDataType.Duplicate },
+                saved.Tests.Select(t => t.TestDataType));
+            Assert.Equal(new[] { "1", "2", "3" }, saved.Tests.Select(t => t.Id));
+            Assert.Equal("12", saved.Tests[0].TableOne.WhereClause);
+            Assert.Equal("Poles", saved.Tests[2].TableOne.Name);
+        }
+
+        [Fact]
+        public void SavedSuitesLoadBackFromTheLhFile()
+        {
+            AddSuite("Saved", CustomQuery("Poles", "HEIGHT > 50"));
+            var file = Path.Combine(folder, "saved.lh");
+
+            form.SaveSuites(file);
+            form.Controller.ClearSuites();
+            Assert.Empty(form.Controller.ListOfSuites);
+            form.LoadSuites(file);
+
+            var loaded = form.Controller.ListOfSuites.Single();
+            Assert.Equal("Saved", loaded.Id);
+            Assert.Equal("HEIGHT > 50", loaded.Tests.Single().TableOne.WhereClause);
+            Assert.Equal(file, SentrySettings.Default.LastSuitesLocation);
+        }
+
+        [Fact]
+        public void CopyAndRemoveChangeTheSuiteList()
+        {
+            AddSuite("Original", CustomQuery("Poles", "HEIGHT > 50"));
+            var grid = form.Find<DataGridView>("suitesGrid");
+
+            SelectRow(grid, row => ((SuiteRunData)row.DataBoundItem).Id == "Original");
+            ToolClick("copySuiteButton");
+            SelectRow(grid, row => ((SuiteRunData)row.DataBoundItem).Id == "Original");
+            ToolClick("removeSuiteButton");
+
+            Assert.Equal(new[] { "Copy of Original" }, form.Controller.ListOfSuites.Select(s => s.Id));
+        }
+
+        [Fact]
+        public void GenerateWizardAddsAGeneratedSuite()
+        {
+            Connect();
+            FormDriver.WhenShown<GenerateWizardForm>(wizard =>
+            {
+                var types = wizard.Find<ListBox>("testTypeListBox");
+                types.SelectedItem = types.Items.Cast<LhListItem>().Single(i => (TestDataType)i.LhValue == TestDataType.Geometry);
+                wizard.Click("nextButton");
+                wizard.Click("finishButton");
+            });
+            ToolClick("generateButton");
+
+            var generated = form.Controller.ListOfSuites.Single();
+            Assert.Equal(new[] { "Lines", "Poles" }, generated.Tests.Select(t => t.TableOne.Name).OrderBy(n => n));
+            Assert.All(generated.Tests, t => Assert.Equal(TestDataType.Geometry, t.TestDataType));
+        }
+
+        [Fact]
+        public void WizardStepsEnableBackNextAndFinishAndCheckTheOptions()
+        {
+            Connect();
+            using (var wizard = new GenerateWizardForm(form.Controller))
+            {
+                wizard.Show();
+                Assert.False(wizard.Find<Button>("backButton").Enabled);
+                Assert.False(wizard.Find<Button>("finishButton").Enabled);
+
+                var types = wizard.Find<ListBox>("testTypeListBox");
+                types.SelectedItem = types.Items.Cast<LhListItem>().Single(i => (TestDataType)i.LhValue == TestDataType.ColumnLength);
+                wizard.Click("nextButton");
+                Assert.True(wizard.Find<Panel>("optionsPanel").Visible);
+                Assert.False(wizard.Find<Button>("nextButton").Enabled);
+
+                wizard.Find<TextBox>("valueTextBox").Text = "ten";
+                wizard.Click("finishButton");
+                Assert.Equal("The column length must be a whole number.", wizard.Find<Label>("errorLabel").Text);
+                Assert.Empty(form.Controller.ListOfSuites);
+
+                wizard.Click("backButton");
+                Assert.True(wizard.Find<Panel>("typePanel").Visible);
+                Assert.False(wizard.Find<Button>("backButton").Enabled);
+                Assert.True(wizard.Find<Button>("nextButton").Enabled);
+            }
+        }
+
+        [Fact]
+        public void RunningASuiteWritesTheReportThatTheQueueOpens()
+        {
+            Connect();
+            AddSuite("Tall poles", CustomQuery("Poles", "HEIGHT > 50"));
+            SelectRow(form.Find<DataGridView>("suitesGrid"), row => true);
+            form.Find<TextBox>("reportFolderTextBox").Text = folder;
+            form.Find<TextBox>("reportNameTextBox").Text = "Report1";
+
+            form.Click("runButton");
+
+            var queue = form.Find<ListView>("queueListView");
+            Assert.True(FormDriver.PumpUntil(() => queue.Items.Count == 1 && queue.Items[0].SubItems[1].Text == RunState.Completed.ToString()));
+            var item = queue.Items[0];
+            Assert.Equal(CompletionCode.Failed.ToString(), item.SubItems[2].Text);
+            Assert.True(File.Exists(item.SubItems[3].Text));
+            item.Selected = true;
+            Assert.True(form.Find<Button>("openReportButton").Enabled);
+            Assert.False(form.Find<Button>("stopButton").Enabled);
+        }
+    }
+}
