@@ -24,19 +24,16 @@ INSERT INTO Mains VALUES
   (1, '{7B000000-0000-4000-8000-000000000001}', 1, 1, 150, 'M-0001', 'High Street', 'LINESTRING (0 0, 100 0)'),
   (2, '{7B000000-0000-4000-8000-000000000002}', 1, 3, 700, 'M-0001', 'Mill#Lane', 'LINESTRING (100 0, 100 0.0001)'),
   (3, '{7B000000-0000-4000-8000-000000000003}', 2, 2, 300, 'M-0003', NULL, 'LINESTRING (0 0, 100 0)'),
-  (4, '{7B000000-0000-4000-8000-000000000004}', 2, 3, 450, 'M-04', '', 'LINESTRING (100 0, 200 0, 200 0, 200 100)');
+  (4, '{7B000000-0000-4000-8000-000000000004}', 2, 3, 450, 'M-04', ' ', 'LINESTRING (100 0, 200 0, 200 0, 200 100)');
 
-INSERT INTO GDB_Datasets (ID, Name, Kind, OIDField, GlobalIDField, ShapeField, ShapeType, WKID, XYTolerance)
-  VALUES (2, 'Hydrants', 'FeatureClass', 'OBJECTID', 'GLOBALID', 'SHAPE', 'Point', 2193, 0.001);
+INSERT INTO GDB_Datasets (ID, Name, Kind, OIDField, ShapeField, ShapeType, WKID, XYTolerance)
+  VALUES (2, 'Hydrants', 'FeatureClass', 'OBJECTID', 'SHAPE', 'Point', 2193, 0.001);
 INSERT INTO GDB_Fields (Dataset, Position, Name, Type, Length, Nullable, Domain) VALUES
   ('Hydrants', 0, 'OBJECTID', 'OID', 4, 0, NULL),
-  ('Hydrants', 1, 'GLOBALID', 'GlobalID', 38, 0, NULL),
-  ('Hydrants', 2, 'ASSETID', 'String', 6, 1, NULL),
-  ('Hydrants', 3, 'SHAPE', 'Geometry', 0, 1, NULL);
-CREATE TABLE Hydrants (OBJECTID INTEGER PRIMARY KEY, GLOBALID TEXT, ASSETID TEXT, SHAPE TEXT);
-INSERT INTO Hydrants VALUES
-  (1, '{7C000000-0000-4000-8000-000000000001}', 'H-0001', 'POINT (100 0)'),
-  (2, '{7C000000-0000-4000-8000-000000000002}', 'H-0002', 'POINT (200 100)');
+  ('Hydrants', 1, 'ASSETID', 'String', 6, 1, NULL),
+  ('Hydrants', 2, 'SHAPE', 'Geometry', 0, 1, NULL);
+CREATE TABLE Hydrants (OBJECTID INTEGER PRIMARY KEY, ASSETID TEXT, SHAPE TEXT);
+INSERT INTO Hydrants VALUES (1, 'H-0001', 'POINT (100 0)'), (2, 'H-0002', 'POINT (200 100)');
 
 INSERT INTO GDB_Datasets (ID, Name, Kind, OIDField) VALUES (3, 'Inspections', 'Table', 'OBJECTID');
 INSERT INTO GDB_Fields (Dataset, Position, Name, Type, Length, Nullable, Domain) VALUES
@@ -45,8 +42,8 @@ INSERT INTO GDB_Fields (Dataset, Position, Name, Type, Length, Nullable, Domain)
   ('Inspections', 2, 'HYDRANT_ID', 'Integer', 4, 1, NULL),
   ('Inspections', 3, 'STREET', 'String', 20, 1, NULL);
 CREATE TABLE Inspections (OBJECTID INTEGER PRIMARY KEY, MAIN_ID INTEGER, HYDRANT_ID INTEGER, STREET TEXT);
-INSERT INTO Inspections VALUES (1, 1, 1, 'High Street'), (2, 9, NULL, NULL), (3, NULL, 2, 'Mill Lane');
+INSERT INTO Inspections VALUES (1, 1, 1, 'High Street'), (2, 9, NULL, NULL), (3, NULL, 7, 'Mill Lane');
 
 INSERT INTO GDB_RelationshipClasses (ID, Name, OriginClass, DestinationClass, OriginPrimaryKey, OriginForeignKey, Cardinality, IsComposite)
-  VALUES (4, 'MainInspections', 'Mains', 'Inspections', 'OBJECTID', 'MAIN_ID', 'OneToMany', 0),
-         (5, 'HydrantInspections', 'Hydrants', 'Inspections', 'OBJECTID', 'HYDRANT_ID', 'OneToMany', 1);
+  VALUES (4, 'MainInspections', 'Mains', 'Inspections', 'OBJECTID', 'MAIN_ID', 'OneToMany', 1),
+         (5, 'HydrantInspections', 'Hydrants', 'Inspections', 'OBJECTID', 'HYDRANT_ID', 'OneToMany', 0);

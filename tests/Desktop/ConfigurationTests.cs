@@ -1,5 +1,4 @@
 using System.Reflection;
-using log4net;
 using SelviTix.Desktop;
 using SelviTix.Desktop.Config;
 using SelviTix.Desktop.Logging;
@@ -54,7 +53,6 @@ namespace SelviTix.Tests.Desktop
 
             ILhLogger logger = LhLoggerFactory.Create(configFile, "sampler.log", folder);
             logger.Error("Sample could not be saved.");
-            LogManager.GetRepository().Shutdown();
 
             Assert.Contains("ERROR Sample could not be saved.", File.ReadAllText(Path.Combine(folder, "sampler.log")));
         }

@@ -1,5 +1,5 @@
 using ArcGIS.Core.Geometry;
-using log4net.Appender;
+using System.Reflection;
 using SelviTix.GeoData.Common;
 using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Common.Util;
@@ -43,6 +43,20 @@ namespace SelviTix.Tests.GeoData
             Assert.Equal(new object[] { 50.0, 600.0 },
                 new[] { gdb.Domains.RangeDomains["Diameter"].MinAsObj, gdb.Domains.RangeDomains["Diameter"].MaxAsObj });
             Assert.Equal(new DateTime(2000, 1, 1), gdb.Domains.RangeDomains["InspectionDate"].MinAsObj);
+        }
+
+        [Fact]
+        public void Create_AgainForTheSameGdb_ReconnectsWithACopyOfTheLoadedProperties()
+        {
+            string path = TestGdb.Create("water.sql");
+
+            using var first = GeodatabaseFactory.Create(path, "");
+            using var second = GeodatabaseFactory.Create(path, "");
+
+            Assert.Equal((false, true), (first.IsReconnect, second.IsReconnect));
+            Assert.NotSame(first.FeatureClasses["Mains"], second.FeatureClasses["Mains"]);
+            Assert.Equal(first.FeatureClasses["Mains"].Columns, second.FeatureClasses["Mains"].Columns);
+            Assert.Equal(new[] { "Inspections" }, second.Tables.Keys);
         }
 
         [Fact]
@@ -112,13 +126,16 @@ namespace SelviTix.Tests.GeoData
         [Fact]
         public void LoggerInfo_WritesToTheLogFile()
         {
-            Logger.LogToConsole = false;
+            // Logger configures log4net once per process, and other tests reconfigure log4net: start from scratch.
+            typeof(Logger).GetField("logger", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            string folder = Path.Combine(Path.GetTempPath(), "selvitix-" + Guid.NewGuid().ToString("N"));
             string message = "GeoData log test " + Guid.NewGuid();
 
+            Logger.Initialize(folder, "sentry.log", 1024, Logger.LogLevelInfo);
+            Logger.LogToConsole = false;
             Logger.Info(message);
 
-            string file = log4net.LogManager.GetRepository().GetAppenders().OfType<FileAppender>().Single().File;
-            using var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
+            using var reader = new StreamReader(new FileStream(Path.Combine(folder, "sentry.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
             Assert.Contains(message, reader.ReadToEnd());
         }
     }

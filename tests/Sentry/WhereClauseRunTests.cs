@@ -40,6 +40,8 @@ namespace SelviTix.Tests.Sentry
 
         private static TableTestData Poles(params string[] columns) => new("Poles", columns);
 
+        private static string PoleGlobalId(string oid) => "{00000000-0000-4000-8000-00000000000" + oid + "}";
+
         private static void AssertFailed(RunResult result, params string[] oids)
         {
             Assert.Null(result.ErrorMessage);
@@ -131,6 +133,7 @@ namespace SelviTix.Tests.Sentry
             var result = Run(new WhereClauseData(table, TestDataType.SingleValue, true));
 
             AssertFailed(result, "2", "4", "6");
+            Assert.Equal(PoleGlobalId("2"), result.Rows[0].GlobalId);
             Assert.Equal(new[] { "Poles.MATERIAL=Steel (2)", "Poles.NAME=NULL" },
                 result.Rows[0].ReferenceColumns.Select(c => c.Name + "=" + c.Value));
             Assert.Equal("Poles.MATERIAL=3", result.Rows[1].ReferenceColumns[0].Name + "=" + result.Rows[1].ReferenceColumns[0].Value);
@@ -179,6 +182,7 @@ namespace SelviTix.Tests.Sentry
 
             Assert.Equal(CompletionCode.Failed, result.CompletionCode);
             Assert.Equal(poles, result.SourceToDestinationResult.Rows.Select(r => r.RowId));
+            Assert.Equal(poles.Select(PoleGlobalId), result.SourceToDestinationResult.Rows.Select(r => r.GlobalId));
             Assert.Equal(owners, result.DestinationToSourceResult.Rows.Select(r => r.RowId));
             Assert.Equal(poles.Length + owners.Length, result.FailuresCount);
         }
@@ -267,8 +271,7 @@ namespace SelviTix.Tests.Sentry
 
             var result = (SuiteRunResult)run.Result;
             Assert.Equal(new[] { "1", "2", "3" }, suite.Tests.Select(t => t.Id));
-            Assert.Equal(new[] { CompletionCode.Passed, CompletionCode.Failed, CompletionCode.ErrorOccured },
-                result.Results.Select(r => r.CompletionCode));
+            Assert.Equal(new[] { "Passed", "Failed", "ErrorOccured" }, result.Results.Select(r => r.CompletionCode.ToString()));
             Assert.Equal(CompletionCode.Failed, result.CompletionCode);
             Assert.Equal(2, result.FailuresCount);
         }

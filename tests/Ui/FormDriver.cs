@@ -14,7 +14,7 @@ namespace SelviTix.Tests.Ui
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        public static void Click(this Control parent, string buttonName)
+        public static void Press(this Control parent, string buttonName)
         {
             parent.Find<Button>(buttonName).PerformClick();
         }
@@ -24,10 +24,10 @@ namespace SelviTix.Tests.Ui
         /// </summary>
         public static void WhenShown<T>(Action<T> action) where T : Form
         {
-            var timer = new Timer { Interval = 50 };
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+                var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && !f.IsDisposed);
                 if (form == null)
                     return;
                 timer.Stop();

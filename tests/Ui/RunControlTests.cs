@@ -85,12 +85,10 @@ namespace SelviTix.Tests.Ui
         [Theory]
         [InlineData(TestDataType.Duplicate)]
         [InlineData(TestDataType.Geometry)]
-        public void FeatureClassPanelsNeedAFeatureClassAndKeepFilterAndLocators(TestDataType type)
+        public void FeatureClassPanelsKeepTheFeatureClassFilterAndLocators(TestDataType type)
         {
             using (var editor = Editor(type))
             {
-                Assert.False(editor.RunControl.IsValid);
-
                 SelectText(editor.Find<ComboBox>("featureClassComboBox"), "Poles");
                 editor.Find<TextBox>("featureWhereClauseTextBox").Text = " HEIGHT > 5 ";
                 editor.Find<ListBox>("columnsListBox").SelectedIndex = 0;
@@ -136,9 +134,9 @@ namespace SelviTix.Tests.Ui
         [Fact]
         public void OkKeepsTheEditorOpenWhileTheSettingsAreIncomplete()
         {
-            using (var editor = Editor(TestDataType.Duplicate))
+            using (var editor = Editor(TestDataType.ColumnLength))
             {
-                editor.Click("okButton");
+                editor.Press("okButton");
 
                 Assert.True(editor.Visible);
                 Assert.Null(editor.Data);

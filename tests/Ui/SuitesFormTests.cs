@@ -30,6 +30,7 @@ namespace SelviTix.Tests.Ui
             TestGdb.InitializeLog();
             gdbPath = TestGdb.Create("../Ui/Poles.sql", "Poles");
             SentrySettings.Default.LastSuitesLocation = Path.Combine(folder, "suites.lh");
+            SessionManager.Instance.CurrentSuites = new RunSuites();
             form = new SuitesForm();
             form.Show();
         }
@@ -71,9 +72,9 @@ namespace SelviTix.Tests.Ui
             FormDriver.WhenShown<TestPropertiesForm>(test =>
             {
                 fill(test);
-                test.Click("okButton");
+                test.Press("okButton");
             });
-            suite.Click("addTestButton");
+            suite.Press("addTestButton");
         }
 
         private SuiteRunData AddSuite(string name, params TestData[] tests)
@@ -87,7 +88,7 @@ namespace SelviTix.Tests.Ui
 
         private static TestData CustomQuery(string table, string where)
         {
-            return new GeoData.Sentry.Data.Sentry.WhereClauseData(new TableTestData(table, new string[0], where, new[] { "NAME" }),
+            return new global::SelviTix.GeoData.Sentry.Data.Sentry.WhereClauseData(new TableTestData(table, new string[0], where, new[] { "NAME" }),
                 TestDataType.CustomQuery);
         }
 
@@ -97,7 +98,7 @@ namespace SelviTix.Tests.Ui
             FormDriver.WhenShown<ConnectForm>(connect =>
             {
                 connect.Find<TextBox>("geodatabaseLocationBox").Text = gdbPath;
-                connect.Click("okButton");
+                connect.Press("okButton");
             });
             ToolClick("connectButton");
 
@@ -129,6 +130,7 @@ namespace SelviTix.Tests.Ui
 
                 location.Text = "relative.gdb";
                 Assert.False(ok.Enabled);
+                connect.Close();
             }
         }
 
@@ -161,18 +163,17 @@ namespace SelviTix.Tests.Ui
                 {
                     Assert.Equal("10", test.Find<TextBox>("lengthTextBox").Text);
                     test.Find<TextBox>("lengthTextBox").Text = "12";
-                    test.Click("okButton");
+                    test.Press("okButton");
                 });
-                suite.Click("editTestButton");
+                suite.Press("editTestButton");
                 SelectRow(grid, row => (string)row.Cells[1].Value == "Geometry");
-                suite.Click("removeTestButton");
-                suite.Click("okButton");
+                suite.Press("removeTestButton");
+                suite.Press("okButton");
             });
             ToolClick("newSuiteButton");
 
             var saved = form.Controller.ListOfSuites.Single(s => s.Id == "Pole checks");
-            Assert.Equal(new[] { TestDataType.ColumnLength, TestDataType.CustomQuery, TestDataType.Duplicate },
-                saved.Tests.Select(t => t.TestDataType));
+            Assert.Equal(new[] { "ColumnLength", "CustomQuery", "Duplicate" }, saved.Tests.Select(t => t.TestDataType.ToString()));
             Assert.Equal(new[] { "1", "2", "3" }, saved.Tests.Select(t => t.Id));
             Assert.Equal("12", saved.Tests[0].TableOne.WhereClause);
             Assert.Equal("Poles", saved.Tests[2].TableOne.Name);
@@ -217,14 +218,14 @@ namespace SelviTix.Tests.Ui
             {
                 var types = wizard.Find<ListBox>("testTypeListBox");
                 types.SelectedItem = types.Items.Cast<LhListItem>().Single(i => (TestDataType)i.LhValue == TestDataType.Geometry);
-                wizard.Click("nextButton");
-                wizard.Click("finishButton");
+                wizard.Press("nextButton");
+                wizard.Press("finishButton");
             });
             ToolClick("generateButton");
 
             var generated = form.Controller.ListOfSuites.Single();
             Assert.Equal(new[] { "Lines", "Poles" }, generated.Tests.Select(t => t.TableOne.Name).OrderBy(n => n));
-            Assert.All(generated.Tests, t => Assert.Equal(TestDataType.Geometry, t.TestDataType));
+            Assert.All(generated.Tests, t => Assert.Equal("Geometry", t.TestDataType.ToString()));
         }
 
         [Fact]
@@ -239,16 +240,16 @@ namespace SelviTix.Tests.Ui
 
                 var types = wizard.Find<ListBox>("testTypeListBox");
                 types.SelectedItem = types.Items.Cast<LhListItem>().Single(i => (TestDataType)i.LhValue == TestDataType.ColumnLength);
-                wizard.Click("nextButton");
+                wizard.Press("nextButton");
                 Assert.True(wizard.Find<Panel>("optionsPanel").Visible);
                 Assert.False(wizard.Find<Button>("nextButton").Enabled);
 
                 wizard.Find<TextBox>("valueTextBox").Text = "ten";
-                wizard.Click("finishButton");
+                wizard.Press("finishButton");
                 Assert.Equal("The column length must be a whole number.", wizard.Find<Label>("errorLabel").Text);
                 Assert.Empty(form.Controller.ListOfSuites);
 
-                wizard.Click("backButton");
+                wizard.Press("backButton");
                 Assert.True(wizard.Find<Panel>("typePanel").Visible);
                 Assert.False(wizard.Find<Button>("backButton").Enabled);
                 Assert.True(wizard.Find<Button>("nextButton").Enabled);
@@ -264,7 +265,7 @@ namespace SelviTix.Tests.Ui
             form.Find<TextBox>("reportFolderTextBox").Text = folder;
             form.Find<TextBox>("reportNameTextBox").Text = "Report1";
 
-            form.Click("runButton");
+            form.Press("runButton");
 
             var queue = form.Find<ListView>("queueListView");
             Assert.True(FormDriver.PumpUntil(() => queue.Items.Count == 1 && queue.Items[0].SubItems[1].Text == RunState.Completed.ToString()));

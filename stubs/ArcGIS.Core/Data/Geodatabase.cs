@@ -154,6 +154,7 @@ namespace ArcGIS.Core.Data
         /// <summary>
         /// Runs a query over the tables named in Tables (a table, or tables joined in SQL text). SubFields lists
         /// "table.field" names; the rows' fields carry the names (without the table) and types of the fields named.
+        /// Values are typed as in a table's rows, except GUID and GlobalID values, which come as their "{…}" text.
         /// </summary>
         public RowCursor Evaluate(QueryDef queryDef, bool useRecyclingCursor = true)
         {
@@ -172,9 +173,11 @@ namespace ArcGIS.Core.Data
                       (string.IsNullOrWhiteSpace(queryDef.WhereClause) ? "" : " WHERE " + GdbSql.TranslateWhere(queryDef.WhereClause));
             var fields = columns.Select(c => new Field(c.Definition, c.Info)).ToList();
             var table = OpenDataset<Table>(columns[0].Definition.GetName());
-            var rows = Store.Rows(sql).Select(stored => new Row(table, fields, stored.Select((value, i) => Table.ToValue(
-                GdbStore.ToClr(value, columns[i].Info.Type), fields[i].FieldType,
-                (columns[i].Definition as FeatureClassDefinition)?.GetSpatialReference())).ToArray()));
+            var rows = Store.Rows(sql).Select(stored => new Row(table, fields, stored.Select((value, i) =>
+                fields[i].FieldType == FieldType.Geometry
+                    ? Table.ToValue(GdbStore.ToClr(value, columns[i].Info.Type), FieldType.Geometry,
+                        ((FeatureClassDefinition)columns[i].Definition).GetSpatialReference())
+                    : GdbStore.ToClr(value, columns[i].Info.Type)).ToArray()));
             return new RowCursor(rows.GetEnumerator());
         }
     }

@@ -339,6 +339,8 @@ namespace SelviTix.GeoData.Sentry.Ui
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             runQueue.Dispose();
+            // The controller stays subscribed to the session, so the closed grid lets go of its list.
+            suitesGrid.DataSource = null;
             base.OnFormClosed(e);
         }
     }

@@ -1,0 +1,112 @@
+using System.Reflection;
+using System.Windows.Forms;
+using ArcMap;
+using ESRI.ArcGIS.Carto;
+using SelviTix.GeoData.RandomSampler;
+using SelviTix.GeoData.RandomSampler.DataAccess;
+using SelviTix.GeoData.RandomSampler.Domain;
+using SelviTix.GeoData.RandomSampler.Esri;
+using SelviTix.GeoData.RandomSampler.License;
+using SelviTix.GeoData.RandomSampler.ViewModels;
+using SelviTix.Tests.GeoData;
+using Xunit;
+
+namespace SelviTix.Tests.Sampler
+{
+    /// <summary>The Random Sampler's tests share its statics (licence, table cache), so they run one after another.</summary>
+    [CollectionDefinition("Sampler", DisableParallelization = true)]
+    public class SamplerCollection
+    {
+    }
+
+    /// <summary>
+    /// A .gdb made from sampler.sql, opened as ArcMap's focus map by the stand-in host: Parcels (OBJECTID 1-10
+    /// Residential, 11-16 Rural, 17-20 Commercial), the group layer Water with Hydrants (12) and Mains (6), and the
+    /// standalone table Inspections (8).
+    /// </summary>
+    internal static class SamplerMap
+    {
+        internal static ArcMapHost Open(bool withSampleTable = true)
+        {
+            var host = new ArcMapHost(TestGdb.Create("../Sampler/sampler.sql", "sampler"), new[] { typeof(ProductManager).Assembly });
+            if (withSampleTable)
+            {
+                GdrsTableFactory.CreateNewTable(host.Workspace);
+            }
+            return host;
+        }
+
+        /// <summary>What a registered site licence sets (the key service refuses here, so tests set it).</summary>
+        internal static void License() => ProductManager.Instance.Create(ProductType.Site);
+
+        internal static IFeatureLayer Layer(this ArcMapHost host, string name)
+        {
+            var layers = host.Map.get_Layers(null, true);
+            for (var layer = layers.Next(); layer != null; layer = layers.Next())
+            {
+                if (layer.Name == name)
+                {
+                    return (IFeatureLayer)layer;
+                }
+            }
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>Creates samples through CreateSampleViewModel as the Create Sample dialog does; fails on its errors.</summary>
+        internal static void CreateSamples(this ArcMapHost host, SampleDetails details, params string[] layerNames)
+        {
+            var viewModel = new CreateSampleViewModel(host.Application);
+            UiItem<IEsriDatasetDetails>[] datasets = null;
+            viewModel.DataSetsLoadComplete += (s, e) => datasets = e.Data;
+            viewModel.ErrorOccured += (s, e) => throw new InvalidOperationException(e.Data.UiMessage, e.Data.Exception);
+            viewModel.Load();
+            var layers = layerNames.Select(name => datasets.Single(d => d.Value.FeatureLayerName == name).Value).ToArray();
+            viewModel.CreateSamples(new CreateSampleRequest { SampleDetails = details, Layers = layers });
+        }
+
+        internal static SampleDetails Details(string name, SampleMethods method, int size, string identifierField, int breakpoint = 100) => new SampleDetails
+        {
+            SampleName = name,
+            SampleMethod = method,
+            SampleType = method == SampleMethods.Absolute ? SampleType.AbsoluteValue : SampleType.Percentage,
+            AbsoluteValue = size,
+            SamplePercentage = size,
+            Breakpoint = breakpoint,
+            CustomColumnName = identifierField
+        };
+
+        internal static SampleRepository Samples(this ArcMapHost host) =>
+            new SampleRepository(new RandomSamplerWorkspaceFactory().Create(host.Application));
+    }
+
+    /// <summary>
+    /// Answers the message boxes shown while it is in use and keeps their texts: it looks for Mono's message box form
+    /// on the test's thread, whose modal loop runs the timer.
+    /// </summary>
+    internal sealed class MessageBoxes : IDisposable
+    {
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+        private readonly Queue<DialogResult> answers;
+        private readonly HashSet<Form> answered = new HashSet<Form>();
+
+        internal MessageBoxes(params DialogResult[] answers)
+        {
+            this.answers = new Queue<DialogResult>(answers);
+            timer.Tick += (s, e) => Answer();
+            timer.Start();
+        }
+
+        internal List<string> Texts { get; } = new List<string>();
+
+        public void Dispose() => timer.Dispose();
+
+        private void Answer()
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && answered.Add(f)).ToList())
+            {
+                Texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+                form.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
+            }
+        }
+    }
+}
