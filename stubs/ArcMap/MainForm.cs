@@ -15,8 +15,8 @@ namespace ArcMap
     {
         private readonly ArcMapHost host;
         private readonly MenuStrip menuStrip = new MenuStrip();
-        private readonly ToolStripComboBox layerBox = new ToolStripComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
-        private readonly ToolStripTextBox whereBox = new ToolStripTextBox { Width = 260 };
+        private readonly ComboBox layerBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
+        private readonly TextBox whereBox = new TextBox { Width = 300 };
         private readonly TreeView contents = new TreeView { Dock = DockStyle.Left, Width = 300 };
         private readonly Label mapLabel = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter };
         private readonly Panel dock = new Panel { Dock = DockStyle.Bottom, Height = 320, Visible = false };
@@ -29,13 +29,17 @@ namespace ArcMap
             Text = "ArcMap (stand-in) - " + host.GdbPath;
             Size = new Size(1100, 760);
 
-            var selectionBar = new ToolStrip();
-            selectionBar.Items.Add(new ToolStripLabel("Select features of"));
-            selectionBar.Items.Add(layerBox);
-            selectionBar.Items.Add(new ToolStripLabel("where"));
-            selectionBar.Items.Add(whereBox);
-            selectionBar.Items.Add(new ToolStripButton("Select", null, SelectClick));
-            selectionBar.Items.Add(new ToolStripButton("Clear Selection", null, (s, e) => { host.Map.ClearSelection(); ShowContents(); }));
+            var selectButton = new Button { Text = "Select", AutoSize = true };
+            selectButton.Click += SelectClick;
+            var clearButton = new Button { Text = "Clear Selection", AutoSize = true };
+            clearButton.Click += (s, e) => { host.Map.ClearSelection(); ShowContents(); };
+            var selectionBar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+            selectionBar.Controls.Add(new Label { Text = "Select features of", AutoSize = true, Anchor = AnchorStyles.Left });
+            selectionBar.Controls.Add(layerBox);
+            selectionBar.Controls.Add(new Label { Text = "where", AutoSize = true, Anchor = AnchorStyles.Left });
+            selectionBar.Controls.Add(whereBox);
+            selectionBar.Controls.Add(selectButton);
+            selectionBar.Controls.Add(clearButton);
 
             var statusStrip = new StatusStrip();
             statusStrip.Items.Add(status);
@@ -133,6 +137,7 @@ namespace ArcMap
         /// <summary>Lists the layers (with selection counts) and standalone tables of the focus map.</summary>
         private void ShowContents()
         {
+            int chosenLayer = Math.Max(layerBox.SelectedIndex, 0);
             contents.BeginUpdate();
             contents.Nodes.Clear();
             layerBox.Items.Clear();
@@ -144,8 +149,8 @@ namespace ArcMap
                 tables.Nodes.Add(((IObjectClass)host.Map.get_Table(i)).AliasName + " (" + host.Map.get_Table(i).RowCount(null) + " rows)");
             contents.ExpandAll();
             contents.EndUpdate();
-            if (layerBox.Items.Count > 0)
-                layerBox.SelectedIndex = 0;
+            if (layerBox.Items.Count > chosenLayer)
+                layerBox.SelectedIndex = chosenLayer;
         }
 
         private TreeNode LayerNode(ILayer layer)

@@ -3,7 +3,6 @@ using SelviTix.GeoData.Sentry.Common;
 using SelviTix.GeoData.Sentry.Controllers;
 using SelviTix.GeoData.Sentry.Controllers.Generators;
 using SelviTix.GeoData.Sentry.Data;
-using SelviTix.GeoData.Sentry.Data.Connectivity;
 using SelviTix.GeoData.Sentry.Data.Sentry;
 using SelviTix.GeoData.Sentry.Data.SpatialRelationship;
 using SelviTix.GeoData.Sentry.Runs;
@@ -28,16 +27,23 @@ namespace SelviTix.Tests.Controllers
             SessionManager.Instance.GeodatabaseManager.Connect(GdbPath.Value, "");
         }
 
-        private static IPrireBexbase Gdb => SessionManager.Instance.GeodatabaseManager.Db;
+        internal static IPrireBexbase Gdb => SessionManager.Instance.GeodatabaseManager.Db;
 
         private static LhColumn[] Columns(params string[] names) =>
             names.Select(name => Gdb.AllColumns.Single(column => column.Name == name)).ToArray();
 
         /// <summary>Generates the suite, runs it and returns each test with its failures, as "Type Table[columns] ... : failures".</summary>
-        internal static string[] GenerateAndRun(TestDataType type, GeneratorData data, out SuiteRunData suite)
+        private static string[] GenerateAndRun(TestDataType type, GeneratorData data, out SuiteRunData suite)
         {
             suite = new SuiteGeneratorPersistor().GenerateSuiteData(type, data);
-            var run = new QueueRun(new RunQueueData("generated", Path.GetDirectoryName(GdbPath.Value), new[] { suite }, 100, false, false));
+            return Run(suite);
+        }
+
+        /// <summary>Runs the suite on the session's geodatabase as the run queue does.</summary>
+        internal static string[] Run(SuiteRunData suite)
+        {
+            string location = Path.Combine(Path.GetTempPath(), "selvitix-" + Guid.NewGuid().ToString("N"));
+            var run = new QueueRun(new RunQueueData("generated", location, new[] { suite }, 100, false, false));
             run.Start(Gdb);
             var results = ((QueueRunResult)run.Result).Results.Single().Results.ToList();
             Assert.Equal(suite.Tests.Count, results.Count);
@@ -45,7 +51,7 @@ namespace SelviTix.Tests.Controllers
             return suite.Tests.Select((t, i) => Describe(t) + " : " + results[i].FailuresCount).ToArray();
         }
 
-        internal static string Describe(TestData test)
+        private static string Describe(TestData test)
         {
             var table = test.TableOne;
             string text = test.TestDataType + " " + table.Name + "[" + string.Join(",", table.Columns) + "]";

@@ -72,7 +72,7 @@ namespace SelviTix.Tests.Sampler
             var sqlError = Assert.Throws<InvalidOperationException>(() => host.CreateSamples(invalid, "Parcels"));
 
             Assert.Equal(new[] { 11, 12, 13, 14, 15, 16 }, host.Samples().GetSampleByName("Rural").Rows.Select(r => r.ObjectId));
-            Assert.True(false, error.Message + error.InnerException);
+            Assert.Equal("No sample data returned for the following samples: None", error.Message);
             Assert.StartsWith("Invalid SQL in where clause.", sqlError.Message);
             Assert.True(host.Samples().IsSampleNameUnique("None"));
         }

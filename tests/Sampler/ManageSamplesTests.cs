@@ -1,3 +1,4 @@
+using SelviTix.GeoData;
 using SelviTix.GeoData.RandomSampler;
 using SelviTix.GeoData.RandomSampler.DataAccess;
 using SelviTix.GeoData.RandomSampler.ViewModels;

@@ -58,10 +58,15 @@ namespace SelviTix.Tests.Sampler
             var viewModel = new CreateSampleViewModel(host.Application);
             UiItem<IEsriDatasetDetails>[] datasets = null;
             viewModel.DataSetsLoadComplete += (s, e) => datasets = e.Data;
-            viewModel.ErrorOccured += (s, e) => throw new InvalidOperationException(e.Data.UiMessage, e.Data.Exception);
+            var errors = new List<string>();
+            viewModel.ErrorOccured += (s, e) => errors.Add(e.Data.UiMessage);
             viewModel.Load();
             var layers = layerNames.Select(name => datasets.Single(d => d.Value.FeatureLayerName == name).Value).ToArray();
             viewModel.CreateSamples(new CreateSampleRequest { SampleDetails = details, Layers = layers });
+            if (errors.Count > 0)
+            {
+                throw new InvalidOperationException(string.Join(Environment.NewLine, errors));
+            }
         }
 
         internal static SampleDetails Details(string name, SampleMethods method, int size, string identifierField, int breakpoint = 100) => new SampleDetails

@@ -25,11 +25,16 @@ namespace SelviTix.Tests.Ui
         public static void WhenShown<T>(Action<T> action) where T : Form
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            T seen = null;
             timer.Tick += (sender, e) =>
             {
+                // The form is used on the tick after it appeared, once its Load has run.
                 var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && !f.IsDisposed);
-                if (form == null)
+                if (form == null || form != seen)
+                {
+                    seen = form;
                     return;
+                }
                 timer.Stop();
                 timer.Dispose();
                 action(form);

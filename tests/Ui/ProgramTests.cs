@@ -18,14 +18,22 @@ namespace SelviTix.Tests.Ui
                 dir = dir.Parent;
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir.FullName, "stubs", "registry"));
             string title = null;
-            FormDriver.WhenShown<Form>(box =>
-            {
-                title = box.Text;
-                box.Close();
-            });
+            var main = typeof(SuitesForm).Assembly.GetType("SelviTix.GeoData.Sentry.Ui.Program")
+                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
 
-            typeof(SuitesForm).Assembly.GetType("SelviTix.GeoData.Sentry.Ui.Program")
-                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            // Main ends with Application.Exit, so it runs on a thread of its own.
+            var thread = new System.Threading.Thread(() =>
+            {
+                FormDriver.WhenShown<Form>(box =>
+                {
+                    title = box.Text;
+                    box.Close();
+                });
+                main.Invoke(null, null);
+            });
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(60000));
 
             Assert.Equal("ArcGIS License Failure", title);
         }

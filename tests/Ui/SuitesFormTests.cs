@@ -229,6 +229,30 @@ namespace SelviTix.Tests.Ui
         }
 
         [Fact]
+        public void UniqueValuesAreGeneratedForTheColumnsChosenInTheUniqueDialog()
+        {
+            Connect();
+            FormDriver.WhenShown<GenerateWizardForm>(wizard =>
+            {
+                var types = wizard.Find<ListBox>("testTypeListBox");
+                types.SelectedItem = types.Items.Cast<LhListItem>().Single(i => (TestDataType)i.LhValue == TestDataType.UniqueMultipleColumn);
+                wizard.Press("nextButton");
+                FormDriver.WhenShown<GenerateUniqueDialog>(unique =>
+                {
+                    var columns = unique.Find<ListBox>("uniqueColumnsListBox");
+                    columns.SelectedIndex = columns.FindStringExact("NAME");
+                    unique.Press("okButton");
+                });
+                wizard.Press("finishButton");
+            });
+            ToolClick("generateButton");
+
+            var generated = form.Controller.ListOfSuites.Single();
+            Assert.Equal(new[] { "Lines", "Poles" }, generated.Tests.Select(t => t.TableOne.Name).OrderBy(n => n));
+            Assert.All(generated.Tests, t => Assert.Equal("NAME", t.TableOne.Columns.Single()));
+        }
+
+        [Fact]
         public void WizardStepsEnableBackNextAndFinishAndCheckTheOptions()
         {
             Connect();
