@@ -1,11 +1,14 @@
 namespace SelviTix.GeoData.RandomSampler
 {
     using System.Reflection;
+    using System.Runtime.InteropServices;
     using Esri;
     using ESRI.ArcGIS.ADF.BaseClasses;
     using UI;
 
     // Command that wraps an about box in ArcGIS.
+    // The ProgId is the one the Random Sampler menu places.
+    [ProgId("SelviTix.GeoData.RandomSampler.Commands.AboutCommand")]
     public class AboutCommand : BaseCommand
     {
         /// <summary>

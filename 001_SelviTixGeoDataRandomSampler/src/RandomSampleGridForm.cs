@@ -199,6 +199,9 @@ namespace SelviTix.GeoData.RandomSampler
                 sampleNameLabel.Text = currentSampleName;
                 sampleBindingSource.DataMember = currentSampleName;
                 CurrentSampleDataTable = sample.SampleRowsAsTable;
+                // Mono's DataGridView binds its columns to the table's fields only when its own data source is set.
+                sampleGridView.DataSource = null;
+                sampleGridView.DataSource = sampleBindingSource;
 
                 //sort the set so as if the user selects an item from the grid
                 //(view attributes) then is goes to the feature

@@ -1,8 +1,8 @@
-// Stand-in for the ArcObjects application framework (ESRI.ArcGIS.ADF, Framework, ArcMapUI, Catalog, CatalogUI,
-// Editor). COM category registration does nothing here (there is no COM registry to write to). The application
-// shell classes are plain bookkeeping of the host's part: its extensions, the document with its map and command bars,
-// dockable windows, the catalog selection, and the editor, whose edit operations are SQLite savepoints on the
-// edited workspace. Showing, docking and drawing belong to the host program.
+// Stand-in for the ArcObjects application framework (ESRI.ArcGIS.ADF, Framework, ArcMapUI, Catalog, CatalogUI).
+// COM category registration does nothing here (there is no COM registry to write to). The application shell classes
+// are plain bookkeeping of the host's part: its extensions, the document with its map and command bars, dockable
+// windows and the catalog selection. Showing, docking and drawing belong to the host program. (The Editor interfaces
+// are declared in Interfaces/Framework.vb; the project only reads the editor from the host, which has none.)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -192,7 +192,11 @@ namespace ESRI.ArcGIS.ArcMapUI
         public MxApplicationClass(IDocument document)
         {
             Document = document;
+            Running = this;
         }
+
+        /// <summary>The application this process runs (the one made last), which AppRefClass stands for.</summary>
+        internal static MxApplicationClass Running { get; private set; }
 
         public IDocument Document { get; }
         public List<IExtension> Extensions { get; } = new List<IExtension>();
@@ -204,6 +208,21 @@ namespace ESRI.ArcGIS.ArcMapUI
 
         public IDockableWindow GetDockableWindow(UID dockWindowCLSID) =>
             DockableWindows.OfType<DockableWindowClass>().FirstOrDefault(w => Identity.Names(dockWindowCLSID, w.Definition));
+    }
+}
+
+namespace ESRI.ArcGIS.Framework
+{
+    using ESRI.ArcGIS.ArcMapUI;
+
+    /// <summary>AppRef: the running application, reached from code that was given no hook.</summary>
+    public class AppRefClass : IApplication
+    {
+        private readonly IApplication application = MxApplicationClass.Running;
+
+        public IDocument Document => application.Document;
+        public IExtension FindExtensionByName(string extensionName) => application.FindExtensionByName(extensionName);
+        public IExtension FindExtensionByCLSID(UID extensionCLSID) => application.FindExtensionByCLSID(extensionCLSID);
     }
 }
 
@@ -227,55 +246,5 @@ namespace ESRI.ArcGIS.CatalogUI
     public class GxApplicationClass : IGxApplication
     {
         public IGxObject SelectedObject { get; set; }
-    }
-}
-
-namespace ESRI.ArcGIS.Editor
-{
-    /// <summary>The editor extension. Its edit session is on one workspace; an edit operation is a savepoint there.</summary>
-    [ProgId("esriEditor.Editor")]
-    public class EditorClass : IEditor, IExtension
-    {
-        private GdbStorage.GdbStore store;
-        private bool operationOpen;
-
-        public EditorClass(IMap map)
-        {
-            Map = map;
-        }
-
-        public string Name => "Editor";
-        public IMap Map { get; }
-        public esriEditState EditState => store == null ? esriEditState.esriStateNotEditing : esriEditState.esriStateEditing;
-
-        /// <summary>The stand-in editor has no edit tasks.</summary>
-        public int TaskCount => 0;
-        public IEditTask get_Task(int index) => throw new ArgumentOutOfRangeException(nameof(index));
-        public IEditTask CurrentTask { private get; set; }
-
-        public void Startup(ref object initializationData) { }
-        public void Shutdown() { }
-
-        public void StartEditing(IWorkspace workspace) => store = ((GdbWorkspace)workspace).Store;
-
-        public void StartOperation()
-        {
-            store.Execute("SAVEPOINT edit_operation");
-            operationOpen = true;
-        }
-
-        public void StopOperation(string menuText)
-        {
-            store.Execute("RELEASE edit_operation");
-            operationOpen = false;
-        }
-
-        /// <summary>Undoes the open operation's changes; nothing happens when none is open.</summary>
-        public void AbortOperation()
-        {
-            if (operationOpen)
-                store.Execute("ROLLBACK TO edit_operation; RELEASE edit_operation");
-            operationOpen = false;
-        }
     }
 }

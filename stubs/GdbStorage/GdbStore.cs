@@ -25,7 +25,8 @@
 //   GDB_Items      (ObjectID, Name, Type, Definition): definition XML by item type name ('Geometric Network',
 //                   'Utility Network', 'Feature Class', ...); utility-network definitions are the 'Utility Network'
 //                   items. It can also be read as a table (SystemTables).
-//   Names are matched without regard to case. Null values are read as DBNull.Value.
+//   Names are matched without regard to case. Null values are read as DBNull.Value. DefaultSubtype, Description,
+//   the destination keys, Cardinality and the labels may be filled but are not read (nothing the project calls needs them).
 using System.Data;
 using System.Globalization;
 using System.Text;
@@ -71,7 +72,6 @@ namespace GdbStorage
         public string ShapeField { get; set; }
         public string ShapeType { get; set; }
         public string SubtypeField { get; set; }
-        public int? DefaultSubtype { get; set; }
         public int? WKID { get; set; }
         public double? XYTolerance { get; set; }
         public double? XMin { get; set; }
@@ -92,7 +92,6 @@ namespace GdbStorage
         public string Name { get; set; }
         public string Kind { get; set; }
         public GdbFieldType FieldType { get; set; }
-        public string Description { get; set; }
         /// <summary>Coded values in order, codes typed as the domain's field type.</summary>
         public List<KeyValuePair<object, string>> CodedValues { get; } = new();
         public object MinValue { get; set; }
@@ -109,14 +108,9 @@ namespace GdbStorage
         public string DestinationClass { get; set; }
         public string OriginPrimaryKey { get; set; }
         public string OriginForeignKey { get; set; }
-        public string DestinationPrimaryKey { get; set; }
-        public string DestinationForeignKey { get; set; }
-        public string Cardinality { get; set; }
         public bool IsComposite { get; set; }
         public bool IsAttachment { get; set; }
         public bool IsAttributed { get; set; }
-        public string ForwardLabel { get; set; }
-        public string BackwardLabel { get; set; }
     }
 
     public class ItemInfo
@@ -172,9 +166,6 @@ CREATE TABLE IF NOT EXISTS GDB_Items (ObjectID INTEGER PRIMARY KEY, Name TEXT NO
 
         /// <summary>The .gdb folder.</summary>
         public string Path { get; }
-
-        /// <summary>The open SQLite connection (for joined queries over the tables).</summary>
-        public SqliteConnection Connection => connection;
 
         public IReadOnlyList<DatasetInfo> Datasets => datasets;
         public IReadOnlyList<DomainInfo> Domains => domains;
@@ -270,14 +261,14 @@ CREATE TABLE IF NOT EXISTS GDB_Items (ObjectID INTEGER PRIMARY KEY, Name TEXT NO
                 return;
 
             foreach (var r in Rows("SELECT ID, Name, Kind, FeatureDataset, Alias, OIDField, GlobalIDField, ShapeField, ShapeType, " +
-                                   "SubtypeField, DefaultSubtype, WKID, XYTolerance, XMin, YMin, XMax, YMax FROM GDB_Datasets ORDER BY ID"))
+                                   "SubtypeField, WKID, XYTolerance, XMin, YMin, XMax, YMax FROM GDB_Datasets ORDER BY ID"))
             {
                 datasets.Add(new DatasetInfo
                 {
                     ID = (long)r[0], Name = Str(r[1]), Kind = Str(r[2]), FeatureDataset = Str(r[3]), Alias = Str(r[4]),
                     OIDField = Str(r[5]), GlobalIDField = Str(r[6]), ShapeField = Str(r[7]), ShapeType = Str(r[8]),
-                    SubtypeField = Str(r[9]), DefaultSubtype = r[10] is long ds ? (int)ds : null, WKID = r[11] is long w ? (int)w : null,
-                    XYTolerance = Dbl(r[12]), XMin = Dbl(r[13]), YMin = Dbl(r[14]), XMax = Dbl(r[15]), YMax = Dbl(r[16])
+                    SubtypeField = Str(r[9]), WKID = r[10] is long w ? (int)w : null,
+                    XYTolerance = Dbl(r[11]), XMin = Dbl(r[12]), YMin = Dbl(r[13]), XMax = Dbl(r[14]), YMax = Dbl(r[15])
                 });
             }
             foreach (var r in Rows("SELECT Dataset, Name, Type, Alias, Length, Nullable, Domain FROM GDB_Fields ORDER BY Dataset, Position"))
@@ -296,13 +287,12 @@ CREATE TABLE IF NOT EXISTS GDB_Items (ObjectID INTEGER PRIMARY KEY, Name TEXT NO
                 if (subtype != null)
                     subtype.FieldDomains[Str(r[2])] = Str(r[3]);
             }
-            foreach (var r in Rows("SELECT Name, Kind, FieldType, Description, MinValue, MaxValue FROM GDB_Domains ORDER BY Name"))
+            foreach (var r in Rows("SELECT Name, Kind, FieldType, MinValue, MaxValue FROM GDB_Domains ORDER BY Name"))
             {
                 var type = ParseType(Str(r[2]));
                 domains.Add(new DomainInfo
                 {
-                    Name = Str(r[0]), Kind = Str(r[1]), FieldType = type, Description = Str(r[3]),
-                    MinValue = ToClr(r[4], type), MaxValue = ToClr(r[5], type)
+                    Name = Str(r[0]), Kind = Str(r[1]), FieldType = type, MinValue = ToClr(r[3], type), MaxValue = ToClr(r[4], type)
                 });
             }
             foreach (var r in Rows("SELECT Domain, Code, Name FROM GDB_CodedValues ORDER BY Domain, Position, rowid"))
@@ -311,15 +301,13 @@ CREATE TABLE IF NOT EXISTS GDB_Items (ObjectID INTEGER PRIMARY KEY, Name TEXT NO
                 domain?.CodedValues.Add(new KeyValuePair<object, string>(ToClr(r[1], domain.FieldType), Str(r[2])));
             }
             foreach (var r in Rows("SELECT ID, Name, FeatureDataset, OriginClass, DestinationClass, OriginPrimaryKey, OriginForeignKey, " +
-                                   "DestinationPrimaryKey, DestinationForeignKey, Cardinality, IsComposite, IsAttachment, IsAttributed, " +
-                                   "ForwardLabel, BackwardLabel FROM GDB_RelationshipClasses ORDER BY ID"))
+                                   "IsComposite, IsAttachment, IsAttributed FROM GDB_RelationshipClasses ORDER BY ID"))
             {
                 relationships.Add(new RelationshipInfo
                 {
                     ID = (long)r[0], Name = Str(r[1]), FeatureDataset = Str(r[2]), OriginClass = Str(r[3]), DestinationClass = Str(r[4]),
-                    OriginPrimaryKey = Str(r[5]), OriginForeignKey = Str(r[6]), DestinationPrimaryKey = Str(r[7]),
-                    DestinationForeignKey = Str(r[8]), Cardinality = Str(r[9]), IsComposite = (long)r[10] != 0,
-                    IsAttachment = (long)r[11] != 0, IsAttributed = (long)r[12] != 0, ForwardLabel = Str(r[13]), BackwardLabel = Str(r[14])
+                    OriginPrimaryKey = Str(r[5]), OriginForeignKey = Str(r[6]), IsComposite = (long)r[7] != 0,
+                    IsAttachment = (long)r[8] != 0, IsAttributed = (long)r[9] != 0
                 });
             }
             foreach (var r in Rows("SELECT Name, Type, Definition FROM GDB_Items ORDER BY Type, Name"))
@@ -415,12 +403,12 @@ CREATE TABLE IF NOT EXISTS GDB_Items (ObjectID INTEGER PRIMARY KEY, Name TEXT NO
                 var columns = fields.Select(f => Quote(f.Name) + " " + (f == oid ? "INTEGER PRIMARY KEY" : SqlType(f.Type)));
                 Execute($"CREATE TABLE {Quote(definition.Name)} ({string.Join(", ", columns)})");
                 Execute("INSERT INTO GDB_Datasets (Name, Kind, FeatureDataset, Alias, OIDField, GlobalIDField, ShapeField, ShapeType, " +
-                        "SubtypeField, DefaultSubtype, WKID, XYTolerance, XMin, YMin, XMax, YMax) VALUES " +
-                        "(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15)",
+                        "SubtypeField, WKID, XYTolerance, XMin, YMin, XMax, YMax) VALUES " +
+                        "(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14)",
                     definition.Name, definition.Kind, definition.FeatureDataset, definition.Alias, oid.Name,
                     definition.GlobalIDField ?? fields.FirstOrDefault(f => f.Type == GdbFieldType.GlobalID)?.Name,
                     definition.ShapeField ?? fields.FirstOrDefault(f => f.Type == GdbFieldType.Geometry)?.Name,
-                    definition.ShapeType, definition.SubtypeField, definition.DefaultSubtype, definition.WKID, definition.XYTolerance,
+                    definition.ShapeType, definition.SubtypeField, definition.WKID, definition.XYTolerance,
                     definition.XMin, definition.YMin, definition.XMax, definition.YMax);
                 for (int i = 0; i < fields.Count; i++)
                 {

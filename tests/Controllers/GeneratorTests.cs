@@ -120,14 +120,14 @@ namespace SelviTix.Tests.Controllers
         }
 
         [Fact]
-        public void Relationship_TestsTheSimpleRelationships()
+        public void Relationship_TestsTheCompositeRelationships()
         {
-            var data = new RelationshipGeneratorData(RelationshipGeneratorData.RelationshipValue.Simple, RelationshipDirection.SourceToDestination);
+            var data = new RelationshipGeneratorData(RelationshipGeneratorData.RelationshipValue.Composite, RelationshipDirection.SourceToDestination);
 
             var tests = GenerateAndRun(TestDataType.Relationship, data, out var suite);
 
-            Assert.Equal("Generated Simple Relationship Suite ", suite.Id);
-            Assert.Equal(new[] { "Relationship Hydrants[OBJECTID] / Inspections[HYDRANT_ID] : 1" }, tests);
+            Assert.Equal("Generated Composite Relationship Suite ", suite.Id);
+            Assert.Equal(new[] { "Relationship Mains[OBJECTID] / Inspections[MAIN_ID] : 3" }, tests);
         }
 
         [Fact]
@@ -184,12 +184,15 @@ namespace SelviTix.Tests.Controllers
         }
 
         [Fact]
-        public void DuplicateVertexAndMinimumLength_TestEachLineFeatureClass()
+        public void DuplicateVertexMinimumLengthAndCutback_TestEachLineFeatureClass()
         {
             Assert.Equal(new[] { "DuplicateVertex Mains[] : 2" }, GenerateAndRun(TestDataType.DuplicateVertex, new GeneratorData(), out _));
             var tests = GenerateAndRun(TestDataType.MinimumLength, new MinimumLengthGeneratorData { MinimumLength = 1 }, out var suite);
             Assert.Equal(new[] { "MinimumLength Mains[] : 1" }, tests);
             Assert.Equal(1, ((MinimumLengthTestData)suite.Tests[0]).MinimumLength);
+            tests = GenerateAndRun(TestDataType.Cutback, new CutbackGeneratorData { MinimumAngle = 100 }, out suite);
+            Assert.Equal(new[] { "Cutback Mains[] : 1" }, tests);
+            Assert.Equal(100, ((CutbackTestData)suite.Tests[0]).MinimumAngle);
         }
     }
 }

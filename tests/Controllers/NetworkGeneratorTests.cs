@@ -98,6 +98,18 @@ namespace SelviTix.Tests.Controllers
         }
 
         [Fact]
+        public void DisconnectedEdge_OnAGeometricNetwork_TestsItsEnabledEdges()
+        {
+            var suite = persistor.GenerateSuiteData("Water_Net", TestDataType.DisconnectedEdge, new LhColumn[0], true);
+
+            Assert.Equal("Disconnected Edge Suite - Water_Net", suite.Id);
+            var test = (DisconnectedEdgeTestData)Assert.Single(suite.Tests);
+            Assert.Equal("(WaterMains ENABLED = 1) (Laterals ENABLED = 1)", Filters(test.Filters));
+            Assert.True(test.UseTolerance);
+            Assert.Equal(new[] { "DisconnectedEdge [] : 0" }, Run(suite));
+        }
+
+        [Fact]
         public void DisconnectedEdge_ForAnUnknownDomainNetwork_GivesAnEmptySuite()
         {
             var suite = persistor.GenerateSuiteData(ElectricNetwork, "Gas", TestDataType.DisconnectedEdge, new LhColumn[0], false);

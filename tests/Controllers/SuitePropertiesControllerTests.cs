@@ -57,5 +57,17 @@ namespace SelviTix.Tests.Controllers
             Assert.Equal("Pole heights", Assert.Single(saved).Id);
             Assert.Equal(new[] { "1:HEIGHT > 60", "3:HEIGHT < 5" }, saved[0].Tests.Select(t => t.Id + ":" + t.TableOne.WhereClause));
         }
+
+        [Fact]
+        public void ASuiteNamedLikeOneOfItsTests_IsSaved()
+        {
+            var controller = new SuitePropertiesController(new PropertiesView(), null);
+            controller.Add(Query("Poles", "HEIGHT > 50"));
+
+            controller.Save("1", "The first checks");
+
+            var saved = Assert.Single(((RunSuites)new Serializer().Deserialize(sessionFile, typeof(RunSuites))).Data);
+            Assert.Equal(("1", "1"), (saved.Id, Assert.Single(saved.Tests).Id));
+        }
     }
 }

@@ -1,6 +1,11 @@
+using System.Windows.Forms;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
+using SelviTix.GeoData.RandomSampler;
 using SelviTix.GeoData.RandomSampler.DataAccess;
+using SelviTix.GeoData.RandomSampler.Domain;
+using SelviTix.GeoData.RandomSampler.ViewModels;
+using SelviTix.Tests.Ui;
 using Xunit;
 
 namespace SelviTix.Tests.Sampler
@@ -11,6 +16,123 @@ namespace SelviTix.Tests.Sampler
         public CreateSampleTests()
         {
             SamplerMap.License();
+        }
+
+        [Fact]
+        public void CreateSampleDrawsAbsoluteAndPercentageSamplesOfLayersOrTheirSelectionAndTheChosenOneOpensInTheGrid()
+        {
+            var host = SamplerMap.Open().Started();
+
+            FormDriver.WhenShown<CreateSampleView>(view =>
+            {
+                Assert.Equal(new[] { "Parcels (20)", "Hydrants (12)", "Mains (6)", "Inspections (8)" }, Layers(view).Select(l => l.Description));
+                Tick(view, "Parcels (20)");
+                view.Find<ComboBox>("sampleTypeComboBox").SelectedItem = SampleType.AbsoluteValue;
+                view.Find<NumericUpDown>("sampleValueNumericUpDown").Value = 5;
+                view.Find<ComboBox>("identifierComboBox").SelectedItem = "PARCEL_ID";
+                view.Find<ComboBox>("reviewerComboBox").SelectedItem = "QA Reviewer";
+                FormDriver.WhenShown<ChooseSampleNameView>(name =>
+                {
+                    name.Press("okButton");
+                    name.Find<TextBox>("sampleNameTextBox").Text = "Parcel check";
+                    name.Press("okButton");
+                });
+                view.Press("createButton");
+            });
+            FormDriver.WhenShown<ManageSamplesView>(manage => Open(manage, "Parcel check"));
+            using (var messageBoxes = new MessageBoxes())
+            {
+                host.Command("CreateSampleCommand").OnClick();
+                Assert.Equal(new[] { "Sample name is required." }, messageBoxes.Texts);
+            }
+
+            var parcels = host.Samples().GetSampleByName("Parcel check");
+            Assert.Equal((SampleMethods.Absolute, 5, "PARCEL_ID", "QA Reviewer"),
+                (parcels.Details.SampleMethod, parcels.Details.SampleSize, parcels.Details.CustomColumnName, parcels.Details.Reviewer));
+            var grid = host.ShownGrid();
+            Assert.Equal("Parcel check", grid.Find<Label>("sampleNameLabel").Text);
+            Assert.Equal(5, grid.Find<DataGridView>("sampleGridView").Rows.Count);
+
+            host.Select(host.Layer("Hydrants"), "OBJECTID <= 8");
+            FormDriver.WhenShown<CreateSampleView>(view =>
+            {
+                Tick(view, "Hydrants (12)");
+                view.Find<CheckBox>("perLayerCheckBox").Checked = true;
+                view.Find<RadioButton>("selectedFeaturesRadioButton").Checked = true;
+                view.Find<NumericUpDown>("sampleValueNumericUpDown").Value = 50;
+                FormDriver.WhenShown<ChooseSampleNameView>(name =>
+                {
+                    name.Find<TextBox>("sampleNameTextBox").Text = "Hydrant check";
+                    name.Press("okButton");
+                });
+                view.Press("createButton");
+            });
+            FormDriver.WhenShown<ManageSamplesView>(manage => manage.Close());
+            using (var messageBoxes = new MessageBoxes())
+            {
+                host.Command("CreateSampleCommand").OnClick();
+                Assert.Empty(messageBoxes.Texts);
+            }
+
+            var hydrants = host.Samples().GetSampleByName("Hydrant check_Hydrants");
+            Assert.Equal((SampleMethods.Percentage, SampleSelectionType.SelectedFeatures, 4),
+                (hydrants.Details.SampleMethod, hydrants.Details.SampleSelectionType, hydrants.Details.SampleSize));
+            Assert.All(hydrants.Rows, r => Assert.InRange(r.ObjectId, 1, 8));
+            Assert.Equal("Parcel check", grid.Find<Label>("sampleNameLabel").Text);
+        }
+
+        [Fact]
+        public void TheIdentifierFieldsAreThoseTheTickedLayersShareAndANameInUseIsRefusedAlsoAsAPerLayerName()
+        {
+            var host = SamplerMap.Open().Started();
+            host.CreateSamples(SamplerMap.Details("Check_Hydrants", SampleMethods.Absolute, 2, "ASSET_ID"), "Hydrants");
+
+            using (var view = new CreateSampleView(host.Application))
+            {
+                view.Show();
+                var identifiers = view.Find<ComboBox>("identifierComboBox");
+                Tick(view, "Hydrants (12)");
+                Tick(view, "Mains (6)");
+                Assert.Equal(new[] { "", "OBJECTID", "ASSET_ID" }, identifiers.Items.Cast<string>());
+                Tick(view, "Mains (6)", false);
+                Assert.Equal(new[] { "", "OBJECTID", "ASSET_ID", "PRESSURE" }, identifiers.Items.Cast<string>());
+            }
+
+            using (var messageBoxes = new MessageBoxes())
+            {
+                Assert.Equal("", ChooseName(host, "Check", "Hydrants"));
+                Assert.Equal("Check", ChooseName(host, "Check"));
+                Assert.Equal(new[] { "Sample name is is not unique. Please enter a new one." }, messageBoxes.Texts);
+            }
+        }
+
+        /// <summary>Enters the name in the name dialog and presses OK (then closes it); what the dialog chose.</summary>
+        private static string ChooseName(ArcMap.ArcMapHost host, string name, params string[] layerNames)
+        {
+            using (var view = new ChooseSampleNameView(host.Application, layerNames))
+            {
+                FormDriver.WhenShown<ChooseSampleNameView>(shown =>
+                {
+                    shown.Find<TextBox>("sampleNameTextBox").Text = name;
+                    shown.Press("okButton");
+                    shown.Close();
+                });
+                view.ShowDialog();
+                return view.SelectedSampleName;
+            }
+        }
+
+        private static UiItem<IEsriDatasetDetails>[] Layers(CreateSampleView view) =>
+            view.Find<CheckedListBox>("layersListBox").Items.Cast<UiItem<IEsriDatasetDetails>>().ToArray();
+
+        private static void Tick(CreateSampleView view, string layer, bool ticked = true) =>
+            view.Find<CheckedListBox>("layersListBox").SetItemChecked(Array.FindIndex(Layers(view), l => l.Description == layer), ticked);
+
+        /// <summary>Selects the sample's row in Manage Samples and opens it.</summary>
+        internal static void Open(ManageSamplesView manage, string sampleName)
+        {
+            ManageSamplesTests.Select(manage.Find<DataGridView>("samplesDataGridView"), sampleName);
+            manage.Press("openButton");
         }
 
         [Fact]

@@ -1,4 +1,7 @@
+using System.Windows.Forms;
 using SelviTix.GeoData.RandomSampler.License;
+using SelviTix.GeoData.RandomSampler.UI;
+using SelviTix.Tests.Ui;
 using Xunit;
 
 namespace SelviTix.Tests.Sampler
@@ -32,6 +35,25 @@ namespace SelviTix.Tests.Sampler
                     new[] { "Failed to access Random Sampler Table (GeoDataRandomSamples).  Make sure you have permissions and the table was built correctly using ArcCatalog." },
                     messageBoxes.Texts);
             }
+        }
+
+        [Fact]
+        public void AboutShowsTheAssemblyTheProductAndTheLicencesProductType()
+        {
+            var host = SamplerMap.Open(withSampleTable: false).Started();
+            string text = null;
+
+            FormDriver.WhenShown<SelviTixAboutForm>(about =>
+            {
+                text = about.Find<Label>("aboutLabel").Text;
+                about.Press("okButton");
+            });
+            host.Command("AboutCommand").OnClick();
+
+            Assert.Equal(
+                "SelviTix.GeoData.RandomSampler 1.1.0.0\r\n\r\nSelviTix GIS GeoData Random Sampler\r\nCopyright © SelviTix GIS, Inc. 2017\r\n\r\n"
+                + "Product type: Site\r\nExtension: AboutCommand\r\nActive view: MapClass",
+                text);
         }
     }
 }

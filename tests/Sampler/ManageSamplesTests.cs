@@ -1,7 +1,9 @@
+using System.Windows.Forms;
 using SelviTix.GeoData;
 using SelviTix.GeoData.RandomSampler;
 using SelviTix.GeoData.RandomSampler.DataAccess;
 using SelviTix.GeoData.RandomSampler.ViewModels;
+using SelviTix.Tests.Ui;
 using Xunit;
 
 namespace SelviTix.Tests.Sampler
@@ -9,6 +11,87 @@ namespace SelviTix.Tests.Sampler
     [Collection("Sampler")]
     public class ManageSamplesTests
     {
+        [Fact]
+        public void ManageSamplesListsTheSamplesSetsAReviewerUnlocksExportsAndDeletes()
+        {
+            var host = SamplerMap.Open().Started();
+            host.CreateSamples(SamplerMap.Details("Parcel check", SampleMethods.Absolute, 3, "PARCEL_ID"), "Parcels");
+            host.CreateSamples(SamplerMap.Details("Zone check", SampleMethods.Absolute, 2, "ZONE"), "Parcels");
+            host.Samples().TryLock(host.Samples().GetSampleByName("Parcel check").Details);
+            string folder = Path.GetDirectoryName(host.GdbPath);
+            string[] listed = null, fields = null;
+
+            FormDriver.WhenShown<ManageSamplesView>(manage =>
+            {
+                var samples = manage.Find<DataGridView>("samplesDataGridView");
+                listed = Names(samples);
+                Select(samples, "Parcel check");
+                manage.Press("unlockButton");
+                samples.CurrentCell = samples.Rows[0].Cells["ReviewerColumn"];
+                samples.BeginEdit(false);
+                ((ComboBox)samples.EditingControl).SelectedItem = "GIS Analyst";
+                samples.EndEdit();
+                manage.Press("applyButton");
+
+                // Each export is chosen from the list and the list set back to its blank entry, as the user does: the
+                // list keeps its position per list of entries, and a new row selection rebinds it.
+                var export = manage.Find<ComboBox>("exportComboBox");
+                using (new SaveDialogs(folder))
+                {
+                    Select(samples, "Parcel check");
+                    export.SelectedItem = Settings.Default.ExportBasic;
+                    export.SelectedIndex = 0;
+                    Select(samples, "Parcel check", "Zone check");
+                    FormDriver.WhenShown<SelectFieldsView>(selectFields =>
+                    {
+                        var list = selectFields.Find<CheckedListBox>("fieldsListBox");
+                        fields = list.Items.Cast<string>().ToArray();
+                        list.SetItemChecked(list.Items.IndexOf("OWNER"), true);
+                        selectFields.Press("okButton");
+                    });
+                    export.SelectedItem = Settings.Default.ExportAdvanced;
+                    export.SelectedIndex = 0;
+                    export.SelectedItem = Settings.Default.ExportManagementView;
+                    export.SelectedIndex = 0;
+                }
+
+                Select(samples, "Zone check");
+                manage.Press("deleteButton");
+                Assert.Equal(new[] { "Parcel check" }, Names(samples));
+                manage.Close();
+            });
+            using (var messageBoxes = new MessageBoxes())
+            {
+                host.Command("ManageSamplesCommand").OnClick();
+                Assert.Equal(
+                    new[] { "Confirm that you wish to unlock the sample(s) in the database.", "Confirm that you wish to delete the sample(s) from the database." },
+                    messageBoxes.Texts);
+            }
+
+            Assert.Equal(new[] { "Parcel check", "Zone check" }, listed);
+            var parcelCheck = host.Samples().GetSampleByName("Parcel check").Details;
+            Assert.Equal(("GIS Analyst", false), (parcelCheck.Reviewer, parcelCheck.IsLocked));
+            Assert.True(host.Samples().IsSampleNameUnique("Zone check"));
+            Assert.Equal(4, File.ReadAllLines(Path.Combine(folder, "Parcel check.csv")).Length);
+            Assert.True(File.Exists(Path.Combine(folder, "Parcel check_ErrorDetails.csv")));
+            Assert.Contains("OWNER", fields);
+            var aggregate = File.ReadAllLines(Path.Combine(folder, "Random Sampler Aggregate Export.csv"));
+            Assert.EndsWith(",Object ID,OWNER", aggregate[0]);
+            Assert.Equal(6, aggregate.Length);
+            Assert.Equal(3, File.ReadAllLines(Path.Combine(folder, "ManagementViewExport.csv")).Length);
+        }
+
+        private static string[] Names(DataGridView samples) =>
+            samples.Rows.Cast<DataGridViewRow>().Select(r => ((SampleDetailsViewObject)r.DataBoundItem).SampleName).ToArray();
+
+        /// <summary>Selects the rows of the named samples, as a click (with Ctrl for more) does.</summary>
+        internal static void Select(DataGridView samples, params string[] sampleNames)
+        {
+            samples.ClearSelection();
+            foreach (DataGridViewRow row in samples.Rows)
+                row.Selected = sampleNames.Contains(((SampleDetailsViewObject)row.DataBoundItem).SampleName);
+        }
+
         [Fact]
         public void ManageSamplesLoadsTheSamplesSavesAReviewerUnlocksAndDeletesButLeavesAnotherUsersLock()
         {

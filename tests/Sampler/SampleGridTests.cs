@@ -1,8 +1,12 @@
 using System.Data;
+using System.Reflection;
+using System.Windows.Forms;
+using SelviTix.GeoData.RandomSampler;
 using SelviTix.GeoData.RandomSampler.DataAccess;
 using SelviTix.GeoData.RandomSampler.Domain;
 using SelviTix.GeoData.RandomSampler.Esri;
 using SelviTix.GeoData.RandomSampler.ViewModels;
+using SelviTix.Tests.Ui;
 using Xunit;
 
 namespace SelviTix.Tests.Sampler
@@ -10,6 +14,101 @@ namespace SelviTix.Tests.Sampler
     [Collection("Sampler")]
     public class SampleGridTests
     {
+        [Fact]
+        public void InTheGridRowsAreMarkedVisitedAndGivenErrorsAndAfterSavingTheyAreThereWhenTheSampleIsOpenedAgain()
+        {
+            var host = SamplerMap.Open().Started();
+            host.CreateSamples(SamplerMap.Details("Hydrant review", SampleMethods.Absolute, 3, "ASSET_ID"), "Hydrants");
+            var grid = OpenInGrid(host, "Hydrant review");
+            var rows = grid.Find<DataGridView>("sampleGridView");
+
+            Click(rows, 0, "visitedColumn", true);
+            rows.CurrentCell = rows.Rows[1].Cells["commentsColumn"];
+            grid.Press("showErrorsButton");
+            var errors = grid.Find<DataGridView>("errorsGridView");
+            errors.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Add Error").PerformClick();
+            errors.Rows[0].Cells["CommentColumn"].Value = "No cap on the outlet";
+            Assert.Equal(("2", "1"), (grid.Find<Label>("visitedLabel").Text, grid.Find<Label>("errorsLabel").Text));
+            using (var messageBoxes = new MessageBoxes())
+            {
+                grid.Press("saveButton");
+                grid.OnDestroy();
+                Assert.Empty(messageBoxes.Texts);
+            }
+
+            var reopened = OpenInGrid(SamplerMap.Open(gdbPath: host.GdbPath).Started(), "Hydrant review");
+            rows = reopened.Find<DataGridView>("sampleGridView");
+            Assert.Equal(new object[] { true, true, false }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["visitedColumn"].Value));
+            Assert.Equal(new object[] { 0, 1, 0 }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ErrorsCountColumn"].Value));
+            Assert.Equal(Environment.UserName, rows.Rows[0].Cells["userIdColumn"].Value);
+            rows.CurrentCell = rows.Rows[1].Cells["commentsColumn"];
+            reopened.Press("showErrorsButton");
+            errors = reopened.Find<DataGridView>("errorsGridView");
+            Assert.Equal(("Attribute", "No cap on the outlet"), ((string)errors.Rows[0].Cells["ErrorTypeColumn"].Value, (string)errors.Rows[0].Cells["CommentColumn"].Value));
+        }
+
+        [Fact]
+        public void TheGridFollowsAndSetsTheMapSelectionFiltersItsRowsAndAsksToSaveChangesWhenClosed()
+        {
+            var host = SamplerMap.Open().Started();
+            host.CreateSamples(SamplerMap.Details("Hydrant review", SampleMethods.Absolute, 4, "ASSET_ID"), "Hydrants");
+            var grid = OpenInGrid(host, "Hydrant review");
+            var rows = grid.Find<DataGridView>("sampleGridView");
+            int[] oids = rows.Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells["objectIdColumn"].Value).ToArray();
+            var hydrants = host.Layer("Hydrants");
+
+            rows.CurrentCell = rows.Rows[2].Cells["commentsColumn"];
+            Assert.Equal(new[] { oids[2] }, Selected(hydrants));
+            grid.Press("selectFeatureButton");
+            Assert.Equal(oids, Selected(hydrants).OrderBy(oid => oid));
+            host.Select(hydrants, "OBJECTID = " + oids[3]);
+            grid.Press("syncButton");
+            Assert.Equal(3, rows.CurrentCell.RowIndex);
+
+            Click(rows, 1, "visitedColumn", true);
+            var filter = grid.Find<ComboBox>("filterComboBox");
+            filter.SelectedIndex = 2;
+            Assert.Equal(new[] { oids[1] }, rows.Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells["objectIdColumn"].Value));
+            filter.SelectedIndex = 1;
+            Assert.Equal(3, rows.Rows.Count);
+
+            using (var messageBoxes = new MessageBoxes(DialogResult.Yes))
+            {
+                grid.OnDestroy();
+                Assert.Equal(new[] { "Changes have been made to the sample. Do want to save the changes?" }, messageBoxes.Texts);
+            }
+            var saved = host.Samples().GetSampleByName("Hydrant review");
+            Assert.Equal((1, false), (saved.Details.VisitedCount, saved.Details.IsLocked));
+        }
+
+        private static int[] Selected(ESRI.ArcGIS.Carto.IFeatureLayer layer)
+        {
+            var ids = ((ESRI.ArcGIS.Carto.IFeatureSelection)layer).SelectionSet.IDs;
+            var selected = new List<int>();
+            for (int oid = ids.Next(); oid != -1; oid = ids.Next())
+                selected.Add(oid);
+            return selected.ToArray();
+        }
+
+        /// <summary>Opens the sample from Manage Samples; the grid window comes up docked with it.</summary>
+        private static RandomSampleGridForm OpenInGrid(ArcMap.ArcMapHost host, string sampleName)
+        {
+            FormDriver.WhenShown<ManageSamplesView>(manage => CreateSampleTests.Open(manage, sampleName));
+            host.Command("ManageSamplesCommand").OnClick();
+            return host.ShownGrid();
+        }
+
+        /// <summary>A click on a check box cell: the cell, in edit, takes the new value and the grid reports the click.</summary>
+        private static void Click(DataGridView rows, int row, string column, bool value)
+        {
+            var cell = rows.Rows[row].Cells[column];
+            rows.CurrentCell = cell;
+            rows.BeginEdit(false);
+            ((IDataGridViewEditingCell)cell).EditingCellFormattedValue = value;
+            typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(rows, new object[] { new DataGridViewCellEventArgs(cell.ColumnIndex, row) });
+        }
+
         [Fact]
         public void TheGridLoadsASampleLockedForTheUserAndSavesVisitsCommentsAndErrors()
         {

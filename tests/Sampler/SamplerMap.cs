@@ -2,6 +2,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using ArcMap;
 using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.SystemUI;
 using SelviTix.GeoData.RandomSampler;
 using SelviTix.GeoData.RandomSampler.DataAccess;
 using SelviTix.GeoData.RandomSampler.Domain;
@@ -26,14 +28,42 @@ namespace SelviTix.Tests.Sampler
     /// </summary>
     internal static class SamplerMap
     {
-        internal static ArcMapHost Open(bool withSampleTable = true)
+        /// <summary>A new map on a new .gdb, or on the given one (as a new ArcMap session).</summary>
+        internal static ArcMapHost Open(bool withSampleTable = true, string gdbPath = null)
         {
-            var host = new ArcMapHost(TestGdb.Create("../Sampler/sampler.sql", "sampler"), new[] { typeof(ProductManager).Assembly });
-            if (withSampleTable)
+            var host = new ArcMapHost(gdbPath ?? TestGdb.Create("../Sampler/sampler.sql", "sampler"), new[] { typeof(ProductManager).Assembly });
+            if (withSampleTable && gdbPath == null)
             {
                 GdrsTableFactory.CreateNewTable(host.Workspace);
             }
+            // Each test's host stands for a new ArcMap process, which has its own sample grid window and makes its own
+            // attempt to register the licence.
+            typeof(UiManager).GetField("sampleGridDockableWindow", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(KeyManager).GetField("hasRegistered", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(KeyManager.Instance, false);
             return host;
+        }
+
+        /// <summary>Starts ArcMap with the extension (its key manager's refusal answered), then licenses.</summary>
+        internal static ArcMapHost Started(this ArcMapHost host)
+        {
+            using (new MessageBoxes())
+            {
+                host.Start();
+            }
+            License();
+            return host;
+        }
+
+        /// <summary>The command on the Random Sampler menu whose ProgId ends in the name.</summary>
+        internal static ICommand Command(this ArcMapHost host, string name) =>
+            host.Menus.Single().Items.Single(i => i.ProgId.EndsWith("." + name)).Command;
+
+        /// <summary>The sample grid dockable window when it is to be shown, shown as the host's dock shows it.</summary>
+        internal static RandomSampleGridForm ShownGrid(this ArcMapHost host)
+        {
+            var grid = host.Application.DockableWindows.OfType<DockableWindowClass>().Where(w => w.Visible).Select(w => w.UserData).OfType<RandomSampleGridForm>().SingleOrDefault();
+            grid?.Show();
+            return grid;
         }
 
         /// <summary>What a registered site licence sets (the key service refuses here, so tests set it).</summary>
@@ -82,6 +112,34 @@ namespace SelviTix.Tests.Sampler
 
         internal static SampleRepository Samples(this ArcMapHost host) =>
             new SampleRepository(new RandomSamplerWorkspaceFactory().Create(host.Application));
+    }
+
+    /// <summary>
+    /// Answers the save dialogs (Mono's file dialog form) shown while it is in use: keeps the suggested file name, in
+    /// the given folder.
+    /// </summary>
+    internal sealed class SaveDialogs : IDisposable
+    {
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+        private readonly HashSet<Form> answered = new HashSet<Form>();
+
+        internal SaveDialogs(string folder)
+        {
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm" && !answered.Contains(f));
+                var save = dialog?.Controls.OfType<Button>().SingleOrDefault(b => b.Text == "Save");
+                if (save == null)
+                    return;
+                var name = dialog.Controls.OfType<ComboBox>().Single(c => c.Text.EndsWith(".csv"));
+                name.Text = Path.Combine(folder, name.Text);
+                answered.Add(dialog);
+                save.PerformClick();
+            };
+            timer.Start();
+        }
+
+        public void Dispose() => timer.Dispose();
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Common;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
@@ -37,6 +38,11 @@ namespace SelviTix.Tests.Ui
             var editor = new TestPropertiesForm(type, test);
             editor.Show();
             return editor;
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(child => Descendants(child).Prepend(child));
         }
 
         private static void SelectText(ComboBox box, string text)
@@ -113,6 +119,29 @@ namespace SelviTix.Tests.Ui
                 editor.Find<TextBox>("txtMinimumAngle").Text = "35";
                 Assert.True(editor.RunControl.IsValid);
                 Assert.Equal(35, ((CutbackTestData)editor.RunControl.Data).MinimumAngle);
+            }
+        }
+
+        /// <summary>
+        /// Each list offers the classes whose geometry its test reads: lines for duplicate vertices,
+        /// points for the junctions of connectivity tests, both for the filters.
+        /// </summary>
+        [Theory]
+        [InlineData(TestDataType.DuplicateVertex, "featureClassComboBox", new[] { "Lines" })]
+        [InlineData(TestDataType.UNConnectivity, "junctionFeatureClassComboBox", new[] { "Poles" })]
+        [InlineData(TestDataType.Intersect, "featureClassColumn", new[] { "Lines", "Poles" })]
+        [InlineData(TestDataType.DisconnectedEdge, "featureClassColumn", new[] { "Lines", "Poles" })]
+        public void FeatureClassListsOfferTheClassesTheirTestReads(TestDataType type, string list, string[] offered)
+        {
+            using (var editor = Editor(type))
+            {
+                var box = editor.Controls.Find(list, true).OfType<ComboBox>().SingleOrDefault();
+                var items = box != null
+                    ? box.Items.Cast<object>().Select(box.GetItemText)
+                    : ((IEnumerable<LhFeatureClass>)Descendants(editor.RunControl).OfType<DataGridView>()
+                        .Select(grid => grid.Columns[list]).OfType<DataGridViewComboBoxColumn>().Single().DataSource).Select(fc => fc.Name);
+
+                Assert.Equal(offered, items);
             }
         }
 

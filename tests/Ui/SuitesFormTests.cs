@@ -253,6 +253,32 @@ namespace SelviTix.Tests.Ui
         }
 
         [Fact]
+        public void GeometricNetworkTestsAreGeneratedForTheNetworkTheWizardOffers()
+        {
+            string networkGdb = TestGdb.Create("../Controllers/network.sql", "network");
+            SessionManager.Instance.GeodatabaseManager.Connect(networkGdb, "");
+            string offered = null;
+            FormDriver.WhenShown<GenerateWizardForm>(wizard =>
+            {
+                var types = wizard.Find<ListBox>("testTypeListBox");
+                types.SelectedItem = types.Items.Cast<LhListItem>().Single(i => (TestDataType)i.LhValue == TestDataType.JunctionToEdge);
+                wizard.Press("nextButton");
+                offered = wizard.Find<TextBox>("valueTextBox").Text;
+                wizard.Press("finishButton");
+            });
+            // Events left by the forms of earlier tests are handled first, or the wizard's own loop
+            // takes them and closes at once.
+            Application.DoEvents();
+            ToolClick("generateButton");
+
+            Assert.Equal("Water_Net", offered);
+            var generated = form.Controller.ListOfSuites.Single();
+            Assert.Equal("Geometric Network Connectivity Suite (Junction - Edge) - Water_Net", generated.Id);
+            Assert.All(generated.Tests, t => Assert.Equal(TestDataType.JunctionToEdge, t.TestDataType));
+            Directory.Delete(Path.GetDirectoryName(networkGdb), true);
+        }
+
+        [Fact]
         public void WizardStepsEnableBackNextAndFinishAndCheckTheOptions()
         {
             Connect();

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using SelviTix.GeoData.RandomSampler.ViewModels;
 using SelviTix.GeoData.RandomSampler.Util;
@@ -64,6 +65,9 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
                 SetFilterRowIdFilter(Guid.Empty);
 
                 errorsBindingSource.DataSource = value;
+                // Mono's DataGridView binds its columns to the table's fields only when its own data source is set.
+                errorsGridView.DataSource = null;
+                errorsGridView.DataSource = errorsBindingSource;
 
                 if (ErrorsLoadCompleted != null)
                 {
@@ -158,7 +162,8 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
         private void ErrorsListChangedHandler(object sender, ListChangedEventArgs e)
         {
             // errorsBindingSource.Count is the filtered count, so it is the number of errors for
-            // this sample row only.
+            // this sample row only. The grid's row for new records is left out: Mono's DataGridView
+            // adds it to the list at once (.NET when the user enters it) before it holds an error.
             if (!loadingSampleErrors)
             {
                 if (ErrorsUpdated != null)
@@ -168,7 +173,7 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
                         Data = new ErrorUpdateData()
                         {
                             SampleRowGuid = sampleRowId,
-                            ErrorsCount = errorsBindingSource.Count
+                            ErrorsCount = errorsBindingSource.Count - (errorsBindingSource.List.Cast<DataRowView>().Any(row => row.IsNew) ? 1 : 0)
                         }
                     });
                 }

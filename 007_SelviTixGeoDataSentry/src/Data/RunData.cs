@@ -141,12 +141,14 @@ public abstract class RunData
     }
 
     /// <summary>
-    /// Equality and hash use only Id, so two instances still at the default "0" are equal.
+    /// Equality and hash use only Id within one type, so two instances still at the default "0"
+    /// are equal; a suite never equals one of its tests, which the XML writer would take for a
+    /// circular reference.
     /// </summary>
     public override bool Equals(object obj)
     {
         bool result = false;
-        if (obj is RunData)
+        if (obj is RunData && obj.GetType() == GetType())
         {
             RunData runData = obj as RunData;
             if (id == runData.id)

@@ -10,9 +10,9 @@ namespace SelviTix.GeoData.Sentry.Reports
     /// </summary>
     public class OverlapParametersFactory : ReportParametersFactory
     {
-        private readonly OverlapData data;
+        private readonly LineToLineData data;
 
-        public OverlapParametersFactory(OverlapData data)
+        public OverlapParametersFactory(LineToLineData data)
         {
             this.data = data;
         }

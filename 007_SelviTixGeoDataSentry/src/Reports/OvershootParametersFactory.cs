@@ -1,37 +1,17 @@
-using System.Collections.Generic;
-using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Data.Connectivity;
 
 namespace SelviTix.GeoData.Sentry.Reports
 {
     /// <summary>
-    /// Report parameters and summary details for an overshoot test: the line ends of TableOne that stop short of or pass a line of TableTwo
-    /// (TableOne itself when there is no TableTwo) within the gap tolerance.
+    /// Report parameters and summary details for an overshoot test: the line ends of TableOne that stop short of or
+    /// pass a line of TableTwo (TableOne itself when there is no TableTwo) within the gap tolerance; reported as an
+    /// overlap test is.
     /// </summary>
-    public class OvershootParametersFactory : ReportParametersFactory
+    public class OvershootParametersFactory : OverlapParametersFactory
     {
-        private readonly OvershootData data;
-
         public OvershootParametersFactory(OvershootData data)
+            : base(data)
         {
-            this.data = data;
-        }
-
-        public override ReportParameter[] CreateReportParameters()
-        {
-            return new List<ReportParameter>
-            {
-                new ReportParameter("Feature Class", data.TableOne.Name),
-                new ReportParameter("Compared Feature Class", (data.TableTwo ?? data.TableOne).Name),
-                new ReportParameter("Gap Tolerance", data.GapTolerance),
-                AddReferenceColumns(data)
-            }.ToArray();
-        }
-
-        public override SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase)
-        {
-            geodatabase.GetTestInfo(data.TableOne.Name, out string dataset, out string netName);
-            return new SummaryInfo(dataset, netName, data.TableOne.Name, "");
         }
     }
 }

@@ -70,7 +70,7 @@ namespace ArcGIS.Core.Data
             var domain = Info.XMin.HasValue
                 ? new Nts.Envelope(Info.XMin.Value, Info.XMax.Value, Info.YMin.Value, Info.YMax.Value)
                 : new Nts.Envelope(-1e9, 1e9, -1e9, 1e9);
-            return new SpatialReference(Info.WKID ?? 0, Info.XYTolerance ?? 0.001,
+            return new SpatialReference(Info.XYTolerance ?? 0.001,
                 EnvelopeBuilderEx.CreateEnvelope(domain.MinX, domain.MinY, domain.MaxX, domain.MaxY));
         }
 

@@ -28,7 +28,7 @@ namespace ArcGIS.Core.Data
         public Uri Path { get; }
     }
 
-    public enum EnterpriseDatabaseType { Unknown, Oracle, SQLServer, PostgreSQL }
+    public enum EnterpriseDatabaseType { Oracle, SQLServer }
 
     public sealed class DatabaseConnectionProperties : Connector
     {

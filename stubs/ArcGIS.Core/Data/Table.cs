@@ -10,7 +10,7 @@ using Nts = NetTopologySuite.Geometries;
 
 namespace ArcGIS.Core.Data
 {
-    public enum DatasetType { Unknown, Table, FeatureClass, FeatureDataset, RelationshipClass, UtilityNetwork }
+    public enum DatasetType { Table, FeatureClass, FeatureDataset, RelationshipClass, UtilityNetwork }
 
     public abstract class Dataset : IDisposable
     {
@@ -196,9 +196,9 @@ namespace ArcGIS.Core.Data
         public void Dispose() => rows.Dispose();
     }
 
-    public enum SelectionType { ObjectID, GlobalID }
+    public enum SelectionType { ObjectID }
 
-    public enum SelectionOption { Normal, Empty, OnlyOne }
+    public enum SelectionOption { Normal }
 
     public sealed class Selection
     {
@@ -239,9 +239,9 @@ namespace ArcGIS.Core.Data
         public IReadOnlyList<long> ObjectIDs { get; set; }
     }
 
-    public enum SpatialRelationship { Undefined, Intersects, EnvelopeIntersects, Touches, Overlaps, Crosses, Within, Contains }
+    public enum SpatialRelationship { Undefined, Intersects, Touches }
 
-    public enum SearchOrder { Spatial, Attribute }
+    public enum SearchOrder { Attribute }
 
     public class SpatialQueryFilter : QueryFilter
     {
@@ -264,8 +264,6 @@ namespace ArcGIS.Core.Data
             {
                 case SpatialRelationship.Intersects:
                     return a.IsWithinDistance(b, tolerance);
-                case SpatialRelationship.EnvelopeIntersects:
-                    return a.EnvelopeInternal.Intersects(b.EnvelopeInternal);
                 case SpatialRelationship.Touches:
                     // Boundaries meet (an end point lies on the other geometry) and the interiors do not cross.
                     return a.IsWithinDistance(b, tolerance) &&

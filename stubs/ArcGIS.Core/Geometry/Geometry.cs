@@ -46,14 +46,11 @@ namespace ArcGIS.Core.Geometry
 
     public sealed class SpatialReference
     {
-        internal SpatialReference(int wkid, double xyTolerance, Envelope domain)
+        internal SpatialReference(double xyTolerance, Envelope domain)
         {
-            Wkid = wkid;
             XYTolerance = xyTolerance;
             Domain = domain;
         }
-
-        public int Wkid { get; }
 
         public double XYTolerance { get; }
 
@@ -283,7 +280,7 @@ namespace ArcGIS.Core.Geometry
 
         /// <summary>
         /// Points: not empty. Polylines: no segment shorter than the XY tolerance (self-crossings are allowed).
-        /// Polygons: NetTopologySuite's validity (closed, non-crossing rings) and no part shorter than the tolerance.
+        /// Polygons: NetTopologySuite's validity (closed, non-crossing rings) and an area above zero.
         /// </summary>
         public bool IsSimpleAsFeature(Geometry geometry)
         {

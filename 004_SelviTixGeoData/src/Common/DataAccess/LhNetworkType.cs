@@ -9,11 +9,12 @@ namespace SelviTix.GeoData.Common.DataAccess
         Edge,
         Junction,
         Anno,
-        Simple,
-        Utility,
-        PolygonNetwork,
-        Topology,
-        // Polyline classes, which are classed as edges.
+        // Names the generators and run controls filter on, each standing for the geometry its
+        // tests read: polyline classes (edges) or, for Topology, point classes (junctions).
+        Simple = Edge,
+        Utility = Edge,
+        PolygonNetwork = Edge,
+        Topology = Junction,
         Line = Edge,
         LineFeatureClass = Edge
     }

@@ -37,8 +37,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 			foreach (KeyValuePair<string, LhFeatureClass> featureClassDef in gdb.FeatureClasses)
 			{
 				var name = featureClassDef.Value.Name;
-				// Only utility network feature classes get a cutback test; all other classes are
-				// skipped.
+				// Only line (edge) classes get a cutback test; all other classes are skipped.
 				if (featureClassDef.Value.NetworkType == LhNetworkType.Utility)
 					AddCutbackFromFeatureClass(name, dataTests, minLength);
 			}

@@ -7,6 +7,7 @@ using SelviTix.GeoData.Sentry.Controllers;
 using SelviTix.GeoData.Sentry.Controllers.Generators;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
+using SelviTix.GeoData.Sentry.GDBDefinition;
 using SelviTix.GeoData.Sentry.Ui.Util;
 
 namespace SelviTix.GeoData.Sentry.Ui
@@ -18,8 +19,7 @@ namespace SelviTix.GeoData.Sentry.Ui
     public partial class GenerateWizardForm : Form, IGenerateWizardView
     {
         /// <summary>
-        /// The test types a suite can be generated for (geometric network types are left out:
-        /// ArcGIS Pro has no geometric networks).
+        /// The test types a suite can be generated for.
         /// </summary>
         private static readonly TestDataType[] GeneratedTypes =
         {
@@ -27,7 +27,7 @@ namespace SelviTix.GeoData.Sentry.Ui
             TestDataType.DisconnectedEdge, TestDataType.Duplicate, TestDataType.DuplicateVertex, TestDataType.Geometry,
             TestDataType.MinimumLength, TestDataType.NonStandardValues, TestDataType.Null, TestDataType.Relationship,
             TestDataType.SingleValue, TestDataType.Subtype, TestDataType.SubtypeDependency, TestDataType.UNConnectivity,
-            TestDataType.UniqueMultipleColumn
+            TestDataType.UniqueMultipleColumn, TestDataType.JunctionToEdge, TestDataType.EdgeToEdgeWithFilters
         };
 
         private readonly SuitesController suitesController;
@@ -90,10 +90,19 @@ namespace SelviTix.GeoData.Sentry.Ui
             browseTsvButton.Visible = type == TestDataType.CustomQuery;
             if (type == TestDataType.Cutback && valueTextBox.Text.Length == 0)
                 valueTextBox.Text = "20";
+            if (IsGeometricNetworkType(type) && valueTextBox.Text.Length == 0)
+                valueTextBox.Text = SessionManager.Instance.GeodatabaseManager.Db
+                    .GetDatasetsOfType(GDBDefinitionManager.GeometricNetworkType).FirstOrDefault() ?? string.Empty;
             nullChecksPanel.Visible = type == TestDataType.Null;
             relationshipPanel.Visible = type == TestDataType.Relationship;
-            useToleranceCheckBox.Visible = type == TestDataType.UNConnectivity || type == TestDataType.DisconnectedEdge;
+            useToleranceCheckBox.Visible = type == TestDataType.UNConnectivity || type == TestDataType.DisconnectedEdge
+                || IsGeometricNetworkType(type);
             errorLabel.Text = string.Empty;
+        }
+
+        private static bool IsGeometricNetworkType(TestDataType type)
+        {
+            return type == TestDataType.JunctionToEdge || type == TestDataType.EdgeToEdgeWithFilters;
         }
 
         private static string ValueLabel(TestDataType type)
@@ -105,6 +114,8 @@ namespace SelviTix.GeoData.Sentry.Ui
                 case TestDataType.MinimumLength: return "Minimum length:";
                 case TestDataType.Cutback: return "Minimum angle:";
                 case TestDataType.CustomQuery: return "TSV file:";
+                case TestDataType.JunctionToEdge:
+                case TestDataType.EdgeToEdgeWithFilters: return "Geometric network:";
                 default: return string.Empty;
             }
         }
@@ -175,11 +186,22 @@ namespace SelviTix.GeoData.Sentry.Ui
 
         /// <summary>
         /// Generates the suite, asking for the utility network or the unique columns where the type
-        /// needs them; null when a choice was cancelled or a value is invalid.
+        /// needs them, and taking the geometric network from step 2; null when a choice was
+        /// cancelled or a value is invalid.
         /// </summary>
         private SuiteRunData GenerateSuite(TestDataType type)
         {
             var locators = SelectedColumns(locatorColumnsListBox);
+            if (IsGeometricNetworkType(type))
+            {
+                var network = valueTextBox.Text.Trim();
+                if (network.Length == 0)
+                {
+                    Invalid("Please enter a geometric network.");
+                    return null;
+                }
+                return suitesController.GenerateSuiteData(network, type, locators, useToleranceCheckBox.Checked);
+            }
             if (type == TestDataType.UNConnectivity || type == TestDataType.DisconnectedEdge)
             {
                 using (var dialog = new SelectNetworkDialog(useToleranceCheckBox.Checked))

@@ -115,9 +115,9 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 
         private void PopulateDropDowns(IPrireBexbase gdb)
         {
-            // The junction list offers Simple network classes, and the line and filter lists offer
-            // Edge classes.
-            UiUtil.PopulateDropDown(junctionFeatureClassComboBox, gdb.FeatureClasses, LhNetworkType.Simple);
+            // The junction list offers Junction classes, and the line and filter lists offer Edge
+            // classes.
+            UiUtil.PopulateDropDown(junctionFeatureClassComboBox, gdb.FeatureClasses, LhNetworkType.Junction);
 
             UiUtil.PopulateDropDownText(cboLineFeatureClasses, gdb.FeatureClasses, false, LhNetworkType.Edge);
 
