@@ -125,28 +125,16 @@ namespace GdbStorage
     {
         public const string DataFileName = "gdb.sqlite";
 
-        private const string Schema = @"
-CREATE TABLE IF NOT EXISTS GDB_Datasets (ID INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE COLLATE NOCASE,
-  Kind TEXT NOT NULL DEFAULT 'Table', FeatureDataset TEXT COLLATE NOCASE, Alias TEXT, OIDField TEXT, GlobalIDField TEXT,
-  ShapeField TEXT, ShapeType TEXT, SubtypeField TEXT, DefaultSubtype INTEGER, WKID INTEGER, XYTolerance REAL,
-  XMin REAL, YMin REAL, XMax REAL, YMax REAL);
-CREATE TABLE IF NOT EXISTS GDB_Fields (Dataset TEXT NOT NULL COLLATE NOCASE, Position INTEGER NOT NULL, Name TEXT NOT NULL COLLATE NOCASE,
-  Type TEXT NOT NULL, Alias TEXT, Length INTEGER, Nullable INTEGER NOT NULL DEFAULT 1, Domain TEXT COLLATE NOCASE,
-  PRIMARY KEY (Dataset, Name));
-CREATE TABLE IF NOT EXISTS GDB_Subtypes (Dataset TEXT NOT NULL COLLATE NOCASE, Code INTEGER NOT NULL, Name TEXT NOT NULL,
-  PRIMARY KEY (Dataset, Code));
-CREATE TABLE IF NOT EXISTS GDB_SubtypeDomains (Dataset TEXT NOT NULL COLLATE NOCASE, SubtypeCode INTEGER NOT NULL,
-  Field TEXT NOT NULL COLLATE NOCASE, Domain TEXT COLLATE NOCASE, PRIMARY KEY (Dataset, SubtypeCode, Field));
-CREATE TABLE IF NOT EXISTS GDB_Domains (Name TEXT PRIMARY KEY COLLATE NOCASE, Kind TEXT NOT NULL, FieldType TEXT NOT NULL,
-  Description TEXT, MinValue, MaxValue);
-CREATE TABLE IF NOT EXISTS GDB_CodedValues (Domain TEXT NOT NULL COLLATE NOCASE, Position INTEGER, Code NOT NULL, Name TEXT NOT NULL);
-CREATE TABLE IF NOT EXISTS GDB_RelationshipClasses (ID INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE COLLATE NOCASE,
-  FeatureDataset TEXT COLLATE NOCASE, OriginClass TEXT COLLATE NOCASE, DestinationClass TEXT COLLATE NOCASE,
-  OriginPrimaryKey TEXT, OriginForeignKey TEXT, DestinationPrimaryKey TEXT, DestinationForeignKey TEXT,
-  Cardinality TEXT, IsComposite INTEGER NOT NULL DEFAULT 0, IsAttachment INTEGER NOT NULL DEFAULT 0,
-  IsAttributed INTEGER NOT NULL DEFAULT 0, ForwardLabel TEXT, BackwardLabel TEXT);
-CREATE TABLE IF NOT EXISTS GDB_Items (ObjectID INTEGER PRIMARY KEY, Name TEXT NOT NULL COLLATE NOCASE,
-  Type TEXT NOT NULL COLLATE NOCASE, Definition TEXT, UNIQUE (Name, Type));";
+        private static readonly string Schema = ReadSchema();
+
+        private static string ReadSchema()
+        {
+            using (var stream = typeof(GdbStore).Assembly.GetManifestResourceStream("GdbStorage.schema.sql"))
+            using (var reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
+        }
 
         private static readonly object InitLock = new();
         private static bool initialized;
