@@ -259,7 +259,8 @@ namespace SelviTix.GeoData.RandomSampler {
       // Stores the bound object itself, so Apply sends the row's values as they are at that
       // moment.
       dirtySamples[item.SampleName] = item.SampleDetails;
-      // Mono's DataGridView never raises CurrentCellDirtyStateChanged, so the recorded edit enables Reset and Apply too.
+      // Mono's DataGridView never raises CurrentCellDirtyStateChanged, so the recorded edit enables Reset and
+      // Apply too.
       Dirty = true;
     }
 

@@ -27,7 +27,7 @@ namespace ArcMap
         {
             this.host = host;
             Text = "ArcMap (stand-in) - " + host.GdbPath;
-            Size = new Size(1100, 760);
+            Size = new Size(1440, 800);
 
             var selectButton = new Button { Text = "Select", AutoSize = true };
             selectButton.Click += SelectClick;
@@ -46,8 +46,8 @@ namespace ArcMap
             mapLabel.Text = "Map of " + host.GdbPath + "\r\n(layers are listed on the left; nothing is drawn)";
 
             Controls.Add(mapLabel);
-            Controls.Add(dock);
             Controls.Add(contents);
+            Controls.Add(dock);
             Controls.Add(selectionBar);
             Controls.Add(menuStrip);
             Controls.Add(statusStrip);

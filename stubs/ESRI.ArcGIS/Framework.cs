@@ -1,8 +1,9 @@
 // Stand-in for the ArcObjects application framework (ESRI.ArcGIS.ADF, Framework, ArcMapUI, Catalog, CatalogUI).
 // COM category registration does nothing here (there is no COM registry to write to). The application shell classes
 // are plain bookkeeping of the host's part: its extensions, the document with its map and command bars, dockable
-// windows and the catalog selection. Showing, docking and drawing belong to the host program. (The Editor interfaces
-// are declared in Interfaces/Framework.vb; the project only reads the editor from the host, which has none.)
+// windows, the running application (AppRef) and the catalog selection. Showing, docking and drawing belong to the
+// host program. (The Editor interfaces are declared in Interfaces/Framework.vb; the project only reads the editor
+// from the host, which has none.)
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,28 +1,7 @@
 -- Example and test data of the GeoData Random Sampler (001) in the layout of stubs/GdbStorage/GdbStore.cs: 20 parcels
 -- (ZONE Residential for OBJECTID 1-10, Rural 11-16, Commercial 17-20), a Water feature dataset with 12 hydrants and
--- 6 mains (both with ASSET_ID), and a standalone table of 8 inspections. The catalog tables are created here as
--- GdbStore creates them, so that sqlite3 alone can make the .gdb (see the README).
-CREATE TABLE IF NOT EXISTS GDB_Datasets (ID INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE COLLATE NOCASE,
-  Kind TEXT NOT NULL DEFAULT 'Table', FeatureDataset TEXT COLLATE NOCASE, Alias TEXT, OIDField TEXT, GlobalIDField TEXT,
-  ShapeField TEXT, ShapeType TEXT, SubtypeField TEXT, DefaultSubtype INTEGER, WKID INTEGER, XYTolerance REAL,
-  XMin REAL, YMin REAL, XMax REAL, YMax REAL);
-CREATE TABLE IF NOT EXISTS GDB_Fields (Dataset TEXT NOT NULL COLLATE NOCASE, Position INTEGER NOT NULL, Name TEXT NOT NULL COLLATE NOCASE,
-  Type TEXT NOT NULL, Alias TEXT, Length INTEGER, Nullable INTEGER NOT NULL DEFAULT 1, Domain TEXT COLLATE NOCASE,
-  PRIMARY KEY (Dataset, Name));
-CREATE TABLE IF NOT EXISTS GDB_Subtypes (Dataset TEXT NOT NULL COLLATE NOCASE, Code INTEGER NOT NULL, Name TEXT NOT NULL,
-  PRIMARY KEY (Dataset, Code));
-CREATE TABLE IF NOT EXISTS GDB_SubtypeDomains (Dataset TEXT NOT NULL COLLATE NOCASE, SubtypeCode INTEGER NOT NULL,
-  Field TEXT NOT NULL COLLATE NOCASE, Domain TEXT COLLATE NOCASE, PRIMARY KEY (Dataset, SubtypeCode, Field));
-CREATE TABLE IF NOT EXISTS GDB_Domains (Name TEXT PRIMARY KEY COLLATE NOCASE, Kind TEXT NOT NULL, FieldType TEXT NOT NULL,
-  Description TEXT, MinValue, MaxValue);
-CREATE TABLE IF NOT EXISTS GDB_CodedValues (Domain TEXT NOT NULL COLLATE NOCASE, Position INTEGER, Code NOT NULL, Name TEXT NOT NULL);
-CREATE TABLE IF NOT EXISTS GDB_RelationshipClasses (ID INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE COLLATE NOCASE,
-  FeatureDataset TEXT COLLATE NOCASE, OriginClass TEXT COLLATE NOCASE, DestinationClass TEXT COLLATE NOCASE,
-  OriginPrimaryKey TEXT, OriginForeignKey TEXT, DestinationPrimaryKey TEXT, DestinationForeignKey TEXT,
-  Cardinality TEXT, IsComposite INTEGER NOT NULL DEFAULT 0, IsAttachment INTEGER NOT NULL DEFAULT 0,
-  IsAttributed INTEGER NOT NULL DEFAULT 0, ForwardLabel TEXT, BackwardLabel TEXT);
-CREATE TABLE IF NOT EXISTS GDB_Items (Name TEXT NOT NULL COLLATE NOCASE, Type TEXT NOT NULL COLLATE NOCASE, Definition TEXT,
-  PRIMARY KEY (Name, Type));
+-- 6 mains (both with ASSET_ID), and a standalone table of 8 inspections. The catalog tables come from
+-- stubs/GdbStorage/schema.sql (see the README).
 INSERT INTO GDB_Datasets (ID, Name, Kind, FeatureDataset, OIDField, ShapeField, ShapeType, WKID) VALUES
   (1, 'Parcels', 'FeatureClass', NULL, 'OBJECTID', 'SHAPE', 'Polygon', 2193),
   (2, 'Water', 'FeatureDataset', NULL, NULL, NULL, NULL, 2193),

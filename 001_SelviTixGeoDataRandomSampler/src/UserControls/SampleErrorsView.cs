@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.ComponentModel;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using SelviTix.GeoData.RandomSampler.ViewModels;
 using SelviTix.GeoData.RandomSampler.Util;
@@ -34,6 +33,13 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
         public SampleErrorsView()
         {
             InitializeComponent();
+            // Mono's DataGridView adds its row for new records to the list at once and commits it, with
+            // the defaults, whenever the list is reset (by each row filter): every row visited would get
+            // an empty error. There errors are added from the context menu only.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                errorsGridView.AllowUserToAddRows = false;
+            }
         }
 
         protected override void OnLoad(EventArgs e)
@@ -162,8 +168,7 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
         private void ErrorsListChangedHandler(object sender, ListChangedEventArgs e)
         {
             // errorsBindingSource.Count is the filtered count, so it is the number of errors for
-            // this sample row only. The grid's row for new records is left out: Mono's DataGridView
-            // adds it to the list at once (.NET when the user enters it) before it holds an error.
+            // this sample row only.
             if (!loadingSampleErrors)
             {
                 if (ErrorsUpdated != null)
@@ -173,7 +178,7 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
                         Data = new ErrorUpdateData()
                         {
                             SampleRowGuid = sampleRowId,
-                            ErrorsCount = errorsBindingSource.Count - (errorsBindingSource.List.Cast<DataRowView>().Any(row => row.IsNew) ? 1 : 0)
+                            ErrorsCount = errorsBindingSource.Count
                         }
                     });
                 }
