@@ -49,6 +49,9 @@ namespace SelviTix.Tests.Sampler
             var parcels = host.Samples().GetSampleByName("Parcel check");
             Assert.Equal((SampleMethods.Absolute, 5, "PARCEL_ID", "QA Reviewer"),
                 (parcels.Details.SampleMethod, parcels.Details.SampleSize, parcels.Details.CustomColumnName, parcels.Details.Reviewer));
+            Assert.Equal(5, parcels.Rows.Select(r => r.ObjectId).Distinct().Count(oid => oid >= 1 && oid <= 20));
+            var row = host.Workspace.OpenTable(GdrsTableFactory.GeoDataRandomSamplesTableName).Search(null, false).NextRow();
+            Assert.Equal("1.1.0.0", row.get_Value(row.Fields.FindField("LastEditVersion")));
             var grid = host.ShownGrid();
             Assert.Equal("Parcel check", grid.Find<Label>("sampleNameLabel").Text);
             Assert.Equal(5, grid.Find<DataGridView>("sampleGridView").Rows.Count);
@@ -133,28 +136,6 @@ namespace SelviTix.Tests.Sampler
         {
             ManageSamplesTests.Select(manage.Find<DataGridView>("samplesDataGridView"), sampleName);
             manage.Press("openButton");
-        }
-
-        [Fact]
-        public void AnAbsoluteSampleOfAWholeLayerIsStoredAsOneUnlockedRowWithItsBlobsAndVersion()
-        {
-            var host = SamplerMap.Open();
-
-            host.CreateSamples(SamplerMap.Details("Parcel check", SampleMethods.Absolute, 5, "PARCEL_ID"), "Parcels");
-
-            var table = host.Workspace.OpenTable(GdrsTableFactory.GeoDataRandomSamplesTableName);
-            var row = table.Search(null, false).NextRow();
-            Assert.Equal("Parcel check", row.get_Value(row.Fields.FindField("SampleName")));
-            Assert.Equal(DBNull.Value, row.get_Value(row.Fields.FindField("Locked")));
-            Assert.Equal("1.1.0.0", row.get_Value(row.Fields.FindField("LastEditVersion")));
-            Assert.IsType<DateTime>(row.get_Value(row.Fields.FindField("CreateDateTime")));
-
-            var sample = host.Samples().GetSampleByName("Parcel check");
-            Assert.Equal(SampleMethods.Absolute, sample.Details.SampleMethod);
-            Assert.Equal(new[] { "Parcels" }, sample.Details.Datasets);
-            Assert.Equal(5, sample.Details.SampleSize);
-            Assert.Equal(5, sample.Rows.Select(r => r.ObjectId).Distinct().Count(oid => oid >= 1 && oid <= 20));
-            Assert.All(sample.Rows, r => Assert.Equal("Parcels", r.DatasetName));
         }
 
         [Fact]

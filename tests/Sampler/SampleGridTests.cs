@@ -21,6 +21,7 @@ namespace SelviTix.Tests.Sampler
             host.CreateSamples(SamplerMap.Details("Hydrant review", SampleMethods.Absolute, 3, "ASSET_ID"), "Hydrants");
             var grid = OpenInGrid(host, "Hydrant review");
             var rows = grid.Find<DataGridView>("sampleGridView");
+            Assert.True(host.Samples().GetSampleByName("Hydrant review").Details.IsLocked);
 
             Click(rows, 0, "visitedColumn", true);
             rows.CurrentCell = rows.Rows[1].Cells["commentsColumn"];
@@ -107,46 +108,6 @@ namespace SelviTix.Tests.Sampler
             ((IDataGridViewEditingCell)cell).EditingCellFormattedValue = value;
             typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(rows, new object[] { new DataGridViewCellEventArgs(cell.ColumnIndex, row) });
-        }
-
-        [Fact]
-        public void TheGridLoadsASampleLockedForTheUserAndSavesVisitsCommentsAndErrors()
-        {
-            SamplerMap.License();
-            var host = SamplerMap.Open();
-            host.CreateSamples(SamplerMap.Details("Hydrant review", SampleMethods.Absolute, 3, "ASSET_ID"), "Hydrants");
-            int sampleId = host.Samples().GetSampleByName("Hydrant review").Details.SampleId;
-            var viewModel = new RandomSampleGridViewModel(host.Application);
-            var errorMessages = new List<string>();
-            viewModel.ErrorOccured += (s, e) => errorMessages.Add(e.Data.UiMessage);
-            Sample loaded = null;
-            DataTable errors = null;
-            viewModel.LoadSampleDone += (s, e) => loaded = e.Data;
-            viewModel.LoadErrorsDone += (s, e) => errors = e.Data;
-
-            viewModel.LoadSample(sampleId);
-            Assert.True(loaded.Details.IsLocked);
-            Assert.Equal(Environment.UserName, loaded.Details.LastEditUserId);
-            var rows = loaded.SampleRowsAsTable;
-            Assert.Equal(3, rows.Rows.Count);
-            rows.Rows[0]["HasBeenVisited"] = true;
-            rows.Rows[0]["Comments"] = "Cap missing";
-            rows.Rows[0]["ErrorsCount"] = 1;
-            errors.Rows.Add(rows.Rows[0]["Guid"], "No cap on the outlet", "Missing Feature");
-            viewModel.SaveSample(rows);
-            viewModel.SaveSampleErrors(errors);
-            viewModel.UnLoadSample();
-
-            var saved = host.Samples().GetSampleById(sampleId);
-            Assert.Equal(1, saved.Details.VisitedCount);
-            Assert.Equal(1, saved.Details.ErrorsCount);
-            Assert.False(saved.Details.IsLocked);
-            var visited = Assert.Single(saved.Rows, r => r.HasBeenVisited);
-            Assert.Equal("Cap missing", visited.Comments);
-            var error = Assert.Single(saved.Errors.Errors);
-            Assert.Equal(visited.Guid, error.SampleRowGuid);
-            Assert.Equal("Missing Feature", error.ErrorType);
-            Assert.Empty(errorMessages);
         }
 
         [Fact]

@@ -20,6 +20,14 @@ namespace SelviTix.Tests.Ui
         }
 
         /// <summary>
+        /// Picks the entry shown with exactly this text.
+        /// </summary>
+        public static void SelectText(this ComboBox box, string text)
+        {
+            box.SelectedIndex = box.FindStringExact(text);
+        }
+
+        /// <summary>
         /// Runs the action on the next visible form of type T, e.g. a dialog that a click opens.
         /// </summary>
         public static void WhenShown<T>(Action<T> action) where T : Form

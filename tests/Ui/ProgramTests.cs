@@ -31,6 +31,8 @@ namespace SelviTix.Tests.Ui
                 });
                 main.Invoke(null, null);
             });
+            // A box left unanswered must not keep the test process alive.
+            thread.IsBackground = true;
             thread.SetApartmentState(System.Threading.ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(60000));

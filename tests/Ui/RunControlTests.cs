@@ -7,6 +7,7 @@ using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
 using SelviTix.GeoData.Sentry.Data.SpatialRelationship;
 using SelviTix.GeoData.Sentry.Ui;
+using SelviTix.GeoData.Sentry.Ui.RunControls;
 using SelviTix.Tests.GeoData;
 using Xunit;
 
@@ -40,14 +41,15 @@ namespace SelviTix.Tests.Ui
             return editor;
         }
 
+        /// <summary>The settings panel of the test type that the editor shows.</summary>
+        private static RunControl SettingsPanel(TestPropertiesForm editor)
+        {
+            return (RunControl)editor.Find<Panel>("runControlPanel").Controls[0];
+        }
+
         private static IEnumerable<Control> Descendants(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(child => Descendants(child).Prepend(child));
-        }
-
-        private static void SelectText(ComboBox box, string text)
-        {
-            box.SelectedIndex = box.FindStringExact(text);
         }
 
         [Fact]
@@ -55,15 +57,15 @@ namespace SelviTix.Tests.Ui
         {
             using (var editor = Editor(TestDataType.ColumnLength))
             {
-                SelectText(editor.Find<ComboBox>("tablesComboBox"), "Inspections");
-                SelectText(editor.Find<ComboBox>("columnToTestComboBox"), "NOTE");
+                editor.Find<ComboBox>("tablesComboBox").SelectText("Inspections");
+                editor.Find<ComboBox>("columnToTestComboBox").SelectText("NOTE");
                 editor.Find<TextBox>("lengthTextBox").Text = "1.5";
-                Assert.False(editor.RunControl.IsValid);
+                Assert.False(SettingsPanel(editor).IsValid);
 
                 editor.Find<TextBox>("lengthTextBox").Text = "40";
                 editor.Find<CheckBox>("allowNullChkBox").Checked = true;
-                Assert.True(editor.RunControl.IsValid);
-                var data = (WhereClauseData)editor.RunControl.Data;
+                Assert.True(SettingsPanel(editor).IsValid);
+                var data = (WhereClauseData)SettingsPanel(editor).Data;
                 Assert.Equal(TestDataType.ColumnLength, data.TestDataType);
                 Assert.Equal(("Inspections", "NOTE", "40"), (data.TableOne.Name, data.TableOne.Columns.Single(), data.TableOne.WhereClause));
                 Assert.True(data.AllowNull);
@@ -79,12 +81,12 @@ namespace SelviTix.Tests.Ui
         {
             using (var editor = Editor(TestDataType.CustomQuery))
             {
-                SelectText(editor.Find<ComboBox>("tablesComboBox"), "Poles");
+                editor.Find<ComboBox>("tablesComboBox").SelectText("Poles");
                 editor.Find<TextBox>("sqlQueryTextBox").Text = sql;
 
-                Assert.Equal(valid, editor.RunControl.IsValid);
+                Assert.Equal(valid, SettingsPanel(editor).IsValid);
                 if (valid)
-                    Assert.Equal(("Poles", sql), (editor.RunControl.Data.TableOne.Name, editor.RunControl.Data.TableOne.WhereClause));
+                    Assert.Equal(("Poles", sql), (SettingsPanel(editor).Data.TableOne.Name, SettingsPanel(editor).Data.TableOne.WhereClause));
             }
         }
 
@@ -95,12 +97,12 @@ namespace SelviTix.Tests.Ui
         {
             using (var editor = Editor(type))
             {
-                SelectText(editor.Find<ComboBox>("featureClassComboBox"), "Poles");
+                editor.Find<ComboBox>("featureClassComboBox").SelectText("Poles");
                 editor.Find<TextBox>("featureWhereClauseTextBox").Text = " HEIGHT > 5 ";
                 editor.Find<ListBox>("columnsListBox").SelectedIndex = 0;
 
-                Assert.True(editor.RunControl.IsValid);
-                var data = editor.RunControl.Data;
+                Assert.True(SettingsPanel(editor).IsValid);
+                var data = SettingsPanel(editor).Data;
                 Assert.Equal(type, data.TestDataType);
                 Assert.Equal(("Poles", "HEIGHT > 5"), (data.TableOne.Name, data.TableOne.WhereClause));
                 Assert.Single(data.TableOne.ReferenceColumns);
@@ -112,13 +114,13 @@ namespace SelviTix.Tests.Ui
         {
             using (var editor = Editor(TestDataType.Cutback))
             {
-                SelectText(editor.Find<ComboBox>("featureClassComboBox"), "Lines");
+                editor.Find<ComboBox>("featureClassComboBox").SelectText("Lines");
                 editor.Find<TextBox>("txtMinimumAngle").Text = "steep";
-                Assert.False(editor.RunControl.IsValid);
+                Assert.False(SettingsPanel(editor).IsValid);
 
                 editor.Find<TextBox>("txtMinimumAngle").Text = "35";
-                Assert.True(editor.RunControl.IsValid);
-                Assert.Equal(35, ((CutbackTestData)editor.RunControl.Data).MinimumAngle);
+                Assert.True(SettingsPanel(editor).IsValid);
+                Assert.Equal(35, ((CutbackTestData)SettingsPanel(editor).Data).MinimumAngle);
             }
         }
 
@@ -138,7 +140,7 @@ namespace SelviTix.Tests.Ui
                 var box = editor.Controls.Find(list, true).OfType<ComboBox>().SingleOrDefault();
                 var items = box != null
                     ? box.Items.Cast<object>().Select(box.GetItemText)
-                    : ((IEnumerable<LhFeatureClass>)Descendants(editor.RunControl).OfType<DataGridView>()
+                    : ((IEnumerable<LhFeatureClass>)Descendants(SettingsPanel(editor)).OfType<DataGridView>()
                         .Select(grid => grid.Columns[list]).OfType<DataGridViewComboBoxColumn>().Single().DataSource).Select(fc => fc.Name);
 
                 Assert.Equal(offered, items);
@@ -155,7 +157,7 @@ namespace SelviTix.Tests.Ui
                 Assert.Equal("NAME = 'L1'", editor.Find<TextBox>("featureWhereClauseTextBox").Text);
 
                 editor.Find<TextBox>("featureWhereClauseTextBox").Text = "NAME = 'L2'";
-                var data = editor.RunControl.Data;
+                var data = SettingsPanel(editor).Data;
                 Assert.Equal(("7", "NAME = 'L2'", "NAME"), (data.Id, data.TableOne.WhereClause, data.TableOne.ReferenceColumns.Single()));
             }
         }

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using SelviTix.GeoData.Sentry;
 using SelviTix.GeoData.Sentry.Common;
+using SelviTix.GeoData.Sentry.Controllers;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Runs;
 using SelviTix.GeoData.Sentry.Ui;
@@ -43,6 +44,10 @@ namespace SelviTix.Tests.Ui
             Directory.Delete(Path.GetDirectoryName(gdbPath), true);
         }
 
+        /// <summary>The window's suite list controller.</summary>
+        private SuitesController Controller =>
+            (SuitesController)typeof(SuitesForm).GetField("controller", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
         private void ToolClick(string name)
         {
             form.Find<ToolStrip>("toolStrip").Items[name].PerformClick();
@@ -57,11 +62,6 @@ namespace SelviTix.Tests.Ui
         {
             grid.ClearSelection();
             grid.Rows.Cast<DataGridViewRow>().First(which).Selected = true;
-        }
-
-        private static void SelectText(ComboBox box, string text)
-        {
-            box.SelectedIndex = box.FindStringExact(text);
         }
 
         /// <summary>Adds a test of the type in the open suite form, filled in by the action.</summary>
@@ -82,8 +82,8 @@ namespace SelviTix.Tests.Ui
             var suite = new SuiteRunData(name, "");
             foreach (var test in tests)
                 suite.Add(test);
-            form.Controller.AddSuite(suite);
-            return form.Controller.ListOfSuites.Single(s => s.Id == name);
+            Controller.AddSuite(suite);
+            return Controller.ListOfSuites.Single(s => s.Id == name);
         }
 
         private static TestData CustomQuery(string table, string where)
@@ -143,13 +143,13 @@ namespace SelviTix.Tests.Ui
                 suite.Find<TextBox>("nameTextBox").Text = "Pole checks";
                 AddTest(suite, TestDataType.ColumnLength, test =>
                 {
-                    SelectText(test.Find<ComboBox>("tablesComboBox"), "Poles");
-                    SelectText(test.Find<ComboBox>("columnToTestComboBox"), "NAME");
+                    test.Find<ComboBox>("tablesComboBox").SelectText("Poles");
+                    test.Find<ComboBox>("columnToTestComboBox").SelectText("NAME");
                     test.Find<TextBox>("lengthTextBox").Text = "10";
                 });
                 AddTest(suite, TestDataType.CustomQuery, test =>
                 {
-                    SelectText(test.Find<ComboBox>("tablesComboBox"), "Poles");
+                    test.Find<ComboBox>("tablesComboBox").SelectText("Poles");
                     test.Find<TextBox>("sqlQueryTextBox").Text = "HEIGHT > 50";
                 });
                 AddTest(suite, TestDataType.Duplicate, test =>
@@ -172,7 +172,7 @@ namespace SelviTix.Tests.Ui
             });
             ToolClick("newSuiteButton");
 
-            var saved = form.Controller.ListOfSuites.Single(s => s.Id == "Pole checks");
+            var saved = Controller.ListOfSuites.Single(s => s.Id == "Pole checks");
             Assert.Equal(new[] { "ColumnLength", "CustomQuery", "Duplicate" }, saved.Tests.Select(t => t.TestDataType.ToString()));
             Assert.Equal(new[] { "1", "2", "3" }, saved.Tests.Select(t => t.Id));
             Assert.Equal("12", saved.Tests[0].TableOne.WhereClause);
@@ -186,11 +186,11 @@ namespace SelviTix.Tests.Ui
             var file = Path.Combine(folder, "saved.lh");
 
             form.SaveSuites(file);
-            form.Controller.ClearSuites();
-            Assert.Empty(form.Controller.ListOfSuites);
+            Controller.ClearSuites();
+            Assert.Empty(Controller.ListOfSuites);
             form.LoadSuites(file);
 
-            var loaded = form.Controller.ListOfSuites.Single();
+            var loaded = Controller.ListOfSuites.Single();
             Assert.Equal("Saved", loaded.Id);
             Assert.Equal("HEIGHT > 50", loaded.Tests.Single().TableOne.WhereClause);
             Assert.Equal(file, SentrySettings.Default.LastSuitesLocation);
@@ -207,7 +207,7 @@ namespace SelviTix.Tests.Ui
             SelectRow(grid, row => ((SuiteRunData)row.DataBoundItem).Id == "Original");
             ToolClick("removeSuiteButton");
 
-            Assert.Equal(new[] { "Copy of Original" }, form.Controller.ListOfSuites.Select(s => s.Id));
+            Assert.Equal(new[] { "Copy of Original" }, Controller.ListOfSuites.Select(s => s.Id));
         }
 
         [Fact]
@@ -223,7 +223,7 @@ namespace SelviTix.Tests.Ui
             });
             ToolClick("generateButton");
 
-            var generated = form.Controller.ListOfSuites.Single();
+            var generated = Controller.ListOfSuites.Single();
             Assert.Equal(new[] { "Lines", "Poles" }, generated.Tests.Select(t => t.TableOne.Name).OrderBy(n => n));
             Assert.All(generated.Tests, t => Assert.Equal("Geometry", t.TestDataType.ToString()));
         }
@@ -247,7 +247,7 @@ namespace SelviTix.Tests.Ui
             });
             ToolClick("generateButton");
 
-            var generated = form.Controller.ListOfSuites.Single();
+            var generated = Controller.ListOfSuites.Single();
             Assert.Equal(new[] { "Lines", "Poles" }, generated.Tests.Select(t => t.TableOne.Name).OrderBy(n => n));
             Assert.All(generated.Tests, t => Assert.Equal("NAME", t.TableOne.Columns.Single()));
         }
@@ -272,7 +272,7 @@ namespace SelviTix.Tests.Ui
             ToolClick("generateButton");
 
             Assert.Equal("Water_Net", offered);
-            var generated = form.Controller.ListOfSuites.Single();
+            var generated = Controller.ListOfSuites.Single();
             Assert.Equal("Geometric Network Connectivity Suite (Junction - Edge) - Water_Net", generated.Id);
             Assert.All(generated.Tests, t => Assert.Equal(TestDataType.JunctionToEdge, t.TestDataType));
             Directory.Delete(Path.GetDirectoryName(networkGdb), true);
@@ -282,7 +282,7 @@ namespace SelviTix.Tests.Ui
         public void WizardStepsEnableBackNextAndFinishAndCheckTheOptions()
         {
             Connect();
-            using (var wizard = new GenerateWizardForm(form.Controller))
+            using (var wizard = new GenerateWizardForm(Controller))
             {
                 wizard.Show();
                 Assert.False(wizard.Find<Button>("backButton").Enabled);
@@ -297,7 +297,7 @@ namespace SelviTix.Tests.Ui
                 wizard.Find<TextBox>("valueTextBox").Text = "ten";
                 wizard.Press("finishButton");
                 Assert.Equal("The column length must be a whole number.", wizard.Find<Label>("errorLabel").Text);
-                Assert.Empty(form.Controller.ListOfSuites);
+                Assert.Empty(Controller.ListOfSuites);
 
                 wizard.Press("backButton");
                 Assert.True(wizard.Find<Panel>("typePanel").Visible);

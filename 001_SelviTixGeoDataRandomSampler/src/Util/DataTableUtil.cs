@@ -10,7 +10,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
     /// </summary>
     static class DataTableUtil
     {
-        public static string GetValueAsString(this DataTable dataTable, string key)
+        public static string GetValueAsString(DataTable dataTable, string key)
         {
             string result = string.Empty;
 
@@ -26,7 +26,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
         /// Returns 0 when the value is missing, empty or not an integer, because TryParse writes 0
         /// on failure.
         /// </summary>
-        public static int GetValueAsInt(this DataTable dataTable, string key)
+        public static int GetValueAsInt(DataTable dataTable, string key)
         {
             int result = 0;
 
@@ -45,7 +45,7 @@ namespace SelviTix.GeoData.RandomSampler.Util
             return result;
         }
 
-        public static string DateAsString(this DataTable table, DataRow dataRow, string key)
+        public static string DateAsString(DataTable table, DataRow dataRow, string key)
         {
             string result = string.Empty;
 

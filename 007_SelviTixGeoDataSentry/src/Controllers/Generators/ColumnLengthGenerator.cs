@@ -42,7 +42,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
 		{
 			var dataTests = new List<WhereClauseData>();
-			foreach (KeyValuePair<string, LhFeatureClass> featureClass in gdb.FeatureClasses)
+			foreach (var featureClass in gdb.FeatureClasses)
 			{
 				var fc = featureClass.Value;
 				var fcColumns = fc.Columns;
@@ -71,7 +71,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
 		{
 			var dataTests = new List<WhereClauseData>();
-			foreach (KeyValuePair<string, LhTable> table in gdb.Tables)
+			foreach (var table in gdb.Tables)
 			{
 				var tbl = table.Value;
 				var tblColumns = tbl.Columns;

@@ -34,7 +34,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 		private void AddCutbackFromFeatureClasses(
 			IPrireBexbase gdb, List<CutbackTestData> dataTests, double minLength)
 		{
-			foreach (KeyValuePair<string, LhFeatureClass> featureClassDef in gdb.FeatureClasses)
+			foreach (var featureClassDef in gdb.FeatureClasses)
 			{
 				var name = featureClassDef.Value.Name;
 				// Only line (edge) classes get a cutback test; all other classes are skipped.

@@ -40,7 +40,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private void AddMinLengthFromFeatureClasses(IPrireBexbase gdb, List<MinimumLengthTestData> duplicateTestsSet,
             double minLength)
         {
-            foreach (KeyValuePair<string, LhFeatureClass> kvp in gdb.FeatureClasses)
+            foreach (var kvp in gdb.FeatureClasses)
             {
                 var featureClassName = kvp.Value.Name;
                 if (kvp.Value.NetworkType == LhNetworkType.LineFeatureClass)

@@ -43,7 +43,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private IEnumerable<ValidListData> CreateTestsFromFeatureClasses(IPrireBexbase gdb, NonStandardValuesGeneratorData nonStandardValuesGeneratorData)
         {
             var listDataList = new List<ValidListData>();
-            foreach (KeyValuePair<string, LhFeatureClass> kvp in gdb.FeatureClasses)
+            foreach (var kvp in gdb.FeatureClasses)
             {
                 var fc = kvp.Value;
                 foreach (var tableColumn in fc.Columns)
@@ -73,7 +73,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private static IEnumerable<ValidListData> CreateTestsFromTables(IPrireBexbase gdb, NonStandardValuesGeneratorData nonStandardValuesGeneratorData)
         {
             var listDataList = new List<ValidListData>();
-            foreach (KeyValuePair<string, LhTable> kvp in gdb.Tables)
+            foreach (var kvp in gdb.Tables)
             {
                 var table = kvp.Value;
                 foreach (var tableColumn in table.Columns)

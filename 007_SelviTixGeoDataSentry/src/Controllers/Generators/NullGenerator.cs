@@ -63,7 +63,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         }
         private static void AddUniquesFromFeatureClasses(IPrireBexbase gdb, IEnumerable<LhColumn> allColumns, NullDataType[] nullDataTypes, List<NullData> nullDataCollection)
         {
-            foreach (KeyValuePair<string, LhFeatureClass> kvp in gdb.FeatureClasses)
+            foreach (var kvp in gdb.FeatureClasses)
             {
                 // Results are gathered per class and appended together, which keeps each class's
                 // tests adjacent in column order.
@@ -92,7 +92,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private static void AddUniquesFromTables(IPrireBexbase gdb, IEnumerable<LhColumn> selectedColumns, NullDataType[] nullDataTypes,
             List<NullData> nullDataCollection)
         {
-            foreach (KeyValuePair<string, LhTable> kvp in gdb.Tables)
+            foreach (var kvp in gdb.Tables)
             {
                 var nullDataList = new List<NullData>();
                 var table = kvp.Value;

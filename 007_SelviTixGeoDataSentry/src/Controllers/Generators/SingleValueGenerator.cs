@@ -61,7 +61,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         {
             var tests = new List<WhereClauseData>();
 
-            foreach (KeyValuePair<string, LhTable> table in gdb.Tables)
+            foreach (var table in gdb.Tables)
             {
                 var currentTable = table.Value;
                 // Only columns that are both in the dataset and selected in the generator data get
@@ -95,7 +95,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         {
             var tests = new List<WhereClauseData>();
 
-            foreach (KeyValuePair<string, LhFeatureClass> featureClassKvp in gdb.FeatureClasses)
+            foreach (var featureClassKvp in gdb.FeatureClasses)
             {
                 var currentFeatureClass = featureClassKvp.Value;
                 foreach (var column1 in currentFeatureClass.Columns)

@@ -50,7 +50,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
         private static void AddSubtypesFromFeatureClasses(IPrireBexbase gdb, ICollection<WhereClauseData> dataTests)
         {
-            foreach (KeyValuePair<string, LhFeatureClass> featureClassKvp in gdb.FeatureClasses)
+            foreach (var featureClassKvp in gdb.FeatureClasses)
             {
                 // Each feature class is opened through the workspace cache only to read its
                 // subtype field from the definition.
@@ -76,7 +76,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
         private static void AddSubtypesFromTables(IPrireBexbase gdb, ICollection<WhereClauseData> dataTests)
         {
-            foreach (KeyValuePair<string, LhTable> tableKvp in gdb.Tables)
+            foreach (var tableKvp in gdb.Tables)
             {
                 // Tables are handled the same way as feature classes; datasets without a subtype
                 // field get no check.

@@ -51,7 +51,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private static void AddUniquesFromFeatureClasses(IPrireBexbase gdb, IEnumerable<LhColumn> allColumns,
             ICollection<WhereClauseData> whereClauseDatas)
         {
-            foreach (KeyValuePair<string, LhFeatureClass> f in gdb.FeatureClasses)
+            foreach (var f in gdb.FeatureClasses)
             {
                 foreach (var c in f.Value.Columns)
                 {
@@ -73,7 +73,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         private static void AddUniquesFromTables(IPrireBexbase gdb, IEnumerable<LhColumn> selectedColumns, 
             ICollection<WhereClauseData> whereClauseDatas)
         {
-            foreach (KeyValuePair<string, LhTable> t in gdb.Tables)
+            foreach (var t in gdb.Tables)
             {
                 var table = t.Value;
                 foreach (var c in table.Columns)

@@ -52,11 +52,6 @@ namespace SelviTix.GeoData.Sentry.Ui
 
         public TestDataType SelectedType => (TestDataType)((LhListItem)testTypeListBox.SelectedItem).LhValue;
 
-        /// <summary>
-        /// The suite that the wizard added, replaced or appended to; null until it finished.
-        /// </summary>
-        public SuiteRunData GeneratedSuite { get; private set; }
-
         public void StepSelected(int step)
         {
             typePanel.Visible = step == 1;
@@ -128,7 +123,7 @@ namespace SelviTix.GeoData.Sentry.Ui
         /// <summary>
         /// The generator's options from step 2; null with a message when a value does not parse.
         /// </summary>
-        internal GeneratorData CreateGeneratorData(TestDataType type)
+        private GeneratorData CreateGeneratorData(TestDataType type)
         {
             var value = valueTextBox.Text.Trim();
             var columns = SelectedColumns(columnsListBox);
@@ -277,7 +272,6 @@ namespace SelviTix.GeoData.Sentry.Ui
                 return;
             }
             AddGeneratedSuite(suite);
-            GeneratedSuite = suite;
             DialogResult = DialogResult.OK;
             Close();
         }

@@ -38,8 +38,6 @@ namespace SelviTix.GeoData.Sentry.Ui
             UpdateLastModified();
         }
 
-        public SuitePropertiesController Controller => controller;
-
         public void UpdateLastModified()
         {
             lastModifiedLabel.Text = "Last modified: " + controller.SuiteData.LastModified;

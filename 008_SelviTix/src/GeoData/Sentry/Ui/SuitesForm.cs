@@ -45,10 +45,6 @@ namespace SelviTix.GeoData.Sentry.Ui
             UpdateConnectionStatus();
         }
 
-        public SuitesController Controller => controller;
-
-        public RunQueue RunQueue => runQueue;
-
         public void Error(string message)
         {
             MessageBox.Show(this, message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);

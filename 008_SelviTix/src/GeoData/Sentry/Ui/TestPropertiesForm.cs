@@ -37,8 +37,6 @@ namespace SelviTix.GeoData.Sentry.Ui
         /// </summary>
         public TestData Data { get; private set; }
 
-        public RunControl RunControl => runControl;
-
         /// <summary>
         /// The test types that have a settings panel.
         /// </summary>
