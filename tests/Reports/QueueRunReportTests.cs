@@ -16,6 +16,10 @@ namespace SelviTix.Tests.Reports
     public static class QueueRunner
     {
         public static string Run(string reportDir, string name, bool exportAllErrors, bool exportSpreadsheet, params string[] suites)
+            => Run(reportDir, name, exportAllErrors, exportSpreadsheet, null, suites);
+
+        /// <summary>As above; the update handler sees each update of the run, as the window program's queue list does.</summary>
+        public static string Run(string reportDir, string name, bool exportAllErrors, bool exportSpreadsheet, RunUpdate<RunQueueData> update, params string[] suites)
         {
             TestGdb.InitializeLog();
             string gdb = TestGdb.Create(Path.Combine("..", "Cli", "example.sql"), "example");
@@ -28,7 +32,9 @@ namespace SelviTix.Tests.Reports
             var queue = new RunQueue();
             queue.ItemCompletedEvent += run => reportUrl = ((QueueRunResult)run.Result).ReportUrl;
             var data = new RunQueueData(name, reportDir, runSuites.Data.Where(s => suites.Contains(s.Id)), 200, exportAllErrors, exportSpreadsheet);
-            queue.ExecuteSynchronous(new QueueRun(data));
+            var run = new QueueRun(data);
+            run.UpdateEvent += update;
+            queue.ExecuteSynchronous(run);
             return reportUrl;
         }
 
@@ -162,6 +168,23 @@ namespace SelviTix.Tests.Reports
             Assert.False(File.Exists(Path.Combine(folder, "errors.htm")));
             Assert.False(File.Exists(Path.Combine(folder, "CSV", "AllFeatures.csv")));
             Assert.False(File.Exists(Path.Combine(folder, "RunReport.xlsx")));
+        }
+
+        [Fact]
+        public void RunStoppedWhileItRuns_IsReportedAsStopped()
+        {
+            // Stop is pressed while the first suite runs, after its first test.
+            RunUpdate<RunQueueData> stop = run =>
+            {
+                if (run.State == RunState.Running)
+                    run.Stop();
+            };
+
+            string url = QueueRunner.Run(QueueRunner.NewFolder(), "run4", false, false, stop, "Pole attributes", "Pole owners");
+            string folder = Path.GetDirectoryName(url);
+
+            Assert.Contains("Completion Status:,Stopped", File.ReadAllLines(Path.Combine(folder, "CSV", "summary.csv")));
+            Assert.Contains("Stopped", File.ReadAllText(Path.Combine(folder, "top.htm")));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using SelviTix.GeoData.Sentry;
 using SelviTix.GeoData.Sentry.Common;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
+using SelviTix.GeoData.Sentry.Runs;
 using SelviTix.GeoData.Sentry.Runs.WhereClause;
 using SelviTix.Tests.GeoData;
 using Xunit;
@@ -92,11 +93,12 @@ namespace SelviTix.Tests.Sentry
         }
 
         [Fact]
-        public void Subtype_ReportsCodesThatAreNoSubtype()
+        public void Subtype_ReportsCodesThatAreNoSubtypeAndNulls()
         {
             var result = Run(new SubtypeData(Poles("KIND"), "Poles.KIND"));
 
-            AssertFailed(result, "5");
+            AssertFailed(result, "5", "6");
+            Assert.Null(result.Rows[1].SubtypeDescription);
         }
 
         [Fact]
@@ -185,6 +187,22 @@ namespace SelviTix.Tests.Sentry
             Assert.Equal(poles.Select(PoleGlobalId), result.SourceToDestinationResult.Rows.Select(r => r.GlobalId));
             Assert.Equal(owners, result.DestinationToSourceResult.Rows.Select(r => r.RowId));
             Assert.Equal(poles.Length + owners.Length, result.FailuresCount);
+        }
+
+        [Fact]
+        public void RelationshipErrorsOfBothTables_AreExportedWithTheTableAndColumnsOfTheirOid()
+        {
+            var suite = new SuiteRunData("Owners", "");
+            suite.Add(new RelationshipData(Poles("OWNERID"), new TableTestData("Owners", new[] { "OWNERID" }), RelationshipDirection.Both));
+            var queue = new RunQueueData("Report", Path.Combine(Path.GetTempPath(), "selvitix-" + Guid.NewGuid().ToString("N")),
+                new[] { suite }, 100, true, false);
+
+            new QueueRun(queue).Start(Connect());
+
+            string csv = Path.Combine(queue.Location, "Report", "CSV");
+            Assert.Equal(new[] { "Poles:4", "Owners:3" },
+                File.ReadAllLines(Path.Combine(csv, "AllFeatures.csv")).Skip(1).Select(l => l.Split(',')).Select(c => c[0] + ":" + c[3]));
+            Assert.Equal(new[] { "OID,Poles.OWNERID", "4,3", "OID,Owners.OWNERID", "3,5" }, File.ReadAllLines(Path.Combine(csv, "Test 1 - Owners.csv")));
         }
 
         [Fact]

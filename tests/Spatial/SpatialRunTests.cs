@@ -161,6 +161,7 @@ namespace SelviTix.Tests.Spatial
             var rows = AssertFailed(Run(data), 1);
 
             Assert.Equal(new[] { "Rails.OID=1", "Rails.NAME=R1", "Trams.NAME=T1" }, rows["1"].ReferenceColumns.Select(c => c.Name + "=" + c.Value));
+            Assert.Equal("Trams", rows["1"].TableName);
         }
 
         [Fact]

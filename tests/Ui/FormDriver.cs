@@ -28,6 +28,29 @@ namespace SelviTix.Tests.Ui
         }
 
         /// <summary>
+        /// Types a row into the grid's row for new records, cell by cell; a combo box cell takes the entry
+        /// shown with the text.
+        /// </summary>
+        public static void TypeNewRow(this DataGridView grid, params string[] values)
+        {
+            grid.Focus();
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+            Application.DoEvents();
+            int row = grid.CurrentCell.RowIndex;
+            for (int i = 0; i < values.Length; i++)
+            {
+                grid.CurrentCell = grid.Rows[row].Cells[i];
+                grid.BeginEdit(true);
+                if (grid.EditingControl is ComboBox box)
+                    box.SelectText(values[i]);
+                else
+                    grid.EditingControl.Text = values[i];
+                grid.NotifyCurrentCellDirty(true);
+                grid.EndEdit();
+            }
+        }
+
+        /// <summary>
         /// Runs the action on the next visible form of type T, e.g. a dialog that a click opens.
         /// </summary>
         public static void WhenShown<T>(Action<T> action) where T : Form

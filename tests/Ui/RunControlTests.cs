@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Common;
 using SelviTix.GeoData.Sentry.Data;
+using SelviTix.GeoData.Sentry.Data.Connectivity;
 using SelviTix.GeoData.Sentry.Data.Sentry;
 using SelviTix.GeoData.Sentry.Data.SpatialRelationship;
 using SelviTix.GeoData.Sentry.Ui;
@@ -144,6 +145,38 @@ namespace SelviTix.Tests.Ui
                         .Select(grid => grid.Columns[list]).OfType<DataGridViewComboBoxColumn>().Single().DataSource).Select(fc => fc.Name);
 
                 Assert.Equal(offered, items);
+            }
+        }
+
+        [Fact]
+        public void AFilterRowTypedIntoTheEmptyGridIsSaved()
+        {
+            using (var editor = Editor(TestDataType.Intersect))
+            {
+                editor.Find<ComboBox>("featureClassComboBox").SelectText("Poles");
+                editor.Find<DataGridView>("filterTestDataView").TypeNewRow("Lines", "NAME = 'L1'");
+                editor.Press("okButton");
+
+                Assert.Equal(new[] { "Lines:NAME = 'L1'" }, ((IntersectTestData)editor.Data).Filters.Select(f => f.Table + ":" + f.WhereClause));
+            }
+        }
+
+        [Fact]
+        public void AGeneratedUNConnectivityTestOpensWithItsFiltersAndSavesThemAgain()
+        {
+            var test = new UNConnectivityTestData(new TableTestData("Poles", new string[0], "", new string[0]),
+                new[] { new TerminalConnectivityFilter("Lines", "assetgroup = 1 and assettype = 2", 0) },
+                new[] { new ConnectivityFilterPair { Filter1TableName = "Lines", Filter2TableName = "Lines" } },
+                new[] { "Lines" }, false) { Id = "3" };
+            using (var editor = Editor(TestDataType.UNConnectivity, test))
+            {
+                editor.Find<DataGridView>("filterJunctionEdgeDataView").TypeNewRow("Lines", "NAME = 'L2'");
+                editor.Press("okButton");
+
+                var data = (UNConnectivityTestData)editor.Data;
+                Assert.Equal(new[] { "Lines:assetgroup = 1 and assettype = 2", "Lines:NAME = 'L2'" },
+                    data.JunctionEdgeFilters.Select(f => f.Table + ":" + f.WhereClause));
+                Assert.Equal(("3", "Lines"), (data.Id, data.EdgeEdgeFilters.Single().Filter2TableName));
             }
         }
 

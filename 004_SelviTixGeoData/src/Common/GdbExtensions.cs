@@ -229,9 +229,9 @@ namespace SelviTix.GeoData.Common
         {
             if (!string.IsNullOrEmpty(dataset.SubtypeName))
             {
-                // Assumes the subtype field holds an int or null; the code list and description
-                // list are read in parallel by position.
-                int? subtypeValue = (int?)row[dataset.SubtypeName];
+                // Assumes the subtype field holds an int, null or DBNull; the code list and
+                // description list are read in parallel by position.
+                int? subtypeValue = row.GetInt(dataset.SubtypeName);
                 if (subtypeValue.HasValue)
                 {
                     int p = dataset.SubtypeCodeList.IndexOf(subtypeValue.Value);

@@ -48,7 +48,7 @@ public class ResultRow
     }
 
     public ResultRow(LhDataset dataset, Row row, ReferenceColumn[] referenceColumns)
-        : this(row.GetObjectID().ToString(), row.GlobalID(), referenceColumns)
+        : this(row.GetObjectID().ToString(), row.GlobalID(), referenceColumns, dataset.Name)
     {
         SubtypeDescription = row.Subtype(dataset);
         AssetGroup = row.AssetGroup(dataset);
@@ -60,11 +60,12 @@ public class ResultRow
     {
     }
 
-    public ResultRow(string rowId, string globalId, ReferenceColumn[] referenceColumns)
+    public ResultRow(string rowId, string globalId, ReferenceColumn[] referenceColumns, string tableName = null)
     {
         RowId = rowId;
         GlobalId = globalId;
         ReferenceColumns = referenceColumns;
+        TableName = tableName;
     }
 
     public string RowId { get; }
@@ -74,7 +75,7 @@ public class ResultRow
     public ReferenceColumn[] ReferenceColumns { get; }
 
     /// <summary>
-    /// Set only where the row comes from another table than the test's first one.
+    /// The table the row belongs to; null where the run names none (then it is the test's first table).
     /// </summary>
     public string TableName { get; }
 

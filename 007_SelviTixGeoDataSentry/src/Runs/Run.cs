@@ -138,7 +138,11 @@ namespace SelviTix.GeoData.Sentry.Runs
             lock (this)
             {
                 result = runResult;
-                State = RunState.FinishingUp;             
+                // A stopping run stays Stopping, so that Completed reports it as Stopped.
+                if (State != RunState.Stopping)
+                {
+                    State = RunState.FinishingUp;
+                }
                 Logger.Debug("Run Completed: " + result.CompletionCode.ToString());
             }
         }

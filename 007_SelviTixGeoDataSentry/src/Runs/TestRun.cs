@@ -15,6 +15,7 @@ namespace SelviTix.GeoData.Sentry.Runs
         const string LogMessage = "{0} Test Number {1} : {2} Memory: {3}";
 
         TextWriter _csvTextWriter;
+        string _csvHeader;
 
         #endregion
 
@@ -114,8 +115,12 @@ namespace SelviTix.GeoData.Sentry.Runs
             if (!Data.ExportAllErrors)
                 return;
 
-            // The header comes from the first error's reference columns, so later rows are assumed
-            // to carry the same columns in the same order.
+            // The header comes from the error's reference columns; it is written again where a row
+            // carries other columns, e.g. the rows of a relationship test's destination table.
+            var headerRow = new List<string>();
+            headerRow.Add("OID");
+            headerRow.AddRange(resultRow.ReferenceColumns.Select(w => w.Name));
+            var header = String.Join(",", headerRow.ToArray());
             if (_csvTextWriter == null)
             {
                 //create new csv
@@ -123,12 +128,14 @@ namespace SelviTix.GeoData.Sentry.Runs
                 if (!Directory.Exists(path))
                     Directory.CreateDirectory(path);
 
-                var headerRow = new List<string>();
-                headerRow.Add("OID");
-                headerRow.AddRange(resultRow.ReferenceColumns.Select(w => w.Name));
                 // Overwrites any existing file at Data.Location.
                 _csvTextWriter = new StreamWriter(Data.Location);
-                _csvTextWriter.WriteLine(String.Join(",", headerRow.ToArray()));
+                _csvHeader = null;
+            }
+            if (header != _csvHeader)
+            {
+                _csvHeader = header;
+                _csvTextWriter.WriteLine(header);
             }
 
             //write to csv

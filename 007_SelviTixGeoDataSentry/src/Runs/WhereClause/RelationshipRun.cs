@@ -183,7 +183,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
                             LogDebug("ProcessErrors(LhFeatureClass) : getting reportId: " + reportId);
 
-                            if (!reportRowKeys.Contains(new ResultRow(reportId.ToString(), gid)))
+                            if (!reportRowKeys.Contains(new ResultRow(reportId.ToString(), gid, new ResultRow.ReferenceColumn[0], whereData.TableOne.Name)))
                             {
                                 var referenceColumns = CreateReferenceColumns(whereData, table, queryRow, gdb);
 
@@ -208,7 +208,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
                                 if (isCountAdded)
                                 {
-                                    ResultRow resultRow = new ResultRow(reportId.ToString(), gid, referenceColumns);
+                                    ResultRow resultRow = new ResultRow(reportId.ToString(), gid, referenceColumns, whereData.TableOne.Name);
                                     OnTestErrorFound(resultRow);
                                     if (!isAboveMax)
                                     {

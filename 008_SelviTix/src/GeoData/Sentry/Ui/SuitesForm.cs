@@ -264,7 +264,6 @@ namespace SelviTix.GeoData.Sentry.Ui
             if (item == null)
                 return;
             item.SubItems[1].Text = run.State.ToString();
-            var total = run.Data.TestCount;
             if (run.State == RunState.Completed)
             {
                 var result = run.Result as QueueRunResult;
@@ -273,8 +272,9 @@ namespace SelviTix.GeoData.Sentry.Ui
             }
             else if (run.State == RunState.Running)
             {
-                var progress = (run.CurrentTest as ITestRunProgress)?.Progress;
-                item.SubItems[2].Text = string.Format("Test {0} of {1}{2}", Math.Min(run.RunNumberExecuting + 1, total), total,
+                var test = run.CurrentTest;
+                var progress = (test as ITestRunProgress)?.Progress;
+                item.SubItems[2].Text = test == null ? string.Empty : string.Format("Test {0}{1}", test.Data.Id,
                     progress.HasValue ? string.Format(" ({0:0}%)", progress.Value) : string.Empty);
             }
             UpdateQueueButtons();

@@ -25,11 +25,15 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         public ConnectivityControl()
         {
             InitializeComponent();
+            AddNewRowsThroughBinding(filterJunctionEdgeDataView);
+            AddNewRowsThroughBinding(filterEdgeJunctionEdgeDataView);
         }
 
         public ConnectivityControl(TestData data) : base(data)
         {
             InitializeComponent();
+            AddNewRowsThroughBinding(filterJunctionEdgeDataView);
+            AddNewRowsThroughBinding(filterEdgeJunctionEdgeDataView);
         }
         public override TestData Data
         {
@@ -151,6 +155,10 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 
             chkTolerance.Checked = ((UNConnectivityTestData)OriginalData).UseTolerance;
 
+            // Filled unbound: Mono's grids move to the row for new records when a first item is added.
+            filterJunctionEdgeDataView.DataSource = null;
+            filterEdgeJunctionEdgeDataView.DataSource = null;
+
             foreach (var filter in ((UNConnectivityTestData)OriginalData).JunctionEdgeFilters)
             {
                 // Filters whose table is not in the geodatabase are logged and left out of the
@@ -181,6 +189,8 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
                     Logger.Info($@"ConnectivityControl.SetValues - Feature Class {filter.Filter1TableName} does not exist for filter.");
                 }
             }
+            filterJunctionEdgeDataView.DataSource = junctionEdgeFilterBindingSource;
+            filterEdgeJunctionEdgeDataView.DataSource = edgeJunctionEdgeFilterBindingSource;
         }
 
         #region DataGridView EventHandler

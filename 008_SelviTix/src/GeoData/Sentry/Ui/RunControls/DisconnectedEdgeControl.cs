@@ -33,11 +33,13 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         public DisconnectedEdgeControl()
         {
             InitializeComponent();
+            AddNewRowsThroughBinding(filterTestDataView);
         }
 
         public DisconnectedEdgeControl(TestData data) : base(data)
         {
             InitializeComponent();
+            AddNewRowsThroughBinding(filterTestDataView);
         }
 
         public override TestData Data
@@ -94,6 +96,8 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             // Both casts throw InvalidCastException unless the original data is
             // DisconnectedEdgeTestData.
             chkTolerance.Checked = ((DisconnectedEdgeTestData)OriginalData).UseTolerance;
+            // Filled unbound: Mono's grid moves to the row for new records when a first item is added.
+            filterTestDataView.DataSource = null;
             foreach (var filter in ((DisconnectedEdgeTestData)OriginalData).Filters)
             {
                 // Filters naming a feature class absent from this geodatabase are logged and left
@@ -110,6 +114,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
                     Logger.Info($"IntersectControl.SetValues - Feature Class {filter.Table} does not exist for filter.");
                 }
             }
+            filterTestDataView.DataSource = connectivityFilterBindingSource;
         }
 
         private void PopulateDropDowns(IPrireBexbase gdb)

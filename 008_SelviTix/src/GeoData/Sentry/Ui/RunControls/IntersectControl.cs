@@ -37,11 +37,13 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         public IntersectControl()
         {
             InitializeComponent();
+            AddNewRowsThroughBinding(filterTestDataView);
         }
 
         public IntersectControl(TestData data) : base(data)
         {
             InitializeComponent();
+            AddNewRowsThroughBinding(filterTestDataView);
         }
 
         public override TestData Data
@@ -111,6 +113,8 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             // Use Tolerance
             chkTolerance.Checked = ((IntersectTestData)OriginalData).UseTolerance;
 
+            // Filled unbound: Mono's grid moves to the row for new records when a first item is added.
+            filterTestDataView.DataSource = null;
             // A filter whose table is missing from this geodatabase is logged and left out of the
             // grid, so saving again drops it. The filter objects from OriginalData are changed in
             // place and bound directly, so grid edits act on those same objects.
@@ -126,6 +130,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
                 else
                     Logger.Info(string.Format("IntersectControl.SetValues - Feature Class {0} does not exist for filter.", cFilter.Table));
             }
+            filterTestDataView.DataSource = connectivityFilterBindingSource;
         }
 
         /// <summary>

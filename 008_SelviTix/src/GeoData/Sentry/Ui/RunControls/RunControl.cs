@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Data;
@@ -38,6 +39,28 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 
         public virtual void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
         {
+        }
+
+        /// <summary>
+        /// Mono's DataGridView mishandles its row for new records when it is bound: entering that row
+        /// adds the new item twice and moves to rows it has not made yet. There the item is added
+        /// through the binding instead, and the grid moves to its row.
+        /// </summary>
+        protected static void AddNewRowsThroughBinding(DataGridView grid)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                return;
+            grid.CurrentCellChanged += (sender, e) =>
+            {
+                var binding = (BindingSource)grid.DataSource;
+                if (grid.CurrentCell == null || grid.CurrentCell.RowIndex < binding.Count)
+                    return;
+                binding.AddNew();
+                binding.EndEdit();
+                // Removing the row for new records moves the grid to the added row; it comes back after.
+                grid.AllowUserToAddRows = false;
+                grid.BeginInvoke((Action)(() => grid.AllowUserToAddRows = true));
+            };
         }
 
         /// <summary>
