@@ -55,9 +55,10 @@ namespace SelviTix.GeoData.RandomSampler {
     #endregion
 
     private void LoadView(object sender, System.EventArgs e) {
-      view.ViewModel.Load();
+      // The export list is bound first: loading the samples changes the selection, which resets it.
       exportComboBox.DataSource = ExportNoSamplesSelectedValues;
       exportComboBox.SelectedIndex = 0;
+      view.ViewModel.Load();
     }
 
     /// <summary>
@@ -200,6 +201,9 @@ namespace SelviTix.GeoData.RandomSampler {
     }
 
     private void samplesDataGridView_SelectionChanged(object sender, System.EventArgs e) {
+      // Mono's ComboBox takes the position a list last had when that list is bound again, which
+      // would start the export last chosen from it; the blank entry starts none.
+      exportComboBox.SelectedIndex = 0;
       if (samplesDataGridView.SelectedRows.Count > 0) {
         // Open needs exactly one selected row. Two or more disable it.
         openButton.Enabled = samplesDataGridView.SelectedRows.Count > 1 ? false : true;

@@ -20,6 +20,7 @@ namespace SelviTix.Tests.Sampler
             host.Samples().TryLock(host.Samples().GetSampleByName("Parcel check").Details);
             string folder = Path.GetDirectoryName(host.GdbPath);
             string[] listed = null, fields = null;
+            int basicExports = 0;
 
             FormDriver.WhenShown<ManageSamplesView>(manage =>
             {
@@ -33,15 +34,14 @@ namespace SelviTix.Tests.Sampler
                 samples.EndEdit();
                 manage.Press("applyButton");
 
-                // Each export is chosen from the list and the list set back to its blank entry, as the user does: the
-                // list keeps its position per list of entries, and a new row selection rebinds it.
+                // Each export is chosen from the list; a new row selection starts none.
                 var export = manage.Find<ComboBox>("exportComboBox");
-                using (new SaveDialogs(folder))
+                using (var saveDialogs = new SaveDialogs(folder))
                 {
                     Select(samples, "Parcel check");
                     export.SelectedItem = Settings.Default.ExportBasic;
-                    export.SelectedIndex = 0;
                     Select(samples, "Parcel check", "Zone check");
+                    basicExports = saveDialogs.Answered;
                     FormDriver.WhenShown<SelectFieldsView>(selectFields =>
                     {
                         var list = selectFields.Find<CheckedListBox>("fieldsListBox");
@@ -50,9 +50,7 @@ namespace SelviTix.Tests.Sampler
                         selectFields.Press("okButton");
                     });
                     export.SelectedItem = Settings.Default.ExportAdvanced;
-                    export.SelectedIndex = 0;
                     export.SelectedItem = Settings.Default.ExportManagementView;
-                    export.SelectedIndex = 0;
                 }
 
                 Select(samples, "Zone check");
@@ -72,6 +70,7 @@ namespace SelviTix.Tests.Sampler
             var parcelCheck = host.Samples().GetSampleByName("Parcel check").Details;
             Assert.Equal(("GIS Analyst", false), (parcelCheck.Reviewer, parcelCheck.IsLocked));
             Assert.True(host.Samples().IsSampleNameUnique("Zone check"));
+            Assert.Equal(1, basicExports);
             Assert.Equal(4, File.ReadAllLines(Path.Combine(folder, "Parcel check.csv")).Length);
             Assert.True(File.Exists(Path.Combine(folder, "Parcel check_ErrorDetails.csv")));
             Assert.Contains("OWNER", fields);

@@ -27,7 +27,7 @@ namespace SelviTix.Tests.Sampler
             rows.CurrentCell = rows.Rows[1].Cells["commentsColumn"];
             grid.Press("showErrorsButton");
             var errors = grid.Find<DataGridView>("errorsGridView");
-            errors.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Add Error").PerformClick();
+            AddError(errors);
             errors.Rows[0].Cells["CommentColumn"].Value = "No cap on the outlet";
             Assert.Equal(("2", "1"), (grid.Find<Label>("visitedLabel").Text, grid.Find<Label>("errorsLabel").Text));
             using (var messageBoxes = new MessageBoxes())
@@ -81,6 +81,40 @@ namespace SelviTix.Tests.Sampler
             var saved = host.Samples().GetSampleByName("Hydrant review");
             Assert.Equal((1, false), (saved.Details.VisitedCount, saved.Details.IsLocked));
         }
+
+        [Fact]
+        public void AfterAnErrorWasEditedAnotherSampleOpensWithItsErrorsAndAnErrorOnItsFirstRowIsShownAndCounted()
+        {
+            var host = SamplerMap.Open().Started();
+            host.CreateSamples(SamplerMap.Details("Hydrant review", SampleMethods.Absolute, 3, "ASSET_ID"), "Hydrants");
+            host.CreateSamples(SamplerMap.Details("Main review", SampleMethods.Absolute, 3, "ASSET_ID"), "Mains");
+            var grid = OpenInGrid(host, "Hydrant review");
+            var rows = grid.Find<DataGridView>("sampleGridView");
+            grid.Press("showErrorsButton");
+            var errors = grid.Find<DataGridView>("errorsGridView");
+            AddError(errors);
+            errors.CurrentCell = errors.Rows[0].Cells["CommentColumn"];
+            errors.EditingControl.Text = "No cap on the outlet";
+            rows.Focus();
+            rows.CurrentCell = rows.Rows[1].Cells["commentsColumn"];
+            rows.CurrentCell = rows.Rows[0].Cells["commentsColumn"];
+            grid.Press("saveButton");
+
+            using (var messageBoxes = new MessageBoxes())
+            {
+                // The grid window is already shown: the sample's first row is selected as it loads.
+                OpenInGrid(host, "Main review");
+                grid.Press("showErrorsButton");
+                AddError(errors);
+                Assert.Empty(messageBoxes.Texts);
+            }
+
+            Assert.Equal((1, "1"), (errors.Rows.Count, grid.Find<Label>("errorsLabel").Text));
+            Assert.Equal(1, rows.Rows[0].Cells["ErrorsCountColumn"].Value);
+        }
+
+        private static void AddError(DataGridView errors) =>
+            errors.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Add Error").PerformClick();
 
         private static int[] Selected(ESRI.ArcGIS.Carto.IFeatureLayer layer)
         {

@@ -140,6 +140,9 @@ namespace SelviTix.Tests.Sampler
         }
 
         public void Dispose() => timer.Dispose();
+
+        /// <summary>How many save dialogs it has answered.</summary>
+        internal int Answered => answered.Count;
     }
 
     /// <summary>

@@ -36,6 +36,9 @@ namespace SelviTix.Tests.Ui
             thread.SetApartmentState(System.Threading.ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(60000));
+            // Main's Application.Exit posts a quit to the UI threads' shared window; it is taken here, while this
+            // thread has no form open, or it would close the next test's form.
+            Application.DoEvents();
 
             Assert.Equal("ArcGIS License Failure", title);
         }

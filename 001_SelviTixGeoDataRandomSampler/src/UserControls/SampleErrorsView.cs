@@ -66,9 +66,9 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
                 // reaching ErrorsUpdated as if the user had edited errors.
                 loadingSampleErrors = true;
                 
-                // Resets the filter to Guid.Empty before binding, so the new table shows no rows
-                // until SampleRowIdFilter is set.
-                SetFilterRowIdFilter(Guid.Empty);
+                // Keeps the filter on the current sample row, which the grid sets (to its first row)
+                // before the errors of a loaded sample arrive.
+                SetFilterRowIdFilter(sampleRowId);
 
                 errorsBindingSource.DataSource = value;
                 // Mono's DataGridView binds its columns to the table's fields only when its own data source is set.
@@ -116,6 +116,9 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
                 SampleRowIdColumn.DataPropertyName,
                 filterId);
 
+            // Mono's DataGridView keeps a cell still in edit as its current cell when the filter
+            // or the table clears its rows, and fails on it at the next change.
+            errorsGridView.EndEdit();
             errorsBindingSource.Filter = filterExpression;
         }
 
