@@ -113,6 +113,25 @@ namespace SelviTix.Tests.Sampler
             Assert.Equal(1, rows.Rows[0].Cells["ErrorsCountColumn"].Value);
         }
 
+        [Fact]
+        public void AnErrorsTypeCellOffersItsOwnTypeAndKeepsItWhenLeft()
+        {
+            var host = SamplerMap.Open().Started();
+            host.CreateSamples(SamplerMap.Details("Hydrant review", SampleMethods.Absolute, 3, "ASSET_ID"), "Hydrants");
+            var grid = OpenInGrid(host, "Hydrant review");
+            grid.Press("showErrorsButton");
+            var errors = grid.Find<DataGridView>("errorsGridView");
+            AddError(errors);
+            AddError(errors);
+            errors.CurrentCell = errors.Rows[0].Cells["ErrorTypeColumn"];
+            ((ComboBox)errors.EditingControl).SelectedItem = "Geometry";
+
+            errors.CurrentCell = errors.Rows[1].Cells["ErrorTypeColumn"];
+            Assert.Equal("Attribute", ((ComboBox)errors.EditingControl).SelectedItem);
+            errors.CurrentCell = errors.Rows[1].Cells["CommentColumn"];
+            Assert.Equal(new object[] { "Geometry", "Attribute" }, errors.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ErrorTypeColumn"].Value));
+        }
+
         private static void AddError(DataGridView errors) =>
             errors.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Add Error").PerformClick();
 

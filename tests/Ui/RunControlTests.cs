@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Common;
@@ -149,15 +150,22 @@ namespace SelviTix.Tests.Ui
         }
 
         [Fact]
-        public void AFilterRowTypedIntoTheEmptyGridIsSaved()
+        public void AFilterRowTypedIntoTheEmptyGridIsSavedWithoutTheRowForNewRecordsAndOpensAgain()
         {
             using (var editor = Editor(TestDataType.Intersect))
             {
                 editor.Find<ComboBox>("featureClassComboBox").SelectText("Poles");
-                editor.Find<DataGridView>("filterTestDataView").TypeNewRow("Lines", "NAME = 'L1'");
+                var grid = editor.Find<DataGridView>("filterTestDataView");
+                grid.TypeNewRow("Lines", "NAME = 'L1'");
+                grid.CurrentCell = grid.Rows[0].Cells[1];
+                grid.BeginEdit(true);
+                typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(System.Windows.Forms.Keys.Enter) });
+                editor.Find<Button>("okButton").Focus();
                 editor.Press("okButton");
 
                 Assert.Equal(new[] { "Lines:NAME = 'L1'" }, ((IntersectTestData)editor.Data).Filters.Select(f => f.Table + ":" + f.WhereClause));
+                using (var reopened = Editor(TestDataType.Intersect, editor.Data))
+                    Assert.Equal(2, reopened.Find<DataGridView>("filterTestDataView").Rows.Count);
             }
         }
 

@@ -55,11 +55,12 @@ namespace SelviTix.GeoData.RandomSampler.UserControls
             get { return ((DataTable)errorsBindingSource.DataSource); }
             set
             {
-                // The error type choices are bound once, on the first assignment, and reused for
-                // every later table.
-                if (ErrorTypeColumn.DataSource == null)
+                // The error type choices are given once, on the first assignment, and reused for
+                // every later table. They are items, not a bound list: Mono's drop-down for a bound
+                // list shows the list's last position instead of the cell's own type.
+                if (ErrorTypeColumn.Items.Count == 0)
                 {
-                    ErrorTypeColumn.DataSource = RandomSampleGridViewModel.ValidErrorTypes;
+                    ErrorTypeColumn.Items.AddRange(RandomSampleGridViewModel.ValidErrorTypes);
                 }
 
                 // Binding a new source raises ListChanged. This flag stops those events from

@@ -44,22 +44,46 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         /// <summary>
         /// Mono's DataGridView mishandles its row for new records when it is bound: entering that row
         /// adds the new item twice and moves to rows it has not made yet. There the item is added
-        /// through the binding instead, and the grid moves to its row.
+        /// through the binding instead, and the grid moves to its row. As on Windows, the item is
+        /// kept only once a value is entered in its row, and the row for new records comes back then;
+        /// leaving the row or the grid before that removes the item.
         /// </summary>
         protected static void AddNewRowsThroughBinding(DataGridView grid)
         {
             if (Type.GetType("Mono.Runtime") == null)
                 return;
+            object untyped = null;
+            Action<bool> settle = keep =>
+            {
+                object item = untyped;
+                untyped = null;
+                if (item != null && !keep)
+                    ((BindingSource)grid.DataSource).Remove(item);
+                if (item != null)
+                    grid.AllowUserToAddRows = true;
+            };
+            // Mono commits a cell left in edit even when nothing was typed, so only a value counts.
+            grid.CellValueChanged += (sender, e) =>
+            {
+                if (!string.IsNullOrEmpty(Convert.ToString(grid[e.ColumnIndex, e.RowIndex].Value)))
+                    settle(true);
+            };
+            grid.Leave += (sender, e) => settle(false);
             grid.CurrentCellChanged += (sender, e) =>
             {
                 var binding = (BindingSource)grid.DataSource;
-                if (grid.CurrentCell == null || grid.CurrentCell.RowIndex < binding.Count)
+                if (grid.CurrentCell == null)
                     return;
-                binding.AddNew();
+                if (grid.CurrentCell.RowIndex < binding.Count)
+                {
+                    if (binding[grid.CurrentCell.RowIndex] != untyped)
+                        settle(false);
+                    return;
+                }
+                untyped = binding.AddNew();
                 binding.EndEdit();
-                // Removing the row for new records moves the grid to the added row; it comes back after.
+                // Removing the row for new records moves the grid to the added row.
                 grid.AllowUserToAddRows = false;
-                grid.BeginInvoke((Action)(() => grid.AllowUserToAddRows = true));
             };
         }
 
