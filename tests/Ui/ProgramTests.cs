@@ -17,30 +17,28 @@ namespace SelviTix.Tests.Ui
             while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "registry")))
                 dir = dir.Parent;
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir.FullName, "stubs", "registry"));
-            string title = null;
-            var main = typeof(SuitesForm).Assembly.GetType("SelviTix.GeoData.Sentry.Ui.Program")
-                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-
-            // Main ends with Application.Exit, so it runs on a thread of its own.
-            var thread = new System.Threading.Thread(() =>
-            {
-                FormDriver.WhenShown<Form>(box =>
-                {
-                    title = box.Text;
-                    box.Close();
-                });
-                main.Invoke(null, null);
-            });
+            // Main ends with Application.Exit, which closes every form of the process and posts a quit that another
+            // thread's dialog may take; so it runs in an application domain of its own, on a thread of its own.
+            var domain = AppDomain.CreateDomain("Program", null, AppDomain.CurrentDomain.SetupInformation);
+            var thread = new System.Threading.Thread(() => domain.DoCallBack(RunMain));
             // A box left unanswered must not keep the test process alive.
             thread.IsBackground = true;
             thread.SetApartmentState(System.Threading.ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(60000));
-            // Main's Application.Exit posts a quit to the UI threads' shared window; it is taken here, while this
-            // thread has no form open, or it would close the next test's form.
-            Application.DoEvents();
 
-            Assert.Equal("ArcGIS License Failure", title);
+            Assert.Equal("ArcGIS License Failure", domain.GetData("title"));
+        }
+
+        private static void RunMain()
+        {
+            FormDriver.WhenShown<Form>(box =>
+            {
+                AppDomain.CurrentDomain.SetData("title", box.Text);
+                box.Close();
+            });
+            typeof(SuitesForm).Assembly.GetType("SelviTix.GeoData.Sentry.Ui.Program")
+                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         }
     }
 }
