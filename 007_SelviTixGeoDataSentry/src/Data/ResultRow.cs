@@ -55,11 +55,6 @@ public class ResultRow
         AssetType = row.AssetType(dataset);
     }
 
-    public ResultRow(string rowId, string globalId)
-        : this(rowId, globalId, new ReferenceColumn[0])
-    {
-    }
-
     public ResultRow(string rowId, string globalId, ReferenceColumn[] referenceColumns, string tableName = null)
     {
         RowId = rowId;
