@@ -79,7 +79,10 @@ namespace SelviTix.GeoData.RandomSampler {
     }
 
     private void ReviewersLoadHandler(object sender, EventArgs<string[]> e) {
-      ReviewerColumn.DataSource = e.Data;
+      // Items, not a bound list: Mono's drop-down for a bound list shows the list's last position
+      // instead of the cell's own reviewer. Each load replaces the reviewers.
+      ReviewerColumn.Items.Clear();
+      ReviewerColumn.Items.AddRange(e.Data);
     }
 
     private void OpenButtonClick(object sender, System.EventArgs e) {

@@ -80,6 +80,34 @@ namespace SelviTix.Tests.Sampler
             Assert.Equal(3, File.ReadAllLines(Path.Combine(folder, "ManagementViewExport.csv")).Length);
         }
 
+        [Fact]
+        public void AReviewerCellEnteredAgainShowsItsOwnReviewerAndKeepsIt()
+        {
+            var host = SamplerMap.Open().Started();
+            host.CreateSamples(SamplerMap.Details("A", SampleMethods.Absolute, 2, "PARCEL_ID"), "Parcels");
+            host.CreateSamples(SamplerMap.Details("B", SampleMethods.Absolute, 2, "ZONE"), "Parcels");
+            object shown = null;
+            string[] reviewers = null;
+
+            FormDriver.WhenShown<ManageSamplesView>(manage =>
+            {
+                var samples = manage.Find<DataGridView>("samplesDataGridView");
+                samples.CurrentCell = samples.Rows[0].Cells["ReviewerColumn"];
+                ((ComboBox)samples.EditingControl).SelectedItem = "QA Reviewer";
+                samples.CurrentCell = samples.Rows[1].Cells["ReviewerColumn"];
+                ((ComboBox)samples.EditingControl).SelectedItem = "GIS Analyst";
+                samples.CurrentCell = samples.Rows[0].Cells["ReviewerColumn"];
+                shown = ((ComboBox)samples.EditingControl).SelectedItem;
+                samples.CurrentCell = samples.Rows[0].Cells["sampleNameDataGridViewTextBoxColumn"];
+                reviewers = samples.Rows.Cast<DataGridViewRow>().Select(r => ((SampleDetailsViewObject)r.DataBoundItem).Reviewer).ToArray();
+                manage.Close();
+            });
+            host.Command("ManageSamplesCommand").OnClick();
+
+            Assert.Equal("QA Reviewer", shown);
+            Assert.Equal(new[] { "QA Reviewer", "GIS Analyst" }, reviewers);
+        }
+
         private static string[] Names(DataGridView samples) =>
             samples.Rows.Cast<DataGridViewRow>().Select(r => ((SampleDetailsViewObject)r.DataBoundItem).SampleName).ToArray();
 

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Common;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Connectivity;
@@ -142,8 +141,8 @@ namespace SelviTix.Tests.Ui
                 var box = editor.Controls.Find(list, true).OfType<ComboBox>().SingleOrDefault();
                 var items = box != null
                     ? box.Items.Cast<object>().Select(box.GetItemText)
-                    : ((IEnumerable<LhFeatureClass>)Descendants(SettingsPanel(editor)).OfType<DataGridView>()
-                        .Select(grid => grid.Columns[list]).OfType<DataGridViewComboBoxColumn>().Single().DataSource).Select(fc => fc.Name);
+                    : Descendants(SettingsPanel(editor)).OfType<DataGridView>()
+                        .Select(grid => grid.Columns[list]).OfType<DataGridViewComboBoxColumn>().Single().Items.Cast<string>();
 
                 Assert.Equal(offered, items);
             }
@@ -166,6 +165,25 @@ namespace SelviTix.Tests.Ui
                 Assert.Equal(new[] { "Lines:NAME = 'L1'" }, ((IntersectTestData)editor.Data).Filters.Select(f => f.Table + ":" + f.WhereClause));
                 using (var reopened = Editor(TestDataType.Intersect, editor.Data))
                     Assert.Equal(2, reopened.Find<DataGridView>("filterTestDataView").Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void AFilterTableCellEnteredAgainShowsItsOwnTableAndKeepsIt()
+        {
+            using (var editor = Editor(TestDataType.Intersect))
+            {
+                editor.Find<ComboBox>("featureClassComboBox").SelectText("Poles");
+                var grid = editor.Find<DataGridView>("filterTestDataView");
+                grid.TypeNewRow("Lines", "NAME = 'L1'");
+                grid.TypeNewRow("Poles", "HEIGHT > 5");
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                grid.BeginEdit(true);
+                Assert.Equal("Lines", grid.EditingControl.Text);
+                grid.CurrentCell = grid.Rows[0].Cells[1];
+                editor.Press("okButton");
+
+                Assert.Equal(new[] { "Lines:NAME = 'L1'", "Poles:HEIGHT > 5" }, ((IntersectTestData)editor.Data).Filters.Select(f => f.Table + ":" + f.WhereClause));
             }
         }
 

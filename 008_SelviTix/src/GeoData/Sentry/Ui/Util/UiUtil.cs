@@ -288,9 +288,10 @@ namespace SelviTix.GeoData.Sentry.Ui.Util {
            LhStringKeyDictionary<LhFeatureClass> featureClasses, params LhNetworkType[] networkTypes) {
             LhFeatureClass[] fcs = LhFeatureClassUtil.FilterByEsriType(featureClasses, networkTypes).ToArray();
             Array.Sort(fcs);
-            box.DataSource = fcs;
-            box.ValueMember = "Name";
-            box.DisplayMember = "Name";
+            // The names are given as items, not a bound list: Mono's drop-down for a bound list shows
+            // the list's last position instead of the cell's own table. A new list replaces the old.
+            box.Items.Clear();
+            box.Items.AddRange(fcs.Select(fc => fc.Name).ToArray());
         }
 
         public static void PopulateDataGridComboBox(DataGridViewComboBoxColumn box,
