@@ -148,28 +148,12 @@ namespace SelviTix.Tests.Ui
             }
         }
 
+        /// <summary>
+        /// Rows typed into the empty grid are saved as typed: an entered table cell shows its own table, and the row for
+        /// new records that Return moves to is not saved.
+        /// </summary>
         [Fact]
-        public void AFilterRowTypedIntoTheEmptyGridIsSavedWithoutTheRowForNewRecordsAndOpensAgain()
-        {
-            using (var editor = Editor(TestDataType.Intersect))
-            {
-                editor.Find<ComboBox>("featureClassComboBox").SelectText("Poles");
-                var grid = editor.Find<DataGridView>("filterTestDataView");
-                grid.TypeNewRow("Lines", "NAME = 'L1'");
-                grid.CurrentCell = grid.Rows[0].Cells[1];
-                grid.BeginEdit(true);
-                typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(System.Windows.Forms.Keys.Enter) });
-                editor.Find<Button>("okButton").Focus();
-                editor.Press("okButton");
-
-                Assert.Equal(new[] { "Lines:NAME = 'L1'" }, ((IntersectTestData)editor.Data).Filters.Select(f => f.Table + ":" + f.WhereClause));
-                using (var reopened = Editor(TestDataType.Intersect, editor.Data))
-                    Assert.Equal(2, reopened.Find<DataGridView>("filterTestDataView").Rows.Count);
-            }
-        }
-
-        [Fact]
-        public void AFilterTableCellEnteredAgainShowsItsOwnTableAndKeepsIt()
+        public void FilterRowsTypedIntoTheEmptyGridAreSavedAsTypedAndOpenAgain()
         {
             using (var editor = Editor(TestDataType.Intersect))
             {
@@ -180,10 +164,15 @@ namespace SelviTix.Tests.Ui
                 grid.CurrentCell = grid.Rows[0].Cells[0];
                 grid.BeginEdit(true);
                 Assert.Equal("Lines", grid.EditingControl.Text);
-                grid.CurrentCell = grid.Rows[0].Cells[1];
+                grid.CurrentCell = grid.Rows[1].Cells[1];
+                grid.BeginEdit(true);
+                typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(System.Windows.Forms.Keys.Enter) });
+                editor.Find<Button>("okButton").Focus();
                 editor.Press("okButton");
 
                 Assert.Equal(new[] { "Lines:NAME = 'L1'", "Poles:HEIGHT > 5" }, ((IntersectTestData)editor.Data).Filters.Select(f => f.Table + ":" + f.WhereClause));
+                using (var reopened = Editor(TestDataType.Intersect, editor.Data))
+                    Assert.Equal(3, reopened.Find<DataGridView>("filterTestDataView").Rows.Count);
             }
         }
 
