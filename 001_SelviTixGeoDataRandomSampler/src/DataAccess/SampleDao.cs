@@ -240,7 +240,7 @@ namespace SelviTix.GeoData.RandomSampler.DataAccess
                 // The same user already holds the lock.
                 lockSucceeded = true;
             }
-            else if (string.IsNullOrEmpty(currentUserWithLock))
+            else if (sampleRow != null && string.IsNullOrEmpty(currentUserWithLock))
             {
                 // An empty holder also results when Locked is set but UserID reads as empty, so
                 // the flag is checked again; only a clear flag may be taken.
