@@ -39,14 +39,13 @@ namespace SelviTix.GeoData.RandomSampler.Domain
             "Failed to delete sample from Random Sampler Table ({0}).  Make sure you have permissions and the table was built correctly using ArcCatalog.";
 
         /// <summary>
-        /// The format strings use only {0}, so the Dao's table name, passed second, never appears
-        /// in the text.
+        /// The format strings use only {0}, which takes the Dao's table name.
         /// </summary>
         public string QueryErrorMessage
         {
             get
             {
-                return string.Format(QueryErrorMessageText, gdrsTableFactory.GeoDataRandomSamplesFullTableName, Dao.GeoDataRandomSamplesFullTableName);
+                return string.Format(QueryErrorMessageText, Dao.GeoDataRandomSamplesFullTableName);
             }
         }
 
@@ -54,7 +53,7 @@ namespace SelviTix.GeoData.RandomSampler.Domain
         {
             get
             {
-                return string.Format(SaveErrorMessageText, gdrsTableFactory.GeoDataRandomSamplesFullTableName, Dao.GeoDataRandomSamplesFullTableName);
+                return string.Format(SaveErrorMessageText, Dao.GeoDataRandomSamplesFullTableName);
             }
         }
 
@@ -62,7 +61,7 @@ namespace SelviTix.GeoData.RandomSampler.Domain
         {
             get
             {
-                return string.Format(DeleteErrorMessageText, gdrsTableFactory.GeoDataRandomSamplesFullTableName, Dao.GeoDataRandomSamplesFullTableName);
+                return string.Format(DeleteErrorMessageText, Dao.GeoDataRandomSamplesFullTableName);
             }
         }
 
