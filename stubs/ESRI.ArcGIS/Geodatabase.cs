@@ -408,6 +408,10 @@ namespace ESRI.ArcGIS.Geodatabase
         public void Search(IQueryFilter filter, bool recycling, out ICursor cursor) =>
             cursor = new GdbCursor(table.Rows(filter, ids.Select(id => (long)id)));
 
+        /// <summary>The selected rows that match the filter, as a selection set of their own.</summary>
+        public ISelectionSet Select(IQueryFilter filter, esriSelectionType selectionType, esriSelectionOption selectionOption, IWorkspace selectionContainer) =>
+            new GdbSelectionSet(table, table.Rows(filter, ids.Select(id => (long)id)).Select(r => r.OID));
+
         internal void Add(int oid)
         {
             if (!ids.Contains(oid))

@@ -93,8 +93,8 @@ namespace SelviTix.GeoData.RandomSampler.Domain
             SampleOid[] oids = new SampleOid[0];
 
             int rowCount;
-            // The row count comes from selectionSet.Count, which ignores details.WhereClause,
-            // while the cursor is searched with that clause. The two can therefore differ.
+            // The row count comes from the selection set filtered by details.WhereClause, the same
+            // clause the cursor is searched with.
             using (LhComObject<ICursor> cursor = CreateCursor(selectionSet, details, out rowCount))
             {
                 if (rowCount > 0)
@@ -183,7 +183,9 @@ namespace SelviTix.GeoData.RandomSampler.Domain
 
             try
             {
-                rowCount = selectionSet.Count;
+                rowCount = queryFilter == null
+                    ? selectionSet.Count
+                    : selectionSet.Select(queryFilter, esriSelectionType.esriSelectionTypeIDSet, esriSelectionOption.esriSelectionOptionNormal, null).Count;
             }
             catch (System.Exception ex)
             {
@@ -266,8 +268,7 @@ namespace SelviTix.GeoData.RandomSampler.Domain
                 else if (details.SampleMethod == SampleMethods.Statistical)
                 {
                     SampleOid[] values = GetOidsForDataBeingSampled(cursor, details.CustomColumnName);
-                    // Passes both the precounted total and the number of rows actually read. These
-                    // can differ for the selection-set overload.
+                    // Passes both the precounted total and the number of rows actually read.
                     oids = SampleGeneratorUtil.CreateStatisticalSample(values, details.InspectionLevel, details.AcceptableQualityLevel, details.InspectionType, count, values.Length, out rejectionSize);   
                 }
             }

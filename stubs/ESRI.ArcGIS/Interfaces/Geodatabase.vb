@@ -40,6 +40,7 @@ Namespace ESRI.ArcGIS.Geodatabase
     End Enum
 
     Public Enum esriSelectionType
+        esriSelectionTypeIDSet
         esriSelectionTypeHybrid
     End Enum
 
@@ -158,6 +159,7 @@ Namespace ESRI.ArcGIS.Geodatabase
         ReadOnly Property Count As Integer
         ReadOnly Property IDs As IEnumIDs
         Sub Search(filter As IQueryFilter, recycling As Boolean, <Out> ByRef cursor As ICursor)
+        Function [Select](filter As IQueryFilter, selectionType As esriSelectionType, selectionOption As esriSelectionOption, selectionContainer As IWorkspace) As ISelectionSet
     End Interface
 
     Public Interface IClass
