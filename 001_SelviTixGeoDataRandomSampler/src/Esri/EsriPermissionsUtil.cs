@@ -62,11 +62,10 @@ namespace SelviTix.GeoData.RandomSampler.Esri
 
         private static bool HasWritePermissions(ISQLPrivilege sqlPrivledges)
         {
-            // Each test compares the whole privilege value with one flag value using >=; flags are
-            // not tested individually.
-            return (sqlPrivledges.SQLPrivileges >= (int)esriSQLPrivilege.esriDeletePrivilege 
-                && sqlPrivledges.SQLPrivileges >= (int)esriSQLPrivilege.esriInsertPrivilege 
-                && sqlPrivledges.SQLPrivileges >= (int)esriSQLPrivilege.esriUpdatePrivilege);
+            // Each test checks one flag bit of the privilege value; flags are tested individually.
+            return ((sqlPrivledges.SQLPrivileges & (int)esriSQLPrivilege.esriDeletePrivilege) != 0
+                && (sqlPrivledges.SQLPrivileges & (int)esriSQLPrivilege.esriInsertPrivilege) != 0
+                && (sqlPrivledges.SQLPrivileges & (int)esriSQLPrivilege.esriUpdatePrivilege) != 0);
         }
     }
 }
