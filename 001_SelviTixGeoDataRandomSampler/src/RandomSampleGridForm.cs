@@ -178,7 +178,10 @@ namespace SelviTix.GeoData.RandomSampler
             //highlight the first item in the grid but don't set it as the selected item
             //if the select event is used to draw the highlight then the selected items
             //will be overwritten by the first highlighted items as they are created
-            SelectRow(0);
+            if (sampleGridView.Rows.Count > 0)
+            {
+                SelectRow(0);
+            }
         }
 
         private void SaveSampleDoneHandler(object sender, EventArgs<Sample> e)
