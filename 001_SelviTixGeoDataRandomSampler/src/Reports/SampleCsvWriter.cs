@@ -56,8 +56,8 @@ namespace SelviTix.GeoData.RandomSampler.Reports
                     legalString = legalString.Replace("\"", "\"\"");
                 }
 
-                // If the data has commas, indicate that the field needs quotes.
-                if (!needsQuotes && legalString.Contains(","))
+                // If the data has commas or line breaks, indicate that the field needs quotes.
+                if (!needsQuotes && (legalString.Contains(",") || legalString.Contains("\n") || legalString.Contains("\r")))
                 {
                     needsQuotes = true;
                 }
