@@ -24,7 +24,7 @@ namespace SelviTix.GeoData.RandomSampler.Reports
                     // Columns run as sample, dataset, custom column name and value, object id,
                     // error type, then comment, plus additional fields. This order must match
                     // CreateTableHeader.
-                    StringBuilder csvRow = new StringBuilder(details.SampleName)
+                    StringBuilder csvRow = new StringBuilder().Append(CreateLegalCsvValue(details.SampleName))
                         .Append(",").Append(errorRow.ExportSampleRow.SampleRow.DatasetName)
                         .Append(",").Append(CreateLegalCsvValue(errorRow.ExportSampleRow.SampleRow.CustomColumnName))
                         .Append(",").Append(CreateLegalCsvValue(errorRow.ExportSampleRow.SampleRow.CustomColumnValue))
