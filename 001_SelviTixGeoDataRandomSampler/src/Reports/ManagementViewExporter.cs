@@ -39,9 +39,9 @@ namespace SelviTix.GeoData.RandomSampler.Reports
         private static string CreateRow(SampleDetails details)
         {
             var svObj = new SampleDetailsViewObject(details);
-            // Only the datasets column is CSV-escaped, because it can contain commas or quotes.
-            // Column order must match CreateTableHeader.
-            var csvRow = new StringBuilder(svObj.SampleName).Append(",")
+            // Only the sample name and datasets columns are CSV-escaped, because they can contain
+            // commas or quotes. Column order must match CreateTableHeader.
+            var csvRow = new StringBuilder().Append(SampleCsvWriter.CreateLegalCsvValue(svObj.SampleName)).Append(",")
                 .Append(svObj.SampleMethod).Append(",")
                 .Append(svObj.IsLocked).Append(",")
                 .Append(svObj.LastEditUserId).Append(",")

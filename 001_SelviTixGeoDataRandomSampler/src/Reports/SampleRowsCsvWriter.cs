@@ -23,10 +23,10 @@ namespace SelviTix.GeoData.RandomSampler.Reports
             {
                 try
                 {
-                    // Only comments, the custom column value and additional fields pass through
-                    // CreateLegalCsvValue. The other values are appended as they are, and booleans
-                    // come out as True or False.
-                    StringBuilder csvRow = new StringBuilder(details.SampleName)
+                    // Only the sample name, comments, the custom column value and additional fields
+                    // pass through CreateLegalCsvValue. The other values are appended as they are,
+                    // and booleans come out as True or False.
+                    StringBuilder csvRow = new StringBuilder().Append(CreateLegalCsvValue(details.SampleName))
                         .Append(",").Append(sampleRow.SampleRow.DatasetName)
                         .Append(",").Append(sampleRow.SampleRow.ErrorsCount)
                         .Append(",").Append(sampleRow.SampleRow.HasBeenVisited)
