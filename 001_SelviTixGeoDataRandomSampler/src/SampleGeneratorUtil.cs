@@ -17,6 +17,9 @@ namespace SelviTix.GeoData.RandomSampler
         private const string MilstSamplingDbName = "MILSTD105E-SamplingTables.mdb";
         private const string OleConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};User Id=admin;Password=;";
 
+        /// <summary>One generator for every sample, so samples drawn one after another differ.</summary>
+        private static readonly Random Rnd = new Random();
+
         /// <summary>
         /// Reads the cursor to its end and returns one SampleOid per row, in cursor order. An empty
         /// cursor gives an empty array.
@@ -42,10 +45,10 @@ namespace SelviTix.GeoData.RandomSampler
         public static SampleOid[] CreateAbsoluteSample(SampleOid[] allOids, int totalRecords)
         {
             var oids = new List<SampleOid>();
-            var rnd = new Random(DateTime.Now.TimeOfDay.Seconds);
+            totalRecords = Math.Min(totalRecords, allOids.Length);
             for (var j = 0; j < totalRecords; j++)
             {
-                var ind = rnd.Next(0, allOids.Length);
+                var ind = Rnd.Next(0, allOids.Length);
                 if (!oids.Contains(allOids[ind]))
                 {
                     oids.Add(allOids[ind]);
@@ -79,10 +82,9 @@ namespace SelviTix.GeoData.RandomSampler
                     totalOidsRequired = 1;
                 }
 
-                var rnd = new Random(DateTime.Now.TimeOfDay.Seconds);
                 for (int i = 0; i < totalOidsRequired; i++)
                 {
-                    int ind = rnd.Next(0, allOidsInFc.Length);
+                    int ind = Rnd.Next(0, allOidsInFc.Length);
                     if (!oids.Contains(allOidsInFc[ind]))
                     {
                         oids.Add(allOidsInFc[ind]);
@@ -114,10 +116,10 @@ namespace SelviTix.GeoData.RandomSampler
 
             int sampleSize = CalculateStatisticalSampleSize(batchSize, code, aql, inspectionType, out rejectionSize);
 
-            var rnd = new Random(DateTime.Now.TimeOfDay.Seconds);
+            sampleSize = Math.Min(sampleSize, allOidsInFc.Length);
             for (var j = 0; j < Convert.ToInt32(sampleSize); j++)
             {
-                var ind = rnd.Next(0, allOidsInFc.Length);
+                var ind = Rnd.Next(0, allOidsInFc.Length);
                 if (!oids.Contains(allOidsInFc[ind]))
                 {
                     oids.Add(allOidsInFc[ind]);
