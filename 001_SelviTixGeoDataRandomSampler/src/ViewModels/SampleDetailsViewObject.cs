@@ -26,13 +26,15 @@ namespace SelviTix.GeoData.RandomSampler.ViewModels
         static SampleDetailsViewObject()
         {
             using (var stream = typeof(SampleDetailsViewObject).Assembly.GetManifestResourceStream("SelviTix.GeoData.RandomSampler.Icons.lock.png"))
+            using (var image = Image.FromStream(stream))
             {
-                LockedImage = Image.FromStream(stream);
+                LockedImage = new Bitmap(image);
             }
 
             using (var stream = typeof(SampleDetailsViewObject).Assembly.GetManifestResourceStream("SelviTix.GeoData.RandomSampler.Icons.blank_icon.png"))
+            using (var image = Image.FromStream(stream))
             {
-                UnLockedImage = Image.FromStream(stream);
+                UnLockedImage = new Bitmap(image);
             }
         }
 
