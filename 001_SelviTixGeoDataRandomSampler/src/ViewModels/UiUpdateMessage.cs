@@ -11,7 +11,7 @@ namespace SelviTix.GeoData.RandomSampler.ViewModels
         }
 
         /// <summary>
-        /// Leaves Exception null, which makes ErrorOccured return true.
+        /// Leaves Exception null, which makes ErrorOccured return false.
         /// </summary>
         public UiUpdateMessage(string uiMessage)
         {
@@ -21,11 +21,11 @@ namespace SelviTix.GeoData.RandomSampler.ViewModels
         #region Public Members
 
         /// <summary>
-        /// True when Exception is null, which is the case for messages built without an exception.
+        /// True when Exception is not null, which is the case for messages built with an exception.
         /// </summary>
         public bool ErrorOccured
         {
-            get { return Exception == null; }
+            get { return Exception != null; }
         }
 
         public Exception Exception
