@@ -79,7 +79,8 @@ namespace SelviTix.Desktop.Util
         /// <summary>
         /// distance is in feet. Example: 10 ft becomes 3.048 m, then is divided by the coordinate
         /// unit's conversion factor; for a projected system in feet (factor 0.3048) the buffer is
-        /// 10 units.
+        /// 10 units. For a geographic system the factor is times the spheroid's semi-major axis,
+        /// which gives metres per unit at the equator.
         /// </summary>
         public static IGeometry BufferGeometryByFeet(IGeometry geometry, double distance)
         {
@@ -91,7 +92,7 @@ namespace SelviTix.Desktop.Util
             {
                 var gcs = (IGeographicCoordinateSystem)sr;
                 var gcsUnit = gcs.CoordinateUnit;
-                sourceToWebMercatorFactor = gcsUnit.ConversionFactor;
+                sourceToWebMercatorFactor = gcsUnit.ConversionFactor * gcs.Datum.Spheroid.SemiMajorAxis;
             }
             else if (sr is IProjectedCoordinateSystem)
             {

@@ -30,9 +30,18 @@ Namespace ESRI.ArcGIS.Geometry
         ReadOnly Property ConversionFactor As Double
     End Interface
 
+    Public Interface ISpheroid
+        ReadOnly Property SemiMajorAxis As Double
+    End Interface
+
+    Public Interface IDatum
+        ReadOnly Property Spheroid As ISpheroid
+    End Interface
+
     Public Interface IGeographicCoordinateSystem
         Inherits ISpatialReference
         ReadOnly Property CoordinateUnit As IAngularUnit
+        ReadOnly Property Datum As IDatum
     End Interface
 
     Public Interface IProjectedCoordinateSystem
