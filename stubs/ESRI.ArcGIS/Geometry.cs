@@ -102,13 +102,22 @@ namespace ESRI.ArcGIS.Geometry
             return byX != 0 ? Math.Sign(byX) : Math.Sign(Y.CompareTo(otherPoint.Y));
         }
 
-        /// <summary>Puts this point at a distance along the curve, kept between its ends (no extension).</summary>
+        /// <summary>
+        /// Puts this point at a distance along the curve, kept between its ends unless the extension lets it go on
+        /// along the first segment before the start or the last segment after the end.
+        /// </summary>
         public void ConstructAlong(ICurve curve, esriSegmentExtension extension, double distance, bool asRatio)
         {
             var line = ((GeometryBase)curve).ToNts();
             if (asRatio)
                 distance *= line.Length;
-            var c = new LengthIndexedLine(line).ExtractPoint(Math.Max(0, Math.Min(line.Length, distance)));
+            var v = line.Coordinates;
+            int n = v.Length;
+            var c = distance < 0 && extension == esriSegmentExtension.esriExtendTangentAtFrom
+                ? new Nts.LineSegment(v[0], v[1]).PointAlong(distance / v[0].Distance(v[1]))
+                : distance > line.Length && extension == esriSegmentExtension.esriExtendTangentAtTo
+                    ? new Nts.LineSegment(v[n - 2], v[n - 1]).PointAlong(1 + (distance - line.Length) / v[n - 2].Distance(v[n - 1]))
+                    : new LengthIndexedLine(line).ExtractPoint(Math.Max(0, Math.Min(line.Length, distance)));
             X = c.X;
             Y = c.Y;
             SpatialReference = curve.SpatialReference;

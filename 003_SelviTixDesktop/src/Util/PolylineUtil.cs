@@ -32,10 +32,12 @@ namespace SelviTix.Desktop.Util
                 IPoint point = new ESRI.ArcGIS.Geometry.Point();
                 if (i == hitSegmentIndex)
                 {
-                    // This sets the end point on the segment handed back by get_Segment before
+                    // This sets the end point on a separate line from the segment's start before
                     // measuring, so the point built just below lands on newToPoint.
-                    segment.ToPoint = newToPoint;
-                    ((IConstructPoint) point).ConstructAlong(segment, esriSegmentExtension.esriNoExtension, segment.Length, false);
+                    ISegment hitSegment = new Line();
+                    hitSegment.FromPoint = segment.FromPoint;
+                    hitSegment.ToPoint = newToPoint;
+                    ((IConstructPoint) point).ConstructAlong(hitSegment, esriSegmentExtension.esriNoExtension, hitSegment.Length, false);
                 }
                 else
                 {
@@ -212,14 +214,14 @@ namespace SelviTix.Desktop.Util
         public static IPoint CreatePointBeforeFrom(IPolyline polyline, double distance)
         {
             IPoint point = new ESRI.ArcGIS.Geometry.Point();
-            ((IConstructPoint)point).ConstructAlong((ISegment)((ISegmentCollection)polyline).get_Segment(0), esriSegmentExtension.esriNoExtension, -distance, false);
+            ((IConstructPoint)point).ConstructAlong((ISegment)((ISegmentCollection)polyline).get_Segment(0), esriSegmentExtension.esriExtendTangentAtFrom, -distance, false);
             return point;
         }
 
         public static IPoint CreatePointAfterTo(IPolyline polyline, double distance)
         {
             IPoint point = new ESRI.ArcGIS.Geometry.Point();
-            ((IConstructPoint)point).ConstructAlong((ICurve)polyline, esriSegmentExtension.esriNoExtension, distance, false);
+            ((IConstructPoint)point).ConstructAlong((ICurve)polyline, esriSegmentExtension.esriExtendTangentAtTo, polyline.Length + distance, false);
             return point;
         }
     }

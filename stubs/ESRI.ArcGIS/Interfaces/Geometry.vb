@@ -17,6 +17,8 @@ Namespace ESRI.ArcGIS.Geometry
 
     Public Enum esriSegmentExtension
         esriNoExtension
+        esriExtendTangentAtFrom
+        esriExtendTangentAtTo
     End Enum
 
     Public Interface ISpatialReference
