@@ -27,19 +27,21 @@ namespace SelviTix.Desktop.Util
         {
             // Recycling is off here so that each fetched feature is a separate object while the
             // ids are collected.
-            LhComObject<IFeatureCursor> featureCursor = Search(featureClass, queryFilter, false);
-            List<int> lstObjectId = new List<int>();
-
-            // NextFeature returns null when the cursor runs out, which ends the loop; no match
-            // gives an empty array.
-            IFeature feature = featureCursor.Item.NextFeature();
-            while (feature != null)
+            using (LhComObject<IFeatureCursor> featureCursor = Search(featureClass, queryFilter, false))
             {
-                lstObjectId.Add(feature.OID);
-                feature = featureCursor.Item.NextFeature();
-            }
+                List<int> lstObjectId = new List<int>();
 
-            return lstObjectId.ToArray();
+                // NextFeature returns null when the cursor runs out, which ends the loop; no match
+                // gives an empty array.
+                IFeature feature = featureCursor.Item.NextFeature();
+                while (feature != null)
+                {
+                    lstObjectId.Add(feature.OID);
+                    feature = featureCursor.Item.NextFeature();
+                }
+
+                return lstObjectId.ToArray();
+            }
         }
 
         public LhComObject<ICursor> Search(ISelectionSet selectionSet, bool recycling)
