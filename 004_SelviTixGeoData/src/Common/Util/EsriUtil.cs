@@ -117,8 +117,8 @@ namespace SelviTix.GeoData.Common.Util
 
         /// <summary>
         /// Recursively halves the extent, alternating vertical and horizontal cuts, until each cell
-        /// holds fewer than cutoff matching features, and appends the cells to grids. A null extent
-        /// means the whole class.
+        /// holds fewer than cutoff matching features or is no larger than the XY tolerance, and
+        /// appends the cells to grids. A null extent means the whole class.
         /// </summary>
         public static void GetGrids(FeatureClass featClass, string whereClause, Envelope extent, int cutoff, bool vertical, ref List<GridInfo> grids)
         {
@@ -156,6 +156,18 @@ namespace SelviTix.GeoData.Common.Util
                     extent = featClass.GetExtent();
                 }
 
+                // A cell no larger than the XY tolerance cannot separate its features, so it is kept as is.
+                double tolerance = featClass.GetDefinition().GetSpatialReference().XYTolerance;
+                if (extent.Width <= tolerance && extent.Height <= tolerance)
+                {
+                    grids.Add(new GridInfo()
+                    {
+                        Extent = extent,
+                        count = count
+                    });
+                    return;
+                }
+
                 // Split the extent into quadrants;
 
                 List<double[]> quads = new List<double[]>();
@@ -177,7 +189,7 @@ namespace SelviTix.GeoData.Common.Util
                     Envelope quadExtent = EnvelopeBuilderEx.CreateEnvelope(quadrant[0], quadrant[1], quadrant[2], quadrant[3], featClass.GetDefinition().GetSpatialReference());
 
                     // The direction flips at each level, so cells stay roughly square. A dense
-                    // point cluster that never drops below cutoff keeps splitting without end.
+                    // point cluster that never drops below cutoff stops at the XY tolerance.
                     GetGrids(featClass, whereClause, quadExtent, cutoff, !vertical, ref grids);
                 }
             }
