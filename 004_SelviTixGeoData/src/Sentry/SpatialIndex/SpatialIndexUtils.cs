@@ -121,6 +121,11 @@ namespace SelviTix.GeoData.Sentry.SpatialIndex
                     rowsRead++;
                     long fID = feature.GetObjectID();
                     Geometry geometry = feature.GetShape();
+                    if (geometry == null)
+                    {
+                        progressManager.SetProgress(rowsRead, totalCount);
+                        continue;
+                    }
                     Envelope ft = geometry.Extent;
                     double xMin = ft.XMin;
                     double xMax = ft.XMax;
@@ -351,6 +356,10 @@ namespace SelviTix.GeoData.Sentry.SpatialIndex
                             {
                                 Console.WriteLine($"Comparing {totalRecordsCompared} at average of {(System.DateTime.Now - g).TotalMilliseconds / totalRecordsCompared}");
                             }
+                        }
+                        if (geom == null)
+                        {
+                            continue;
                         }
                         var bound = geom.Extent;
                         double xMin = bound.XMin;
