@@ -80,6 +80,7 @@ namespace SelviTix.GeoData.Sentry.Utilities
 
             public void AutosizeColumns()
             {
+                if (_columnWidths == null) return;
                 for (int i = 0; i < Columns.Count(); i++)
                 {
                     // Widths are counted in characters; the column width unit is 1/256 of a
