@@ -221,8 +221,8 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 					 w.ToClassID == fcId && w.ToEdgeSubtypeCode == subtypeCode);
 			foreach (var edgeRule in connectivityRules)
 			{
-				// When the class is at both ends of a rule, this test picks the To side.
-				if (featureClass.GetID() != edgeRule.FromClassID)
+				// When this class and subtype sit at the From end, this test picks the To side.
+				if (featureClass.GetID() != edgeRule.FromClassID || edgeRule.FromEdgeSubtypeCode != subtypeCode)
 					AddWhereClause(
 						gdb.FeatureClasses.FirstOrDefault(w => w.Value.DSID == edgeRule.FromClassID).Value
 							.OpenFeatureClass(
