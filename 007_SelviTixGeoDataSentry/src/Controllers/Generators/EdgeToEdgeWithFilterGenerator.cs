@@ -143,10 +143,11 @@ using SelviTix.GeoData.Sentry.GDBDefinition.Model;
                     data.Edge1SubtypeField = data.Edge1FeatureClass.GetDefinition().GetSubtypeField();
                     data.Edge2FeatureClass = ((LhFeatureClass)gdb.GetDataset(rule.ToClassID)).OpenFeatureClass(gdb.WorkspaceCache);
                     data.Edge2SubtypeField = data.Edge2FeatureClass.GetDefinition().GetSubtypeField();
-                    // In the reversed entry the clauses are built even when the subtype field is
-                    // empty, which gives text such as " = 2".
-                    data.Edge1WhereClause = data.Edge1SubtypeField + " = " +
-                                            rule.FromEdgeSubtypeCode;
+                    // In the reversed entry the Edge1 clause is left null when its subtype field
+                    // is empty; the Edge2 clause is only used when its field is set.
+                    if (!string.IsNullOrEmpty(data.Edge1SubtypeField))
+                        data.Edge1WhereClause = data.Edge1SubtypeField + " = " +
+                                                rule.FromEdgeSubtypeCode;
                     data.Edge2WhereClause = data.Edge2SubtypeField + " = " +
                                             rule.ToEdgeSubtypeCode;
                     // The reversed entry is added only when its Edge2 class has a subtype field.
