@@ -222,7 +222,7 @@ namespace SelviTix.GeoData.Sentry.Data.Connectivity
 
         /// <summary>
         /// This overload never passes a table to the base, so TableOne and TableTwo stay unset;
-        /// Clone reads both and relies on them being set.
+        /// Clone copies the junction instead when it is set.
         /// </summary>
         public ConnectivityTestData(TableTestData junction, TestDataType testDataType,
             ConnectivityFilter[] filters, bool useTolerance)
@@ -277,8 +277,9 @@ namespace SelviTix.GeoData.Sentry.Data.Connectivity
         /// </summary>
         public override object Clone()
         {
-            var clone =
-              new ConnectivityTestData((TableTestData)TableOne.Clone(), (TableTestData)TableTwo.Clone(), TestDataType, UseTolerance);
+            var clone = junction != null
+              ? new ConnectivityTestData((TableTestData)junction.Clone(), TestDataType, filters, UseTolerance)
+              : new ConnectivityTestData((TableTestData)TableOne.Clone(), (TableTestData)TableTwo.Clone(), TestDataType, UseTolerance);
 
             // The id is carried over so the clone is recognized as the same rule.
             clone.Id = Id;
