@@ -15,6 +15,7 @@ public class SentryTestDataCollection : List<WhereClauseData>
 	public int IndexOf(long id)
 	{
 		WhereClauseData whereClauseData = new WhereClauseData();
+		whereClauseData.Id = id.ToString();
 		IComparer<WhereClauseData> comparer = new SentryTestDataIdComparer();
 		// Sorts the list in place on every lookup; a miss gives a negative result.
 		Sort(comparer);
