@@ -109,7 +109,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                 secondFCData.GroupBy(w => w.ID).Select(w => new LhFeature()
                 {
                     ID = w.Key,
-                    Extent = new System.Drawing.Rectangle((int)w.Min(y => y.X), (int)w.Min(y => y.Y), (int)Math.Ceiling(w.Max(y => y.X)) - (int)w.Min(y => y.X), (int)Math.Ceiling(w.Max(y => y.Y)) - (int)w.Min(y => y.Y)),
+                    Extent = new System.Drawing.Rectangle((int)Math.Floor(w.Min(y => y.X)), (int)Math.Floor(w.Min(y => y.Y)), (int)Math.Ceiling(w.Max(y => y.X)) - (int)Math.Floor(w.Min(y => y.X)), (int)Math.Ceiling(w.Max(y => y.Y)) - (int)Math.Floor(w.Min(y => y.Y))),
                     NullGeometry = w.Min(y => y.NullGeometry)
                 }).Where(w => !w.NullGeometry).ForEach(w => quadTree.Insert(w));
 
