@@ -229,7 +229,7 @@ namespace SelviTix.GeoData.Common
         {
             if (!string.IsNullOrEmpty(dataset.SubtypeName))
             {
-                // Assumes the subtype field holds an int, null or DBNull; the code list and
+                // Assumes the subtype field holds a number, null or DBNull; the code list and
                 // description list are read in parallel by position.
                 int? subtypeValue = row.GetInt(dataset.SubtypeName);
                 if (subtypeValue.HasValue)
@@ -405,9 +405,8 @@ namespace SelviTix.GeoData.Common
             if (fIndex >= 0)
             {
                 object val = row[fIndex];
-                // The unboxing cast requires the stored value to be a boxed int, or it throws; a
-                // missing field gives null.
-                return (val is null || val is DBNull) ? null : (int?)(int)val;
+                // A short or int value is converted; a missing field gives null.
+                return (val is null || val is DBNull) ? null : (int?)Convert.ToInt32(val);
             }
             return null;
         }

@@ -456,9 +456,10 @@ namespace SelviTix.GeoData.Common.Util
             #region Get existing CodedValueDomain
             Field referenceColumnField = tableDef.GetFields().FirstOrDefault(w => w.Name.ToUpper() == referenceColumn.ToUpper());
 
-            // Assumes the table has a subtype field and a non-null int value; otherwise the lookup
-            // or the cast throws.
-            int subTypeValue = (int)row[tableDef.FindField(tableDef.GetSubtypeField())];
+            // Assumes the table has a subtype field; otherwise the lookup throws. A null subtype
+            // gives -1, which matches no subtype.
+            object subtypeObject = row[tableDef.FindField(tableDef.GetSubtypeField())];
+            int subTypeValue = subtypeObject is DBNull || subtypeObject == null ? -1 : Convert.ToInt32(subtypeObject);
 
             Subtype subType = tableDef.GetSubtypes().FirstOrDefault(w => w.GetCode() == subTypeValue);
 

@@ -646,7 +646,8 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                         }
 
                         // The subtype of this row picks which domain describes the value.
-                        var subTypeValue = (int)row[row.FindField(tableDef.GetSubtypeField())];
+                        object subtypeObject = row[row.FindField(tableDef.GetSubtypeField())];
+                        int subTypeValue = subtypeObject is DBNull || subtypeObject == null ? -1 : Convert.ToInt32(subtypeObject);
 
                         Domain domain = null;
                         // A subtyped domain from the geodatabase column metadata comes first. Only

@@ -713,9 +713,10 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 						}
 						else
 						{
-							// The cast assumes the subtype field holds an int; this branch runs
+							// A null subtype gives -1, which matches no subtype; this branch runs
 							// for every non-subtype column of a subtyped table.
-							int subTypeValue = (int)row[row.FindField(tableDef.GetSubtypeField())];
+							object subtypeObject = row[row.FindField(tableDef.GetSubtypeField())];
+							int subTypeValue = subtypeObject is DBNull || subtypeObject == null ? -1 : Convert.ToInt32(subtypeObject);
 
 							// All of this is just to get around the QueryTable failing to retreive a default domain.
 							Domain gdbDomain = null;
@@ -786,7 +787,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 
 					// A value that does not parse as an integer skips the subtype lookup and goes
 					// straight to the field's default domain.
-					if (int.TryParse(columnValue.ToString(), out subtypeValue))
+					if (int.TryParse(columnValue?.ToString(), out subtypeValue))
 					{
 						var matchingSubtypedDomain = column.SubtypedDomains.Find(subtypedDomain => subtypedDomain.SubtypeCode == subtypeValue);
 						if (matchingSubtypedDomain != null)

@@ -398,8 +398,9 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                 return;
             }
 
-            // The cast throws if the subtype field holds null.
-            int subTypeValue = (int) row[tableDef.GetSubtypeField()];
+            // A null subtype gives -1, which matches no subtype.
+            object subtypeObject = row[tableDef.GetSubtypeField()];
+            int subTypeValue = subtypeObject is DBNull || subtypeObject == null ? -1 : Convert.ToInt32(subtypeObject);
             Domain? domain = null;
             // A domain set for this subtype on the column takes priority over the field's own
             // domain.
