@@ -154,7 +154,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                 }
 
 
-                if (errorIds.Count > 0)
+                if (errorIds.Count > 0 || invalidFilterFound)
                 {
                     int numberOfErrors = errorIds.Count;
                     LogDebug("Number of errors: " + numberOfErrors);
