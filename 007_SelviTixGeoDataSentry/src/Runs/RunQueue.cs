@@ -40,6 +40,8 @@ namespace SelviTix.GeoData.Sentry.Runs
 
 		System.Timers.Timer _timer = new System.Timers.Timer { Enabled = false, Interval = 100 };
 
+		private readonly object sessionLock = new object();
+
 		public void Add(QueueRun run)
 		{
 			if (!run.Data.GenerateRandomSample)
@@ -96,20 +98,20 @@ namespace SelviTix.GeoData.Sentry.Runs
 
 		public void Stop(int runQueueId)
 		{
+			QueueRun queueRun;
 			lock (this)
 			{
-				QueueRun queueRun = FindQueueRun(runQueueId);
-				if (queueRun != null)
+				queueRun = FindQueueRun(runQueueId);
+				// The current run stays listed until its completion handler removes it; only
+				// waiting runs are dropped at once.
+				if (queueRun != null && !queueRun.Equals(currentQueueRun))
 				{
-					queueRun.Stop();
-					// The current run stays listed until its completion handler removes it; only
-					// waiting runs are dropped at once.
-					if (!queueRun.Equals(currentQueueRun))
-					{
-						items.Remove(queueRun);
-					}
+					items.Remove(queueRun);
 				}
 			}
+			// Stopped outside the queue's lock: a finishing run holds its own lock while its
+			// completion handler takes the queue's.
+			queueRun?.Stop();
 		}
 
 		public bool Contains(QueueRun run)
@@ -141,18 +143,21 @@ namespace SelviTix.GeoData.Sentry.Runs
 
 		private void RunNextItem()
 		{
-			currentQueueRun?.Dispose();
+			lock (this)
+			{
+				currentQueueRun?.Dispose();
 
-			// The finished run leaves the list here, so items[0] is the oldest waiting run.
-			items.Remove(currentQueueRun);
-			if (IsEmpty)
-			{
-				currentQueueRun = null;
-			}
-			else
-			{
-				currentQueueRun = (QueueRun)items[0];
-				StartCurrent();
+				// The finished run leaves the list here, so items[0] is the oldest waiting run.
+				items.Remove(currentQueueRun);
+				if (IsEmpty)
+				{
+					currentQueueRun = null;
+				}
+				else
+				{
+					currentQueueRun = (QueueRun)items[0];
+					StartCurrent();
+				}
 			}
 		}
 
@@ -164,17 +169,20 @@ namespace SelviTix.GeoData.Sentry.Runs
 				{
 					try
 					{
-						PrireBexbase geodatabase = GeodatabaseFactory.Create(SentrySettings.Default.LastConnection, SentrySettings.Default.DefaultOwnerLastSelection);
+						lock (sessionLock)
+						{
+							PrireBexbase geodatabase = GeodatabaseFactory.Create(SentrySettings.Default.LastConnection, SentrySettings.Default.DefaultOwnerLastSelection);
 
-						LhDataCacheManager.Initialize();
+							LhDataCacheManager.Initialize();
 
-						_timer.Start();
+							_timer.Start();
 
-						currentQueueRun.Start(geodatabase);
+							currentQueueRun.Start(geodatabase);
 
-						_timer.Stop();
+							_timer.Stop();
 
-						LhDataCacheManager.Clear();
+							LhDataCacheManager.Clear();
+						}
 					}
 					catch (Exception exception)
 					{
@@ -191,11 +199,14 @@ namespace SelviTix.GeoData.Sentry.Runs
 		{
 			PrireBexbase geodatabase = GeodatabaseFactory.Create(SentrySettings.Default.LastConnection, SentrySettings.Default.DefaultOwnerLastSelection);
 
-			LhDataCacheManager.Initialize();
-			_timer.Start();
-			currentQueueRun.Start(geodatabase);
-			_timer.Stop();
-			LhDataCacheManager.Clear();
+			lock (sessionLock)
+			{
+				LhDataCacheManager.Initialize();
+				_timer.Start();
+				currentQueueRun.Start(geodatabase);
+				_timer.Stop();
+				LhDataCacheManager.Clear();
+			}
 		}
 
 		private QueueRun FindQueueRun(int runQueueId)
