@@ -63,11 +63,9 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
                         else if (geometry.GeometryType == GeometryType.Polyline)
                         {
                             Polyline line = (Polyline)geometry;
-                            // The key is length plus the first vertex's X and Y. Points[0] assumes
-                            // at least one vertex, which the IsEmpty check above is relied on to
-                            // give. Lines with the same ends listed in reverse order can get
-                            // different keys here and never reach the second pass.
-                            entity = new ObjectEntity { Oid = feature.GetObjectID(), Key = line.Length + line.Points[0].X + line.Points[0].Y };
+                            // The key is length plus the extent's minimum X and Y, so it does not
+                            // depend on the order in which the vertices were digitised.
+                            entity = new ObjectEntity { Oid = feature.GetObjectID(), Key = line.Length + line.Extent.XMin + line.Extent.YMin };
                         }
                         else if (fcDef is AnnotationFeatureClassDefinition)
                         {
@@ -303,13 +301,12 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             Polyline line = (Polyline)feature.GetShape();
             if (line != null)
             {
-                // Extent min and max corners are stored as the line's ends. So "To" holds (XMin,
-                // YMin) and "From" holds (XMax, YMax), the bounding-box corners, not the true
-                // first and last vertices.
-                double xcoordT = line.Extent.XMin;
-                double ycoordT = line.Extent.YMin;
-                double xcoordF = line.Extent.XMax;
-                double ycoordF = line.Extent.YMax;
+                // The line's true ends are stored. "From" holds the first vertex and "To" holds
+                // the last vertex.
+                double xcoordT = line.Points[line.PointCount - 1].X;
+                double ycoordT = line.Points[line.PointCount - 1].Y;
+                double xcoordF = line.Points[0].X;
+                double ycoordF = line.Points[0].Y;
 
                 entity.ToXcoord = xcoordT;
                 entity.ToYcoord = ycoordT;
@@ -853,7 +850,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             {
                 if (SegmentCount == item.SegmentCount)
                 {
-                    // Lines match when length and segment count are equal and the stored corners
+                    // Lines match when length and segment count are equal and the stored ends
                     // match directly or swapped.
                     if ((ToXcoord == item.ToXcoord && ToYcoord == item.ToYcoord && FromXcoord == item.FromXcoord && FromYcoord == item.FromYcoord) ||
                         (ToXcoord == item.FromXcoord && ToYcoord == item.FromYcoord && FromXcoord == item.ToXcoord && FromYcoord == item.ToYcoord))
