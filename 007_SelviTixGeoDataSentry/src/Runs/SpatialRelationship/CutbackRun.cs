@@ -167,11 +167,12 @@ public class CutbackRun : ProgressableTestRun
     private void ProcessError(CutbackTestData minLenData, LhDataset dataset, Feature feature, double angle, List<ResultRow> errorRows, bool maxErrorsReached)
     {
         var includeError = true;
-        // While exceptions are enabled no error row is reported or kept, although errorFeatures
-        // still counts it and the run still fails.
+        // While exceptions are enabled a line whose exception column holds ExceptionValue is not
+        // reported or kept, although errorFeatures still counts it and the run still fails.
         if (SentrySettings.Default.IsExceptionEnabled)
         {
-            includeError = false; //exceptions!!!
+            int exceptionIndex = feature.FindField(SentrySettings.Default.ExceptionColumn);
+            includeError = exceptionIndex == -1 || SentrySettings.Default.ExceptionValue != feature[exceptionIndex]?.ToString();
         }
         if (includeError)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ArcGIS.Core.Data;
@@ -117,11 +118,21 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         {
             bool addToResults = true;
 
-            // When exceptions are enabled, short lines still add to errorCount and fail the run,
-            // but no result row is built and no error event fires.
+            // When exceptions are enabled, short lines whose exception column holds ExceptionValue
+            // still add to errorCount and fail the run, but no result row is built and no error
+            // event fires.
             if (SentrySettings.Default.IsExceptionEnabled)
             {
-                addToResults = false;
+                int exceptionIndex = feature.FindField(SentrySettings.Default.ExceptionColumn);
+                if (exceptionIndex != -1)
+                {
+                    object exceptionValue = feature[exceptionIndex];
+                    if (exceptionValue != null && exceptionValue != DBNull.Value &&
+                        SentrySettings.Default.ExceptionValue == exceptionValue.ToString())
+                    {
+                        addToResults = false;
+                    }
+                }
             }
 
             if(addToResults)
