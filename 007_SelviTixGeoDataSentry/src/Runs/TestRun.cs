@@ -81,6 +81,9 @@ namespace SelviTix.GeoData.Sentry.Runs
             }
             finally
             {
+                _csvTextWriter?.Dispose();
+                _csvTextWriter = null;
+
                 LogDebug("Completed");
 
                 //find full names
