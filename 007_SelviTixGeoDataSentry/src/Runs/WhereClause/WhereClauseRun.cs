@@ -142,7 +142,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
             /// <summary>
             /// Two rows are equal when they hold the same number of values and each pair is either
-            /// both null or has equal hash codes. The object ID is ignored. The cast throws if obj
+            /// both null or equal. The object ID is ignored. The cast throws if obj
             /// is not a UniqueRunRow.
             /// </summary>
             public override bool Equals(object? obj)
@@ -161,7 +161,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
                         object otherColumnValue = other.ColumnValues[i];
                         if(columnValue != null && otherColumnValue != null)
                         {
-                            if (columnValue.GetHashCode() != otherColumnValue.GetHashCode())
+                            if (!columnValue.Equals(otherColumnValue))
                             {
                                 result = false;
                                 break;
