@@ -20,7 +20,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
         /// <summary>
         /// Numeric columns take the value as written; other columns wrap it in single quotes
-        /// without escaping quotes inside it. Example: 5 gives 5, and ab gives 'ab'.
+        /// and double any single quotes inside it. Example: 5 gives 5, and ab gives 'ab'.
         /// </summary>
         protected string CreateValue(string tableName, string columnName, string value)
         {
@@ -31,7 +31,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             }
             else
             {
-                wcValue = string.Concat("'", value, "'");
+                wcValue = string.Concat("'", value == null ? value : value.Replace("'", "''"), "'");
             }
             return wcValue;
         }
