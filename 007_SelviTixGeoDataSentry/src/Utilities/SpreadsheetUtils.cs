@@ -88,7 +88,7 @@ namespace SelviTix.GeoData.Sentry.Utilities
                 {
                     // Example: a longest value of 20 characters gives 21 * 256 width units; the
                     // cap of 255 characters is the format's column width limit.
-                    int newWidth = _columnWidths[colNum] + 1;
+                    int newWidth = (_columnWidths == null ? 10 : _columnWidths[colNum]) + 1;
                     if (newWidth > 255)
                         newWidth = 255;
                     Sheet.SetColumnWidth(colNum, newWidth * 256);
@@ -497,7 +497,7 @@ namespace SelviTix.GeoData.Sentry.Utilities
                     size = Math.Max(sheet.GetRow(rowNum).GetCell(colNum).ToString().Length, size);
                 }
                 // the 1.14388 is a fudge factor since this doesn't use FontMetrics like autofit
-                sheet.SetColumnWidth(colNum, (int)((size + 1) * 1.14388) * 256);
+                sheet.SetColumnWidth(colNum, Math.Min((int)((size + 1) * 1.14388), 255) * 256);
             }
 
         }
