@@ -100,7 +100,7 @@ namespace SelviTix.GeoData.Sentry.UtilityNetwork
                     UNTierGroup unTierGr = new UNTierGroup()
                     {
                         DomainNetwork = domainNetwork.ID,
-                        Name = domainNetwork.Name,
+                        Name = unTierGroup.Name,
                         UtilityNetworkName = utilityNetworkDefinition.GetName()
                     };
 
