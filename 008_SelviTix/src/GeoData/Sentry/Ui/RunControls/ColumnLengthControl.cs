@@ -87,15 +87,20 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 		public override void InitializeControls(PrireBexbase gdb)
 		{
 			UiUtil.PopulateComboBoxFeatureClassesAndTables(tablesComboBox, gdb.Tables, gdb.FeatureClasses);
-			UiUtil.PopulateDropDown(selectionLocatorListBox, UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(), gdb.Tables, gdb.FeatureClasses));
+			// A geodatabase without tables leaves nothing selected and no columns to list.
+			if (tablesComboBox.SelectedItem != null)
+				UiUtil.PopulateDropDown(selectionLocatorListBox, UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(), gdb.Tables, gdb.FeatureClasses));
 		}
 
 		public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
 		{
 			UiUtil.PopulateComboBoxFeatureClassesAndTables(tablesComboBox, gdb.Tables, gdb.FeatureClasses);
-			// The stored table must be in the list; otherwise the index is -1 and SelectedItem
-			// below is null.
-			tablesComboBox.SelectedIndex = tablesComboBox.FindStringExact(originalData.TableOne.Name);
+			// If the stored table is no longer in the list, the first listed table stays selected and
+			// the stored column, length and locators are not restored.
+			int tableIndex = tablesComboBox.FindStringExact(originalData.TableOne.Name);
+			if (tableIndex < 0)
+				return;
+			tablesComboBox.SelectedIndex = tableIndex;
 
 			UiUtil.PopulateDropDown(columnToTestComboBox, UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(), gdb.Tables, gdb.FeatureClasses));
 			UiUtil.PopulateDropDown(selectionLocatorListBox, UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(), gdb.Tables, gdb.FeatureClasses));
