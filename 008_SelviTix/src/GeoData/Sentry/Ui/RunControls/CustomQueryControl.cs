@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using SelviTix.GeoData.Common.DataAccess;
 using SelviTix.GeoData.Sentry.Common;
@@ -127,7 +128,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
 
             // Upper-casing the statement as well makes the match ignore case.
-            var upperSqlStatement = sqlStatement.ToUpper();
+            var upperSqlStatement = " " + Regex.Replace(sqlStatement, @"\s", " ").ToUpper() + " ";
             var isLegal = true;
             // FirstOrDefault yields null only when no listed word occurs in the statement.
             if (_illegalSql.FirstOrDefault(upperSqlStatement.Contains) != null)
@@ -142,11 +143,13 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         public override void InitializeControls(PrireBexbase gdb)
         {
             UiUtil.PopulateComboBoxFeatureClassesAndTables(tablesComboBox, gdb.Tables, gdb.FeatureClasses);
-            // Assumes populating the combo box leaves an item selected, since SelectedItem is read
-            // straight away.
-            UiUtil.PopulateDropDown(selectionLocatorListBox,
-                UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(),gdb.Tables,
-                    gdb.FeatureClasses));
+            // Columns are listed only when populating the combo box left an item selected.
+            if (tablesComboBox.SelectedItem != null)
+            {
+                UiUtil.PopulateDropDown(selectionLocatorListBox,
+                    UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(),gdb.Tables,
+                        gdb.FeatureClasses));
+            }
         }
 
         public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
@@ -155,9 +158,12 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             // Yields -1 when the saved table name is not listed, which leaves nothing selected.
             // Setting the index also raises SelectedIndexChanged, which refills the locator list.
             tablesComboBox.SelectedIndex = tablesComboBox.FindStringExact(originalData.TableOne.Name);
-            UiUtil.PopulateDropDown(selectionLocatorListBox,
-                UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(),gdb.Tables,
-                    gdb.FeatureClasses));
+            if (tablesComboBox.SelectedItem != null)
+            {
+                UiUtil.PopulateDropDown(selectionLocatorListBox,
+                    UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(),gdb.Tables,
+                        gdb.FeatureClasses));
+            }
             sqlQueryTextBox.Text = originalData.TableOne.WhereClause;
 
             // Must follow filling the list, because repopulating it would drop these selections.
@@ -169,6 +175,10 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             // Columns come from the session's current geodatabase, not from the one passed to
             // InitializeControls.
             var gdb = SessionManager.Instance.GeodatabaseManager.Db;
+            if (tablesComboBox.SelectedItem == null)
+            {
+                return;
+            }
             UiUtil.PopulateDropDown(selectionLocatorListBox, 
                 UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(),
                     gdb.Tables,
