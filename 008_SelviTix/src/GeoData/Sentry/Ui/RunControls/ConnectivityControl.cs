@@ -141,8 +141,8 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             InitializeControls(gdb);
 
             featureWhereClauseTextBox.Text = OriginalData.TableOne.WhereClause;
-            var originalFc = gdb.FeatureClasses[OriginalData.TableOne.Name];
-            junctionFeatureClassComboBox.SelectedItem = originalFc;
+            if (gdb.FeatureClasses.TryGetValue(OriginalData.TableOne.Name, out LhFeatureClass originalFc))
+                junctionFeatureClassComboBox.SelectedItem = originalFc;
             foreach (var fc in ((UNConnectivityTestData)OriginalData).EdgeFeatureClasses)
             {
                 this.cboLineFeatureClasses.CheckBoxItems[fc].Checked = true;

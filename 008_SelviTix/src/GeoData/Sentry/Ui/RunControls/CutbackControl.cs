@@ -109,10 +109,13 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             // Fills the combo box first so the saved feature class can then be selected.
             InitializeControls(gdb);
             featureWhereClauseTextBox.Text = OriginalData.TableOne.WhereClause;
-            var featureClass = gdb.FeatureClasses[OriginalData.TableOne.Name];
-            // Selecting raises SelectedIndexChanged, which loads the column list. Column selection
-            // below depends on that list being filled.
-            featureClassComboBox.SelectedItem = featureClass;
+            if (gdb.FeatureClasses.ContainsKey(OriginalData.TableOne.Name))
+            {
+                var featureClass = gdb.FeatureClasses[OriginalData.TableOne.Name];
+                // Selecting raises SelectedIndexChanged, which loads the column list. Column selection
+                // below depends on that list being filled.
+                featureClassComboBox.SelectedItem = featureClass;
+            }
             // Formats with the current culture, so the text parses back in Data.
             txtMinimumAngle.Text = ((CutbackTestData)originalData).MinimumAngle.ToString();
 

@@ -86,12 +86,12 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         {
             InitializeControls(gdb);
             featureWhereClauseTextBox.Text = OriginalData.TableOne.WhereClause;
-            // No ContainsKey check here, unlike the filter loop elsewhere, so a saved name missing
-            // from gdb is not skipped.
-            LhFeatureClass fc = gdb.FeatureClasses[OriginalData.TableOne.Name];
+            // A saved name missing from gdb leaves the first feature class selected.
+            gdb.FeatureClasses.TryGetValue(OriginalData.TableOne.Name, out LhFeatureClass fc);
             // Must run before the columns are selected: this raises SelectedIndexChanged, which
             // calls UpdateFeatureColumns on columnsListBox.
-            featureClassComboBox.SelectedItem = fc;
+            if (fc != null)
+                featureClassComboBox.SelectedItem = fc;
             var columns = OriginalData.TableOne.Columns.Union(OriginalData.TableOne.ReferenceColumns).ToArray();
             columnsListBox.SelectItems(columns);
         }

@@ -82,12 +82,13 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         {
             InitializeControls(gdb);
             featureWhereClauseTextBox.Text = OriginalData.TableOne.WhereClause;
-            // Looked up without checking that the saved name still exists in gdb.
-            LhFeatureClass fc = gdb.FeatureClasses[OriginalData.TableOne.Name];
+            // A saved name missing from gdb leaves the first feature class selected.
+            gdb.FeatureClasses.TryGetValue(OriginalData.TableOne.Name, out LhFeatureClass fc);
             // Set before selecting columns because this raises SelectedIndexChanged, which calls
             // UpdateFeatureColumns on columnsListBox; Union below selects a column found in both
             // lists once.
-            featureClassComboBox.SelectedItem = fc;
+            if (fc != null)
+                featureClassComboBox.SelectedItem = fc;
             var columns = OriginalData.TableOne.Columns.Union(OriginalData.TableOne.ReferenceColumns).ToArray();
             columnsListBox.SelectItems(columns);
         }

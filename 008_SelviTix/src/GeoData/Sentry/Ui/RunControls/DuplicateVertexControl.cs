@@ -90,10 +90,11 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             this.featureWhereClauseTextBox.Text = this.OriginalData.TableOne.WhereClause;
 
             // Feature Class.
-            LhFeatureClass featureClass = gdb.FeatureClasses[this.OriginalData.TableOne.Name];
+            gdb.FeatureClasses.TryGetValue(this.OriginalData.TableOne.Name, out LhFeatureClass featureClass);
             // Setting the selection raises SelectedIndexChanged, which calls UpdateFeatureColumns
             // for this class. The saved columns are therefore selected only after this line.
-            this.featureClassComboBox.SelectedItem = featureClass;
+            if (featureClass != null)
+                this.featureClassComboBox.SelectedItem = featureClass;
 
             // Feature class columns- column and reference columns share two array indexes, must be combined.
             string[] totalColumns = this.OriginalData.TableOne.Columns

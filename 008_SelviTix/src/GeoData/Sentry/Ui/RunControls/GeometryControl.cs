@@ -89,10 +89,11 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             this.featureWhereClauseTextBox.Text = this.OriginalData.TableOne.WhereClause;
 
             // Feature Class.
-            LhFeatureClass featureClass = gdb.FeatureClasses[this.OriginalData.TableOne.Name];
+            gdb.FeatureClasses.TryGetValue(this.OriginalData.TableOne.Name, out LhFeatureClass featureClass);
             // Selecting the class raises SelectedIndexChanged and calls UpdateFeatureColumns. The
             // saved column selection must come after this line.
-            this.featureClassComboBox.SelectedItem = featureClass;
+            if (featureClass != null)
+                this.featureClassComboBox.SelectedItem = featureClass;
 
             // Feature class columns- column and reference columns share two array indexes, must be combined.
             string[] totalColumns = this.OriginalData.TableOne.Columns

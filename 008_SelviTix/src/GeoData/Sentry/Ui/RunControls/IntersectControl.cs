@@ -100,10 +100,11 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             this.featureWhereClauseTextBox.Text = this.OriginalData.TableOne.WhereClause;
 
             // Feature Class.
-            LhFeatureClass featureClass = gdb.FeatureClasses[this.OriginalData.TableOne.Name];
+            gdb.FeatureClasses.TryGetValue(this.OriginalData.TableOne.Name, out LhFeatureClass featureClass);
             // This raises SelectedIndexChanged and calls UpdateFeatureColumns, so the saved
             // columns are selected only after the class is set.
-            this.featureClassComboBox.SelectedItem = featureClass;
+            if (featureClass != null)
+                this.featureClassComboBox.SelectedItem = featureClass;
 
             // Feature class columns- column and reference columns share two array indexes, must be combined.
             string[] totalColumns = this.OriginalData.TableOne.Columns
