@@ -117,6 +117,7 @@ namespace SelviTix.GeoData.Sentry.Ui.Util {
 
         public static void PopulateDropDown(ComboBox box,
             LhStringKeyDictionary<LhFeatureClass> featureClasses, Boolean firstIsEmpty, params LhNetworkType[] networkTypes) {
+            box.DataSource = null;
             box.Items.Clear();
 
             List<LhFeatureClass> lFeatureClasses = new List<LhFeatureClass>();
@@ -221,7 +222,7 @@ namespace SelviTix.GeoData.Sentry.Ui.Util {
         }
 
         public static void SelectItem(ComboBox box, string value) {
-            box.SelectedText = value;
+            SelectIndex(box, value);
         }
 
         public static void SelectIndex(ComboBox box, string value) {
