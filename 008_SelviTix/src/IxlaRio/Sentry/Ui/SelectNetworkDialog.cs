@@ -17,6 +17,7 @@ namespace SelviTix.GeoData.Sentry.Ui
         /// </summary>
         private IReadOnlyList<UtilityNetworkDefinition> allUNs;
         private UtilityNetworkDefinition selectedUtilityNetwork;
+        private List<UtilityNetworkDefinition> listedUNs = new List<UtilityNetworkDefinition>();
         private string selectedDomainNetwork;
 
         public SelectNetworkDialog(bool useTolerance = false)
@@ -54,6 +55,7 @@ namespace SelviTix.GeoData.Sentry.Ui
                 if (owner == null || owner.ToUpper() == un_owner.ToUpper())
                 {
                     unNames.Add(un_name);
+                    listedUNs.Add(un);
                 }
             }
 
@@ -66,15 +68,13 @@ namespace SelviTix.GeoData.Sentry.Ui
         {
             List<string> domainNets = new List<string>();
 
-            string selectedName = (sender as ComboBox).Text;
+            int selectedIndex = (sender as ComboBox).SelectedIndex;
 
             foreach (UtilityNetworkDefinition un in allUNs)
             {
-                string db_name = un.GetName();
-                
-                // The combo shows unqualified names, so the network is matched by the end of its
-                // qualified name, and the first match in allUNs wins.
-                if (db_name.EndsWith(selectedName))
+                // The combo lists the networks in the order of listedUNs, so the network is
+                // matched by its position in that list.
+                if (selectedIndex >= 0 && selectedIndex < listedUNs.Count && un == listedUNs[selectedIndex])
                 {
                     selectedUtilityNetwork = un;
                     domainNets.AddRange(selectedUtilityNetwork.GetDomainNetworks().Select(w => w.Name));
