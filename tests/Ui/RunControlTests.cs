@@ -78,6 +78,7 @@ namespace SelviTix.Tests.Ui
         [InlineData("  ", false)]
         [InlineData("HEIGHT > 50 or 1 = 1; drop table Poles", false)]
         [InlineData("NAME = 'x'; Delete from Poles", false)]
+        [InlineData("drop table Poles", false)]
         public void CustomQueryRefusesEmptyAndChangingSql(string sql, bool valid)
         {
             using (var editor = Editor(TestDataType.CustomQuery))
@@ -123,6 +124,22 @@ namespace SelviTix.Tests.Ui
                 Assert.True(SettingsPanel(editor).IsValid);
                 Assert.Equal(35, ((CutbackTestData)SettingsPanel(editor).Data).MinimumAngle);
             }
+        }
+
+        /// <summary>A saved test whose table or feature class has left the geodatabase still opens.</summary>
+        [Theory]
+        [InlineData(TestDataType.ColumnLength)]
+        [InlineData(TestDataType.CustomQuery)]
+        [InlineData(TestDataType.Cutback)]
+        [InlineData(TestDataType.Geometry)]
+        public void ATestWhoseTableIsGoneStillOpens(TestDataType type)
+        {
+            var table = new TableTestData("Gone", new[] { "NOTE" }, "40", new string[0]);
+            TestData test = type == TestDataType.Cutback ? new CutbackTestData(table) { MinimumAngle = 35 }
+                : type == TestDataType.Geometry ? new GeometryTestData(table) : (TestData)new WhereClauseData(table, type, false);
+
+            using (var editor = Editor(type, test))
+                Assert.True(editor.Visible);
         }
 
         /// <summary>
