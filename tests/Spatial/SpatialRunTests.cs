@@ -105,6 +105,14 @@ namespace SelviTix.Tests.Spatial
         }
 
         [Fact]
+        public void DisconnectedEdge_PassesOverLinesWithoutAShape()
+        {
+            var data = new DisconnectedEdgeTestData(Table(null), new[] { new ConnectivityFilter("Shapes", "OBJECTID < 3") });
+
+            Assert.Null(Run(data).ErrorMessage);
+        }
+
+        [Fact]
         public void EdgeToEdge_ReportsTheFirstTablesEdgesMeetingEdgesOfTheSecond()
         {
             var data = new ConnectivityTestData(Table("Mains", "KIND = 'A'", "KIND"), Table("Mains", "KIND = 'B'", "KIND"), TestDataType.EdgeToEdge, true);
@@ -143,6 +151,10 @@ namespace SelviTix.Tests.Spatial
             AssertFailed(Run(data, errorsFound), 2, 3);
 
             Assert.Equal(new[] { "2", "3" }, errorsFound.Select(r => r.RowId));
+
+            var badFilter = new ValenceTestData(Table("Valves"), TestDataType.JunctionWithValentFilters,
+                new[] { new ValenceFilter("Mains", "NOSUCH = 1", TestEqualityType.EqualTo, 2) });
+            Assert.Equal(CompletionCode.ErrorOccured, Run(badFilter).CompletionCode);
         }
 
         [Fact]
@@ -151,6 +163,7 @@ namespace SelviTix.Tests.Spatial
             var rows = AssertFailed(Run(new OvershootData { TableOne = Table("Streets"), GapTolerance = 1 }), 2);
 
             Assert.Equal("1", Column(rows["2"], "Streets.OID"));
+            AssertFailed(Run(new OvershootData { TableOne = Table("Lanes"), GapTolerance = 0.25 }), 2);
         }
 
         [Fact]

@@ -64,6 +64,13 @@ INSERT INTO Streets VALUES
   (3, 'Third Street', 'LINESTRING (100 0, 100 50)'),
   (4, 'Far Street', 'LINESTRING (200 0, 300 0)');
 
+-- Lanes, west of the origin: lane 2 stops 0.2 short of lane 1.
+INSERT INTO GDB_Datasets (ID, Name, Kind, OIDField, ShapeField, ShapeType, XYTolerance)
+  VALUES (10, 'Lanes', 'FeatureClass', 'OBJECTID', 'SHAPE', 'Polyline', 0.001);
+INSERT INTO GDB_Fields (Dataset, Position, Name, Type) VALUES ('Lanes', 0, 'OBJECTID', 'OID'), ('Lanes', 1, 'SHAPE', 'Geometry');
+CREATE TABLE Lanes (OBJECTID INTEGER PRIMARY KEY, SHAPE TEXT);
+INSERT INTO Lanes VALUES (1, 'LINESTRING (-3.5 -5, -3.5 5)'), (2, 'LINESTRING (-20 0, -3.7 0)');
+
 -- Rails and trams: tram 1 runs along rail 1; rail 2 runs 10 away from it.
 INSERT INTO GDB_Datasets (ID, Name, Kind, OIDField, ShapeField, ShapeType, XYTolerance)
   VALUES (6, 'Rails', 'FeatureClass', 'OBJECTID', 'SHAPE', 'Polyline', 0.001);
