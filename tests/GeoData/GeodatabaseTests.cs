@@ -100,6 +100,13 @@ namespace SelviTix.Tests.GeoData
 
             Assert.Equal(new long[] { 2, 2, 2, 1 }, grids.Select(g => g.count));
             Assert.Equal((0.0, 0.0, 150.0, 75.0), (grids[0].Extent.XMin, grids[0].Extent.YMin, grids[0].Extent.XMax, grids[0].Extent.YMax));
+
+            // Valves on one point can't be split apart, so they stay in one cell.
+            string path = TestGdb.Create("water.sql");
+            using (var store = GdbStorage.GdbStore.Open(path))
+                store.Execute("UPDATE Valves SET SHAPE = 'POINT (100 0)'");
+            using var valves = GeodatabaseFactory.Create(path, "");
+            Assert.Equal(new long[] { 2 }, valves.GetGridInfo("Valves", "", 2).Select(g => g.count));
         }
 
         [Fact]
