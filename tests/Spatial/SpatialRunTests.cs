@@ -1,4 +1,5 @@
 using SelviTix.GeoData.Common.DataAccess;
+using SelviTix.GeoData.Sentry;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Connectivity;
 using SelviTix.GeoData.Sentry.Data.SpatialRelationship;
@@ -70,6 +71,26 @@ namespace SelviTix.Tests.Spatial
             var rows = AssertFailed(Run(new CutbackTestData(Table("Roads")) { MinimumAngle = 10 }), 3);
 
             Assert.Equal(1.1, double.Parse(Column(rows["3"], "Angle")));
+        }
+
+        [Fact]
+        public void MinimumLengthAndCutback_LeaveOutOnlyTheLinesMarkedAsExceptions()
+        {
+            var settings = SentrySettings.Default;
+            settings.IsExceptionEnabled = true;
+            settings.ExceptionColumn = "NAME";
+            settings.ExceptionValue = "Short Lane";
+            try
+            {
+                Assert.Equal(new[] { "5" }, Run(new MinimumLengthTestData(Table("Roads")) { MinimumLength = 61 }).Rows.Select(r => r.RowId));
+                Assert.Equal(new[] { "3" }, Run(new CutbackTestData(Table("Roads")) { MinimumAngle = 10 }).Rows.Select(r => r.RowId));
+            }
+            finally
+            {
+                settings.IsExceptionEnabled = false;
+                settings.ExceptionColumn = "";
+                settings.ExceptionValue = "";
+            }
         }
 
         [Fact]
