@@ -103,6 +103,7 @@ namespace SelviTix.Tests.Spatial
         public void Duplicate_ReportsEveryCopyOfARepeatedShape()
         {
             AssertFailed(Run(new DuplicateTestData(Table("Roads"))), 1, 6);
+            AssertFailed(Run(new DuplicateTestData(Table("Pipes"))), 1, 2);
         }
 
         [Fact]

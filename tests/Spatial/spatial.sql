@@ -64,6 +64,14 @@ INSERT INTO Streets VALUES
   (3, 'Third Street', 'LINESTRING (100 0, 100 50)'),
   (4, 'Far Street', 'LINESTRING (200 0, 300 0)');
 
+-- Pipes: pipe 2 is pipe 1 drawn the other way; pipes 3 and 4 are the two diagonals of one box.
+INSERT INTO GDB_Datasets (ID, Name, Kind, OIDField, ShapeField, ShapeType, XYTolerance)
+  VALUES (11, 'Pipes', 'FeatureClass', 'OBJECTID', 'SHAPE', 'Polyline', 0.001);
+INSERT INTO GDB_Fields (Dataset, Position, Name, Type) VALUES ('Pipes', 0, 'OBJECTID', 'OID'), ('Pipes', 1, 'SHAPE', 'Geometry');
+CREATE TABLE Pipes (OBJECTID INTEGER PRIMARY KEY, SHAPE TEXT);
+INSERT INTO Pipes VALUES (1, 'LINESTRING (0 0, 10 0)'), (2, 'LINESTRING (10 0, 0 0)'),
+  (3, 'LINESTRING (0 40, 10 50)'), (4, 'LINESTRING (10 40, 0 50)');
+
 -- Lanes, west of the origin: lane 2 stops 0.2 short of lane 1.
 INSERT INTO GDB_Datasets (ID, Name, Kind, OIDField, ShapeField, ShapeType, XYTolerance)
   VALUES (10, 'Lanes', 'FeatureClass', 'OBJECTID', 'SHAPE', 'Polyline', 0.001);
