@@ -139,6 +139,9 @@ namespace SelviTix.Tests.Sentry
             Assert.Equal(new[] { "Poles.MATERIAL=Steel (2)", "Poles.NAME=NULL" },
                 result.Rows[0].ReferenceColumns.Select(c => c.Name + "=" + c.Value));
             Assert.Equal("Poles.MATERIAL=3", result.Rows[1].ReferenceColumns[0].Name + "=" + result.Rows[1].ReferenceColumns[0].Value);
+            // A value with a quote in it is compared as it is.
+            AssertFailed(Run(new WhereClauseData(new TableTestData("Poles", new[] { "TAG" }, "O'B"), TestDataType.SingleValue, true)),
+                "1", "2", "3", "4", "5");
         }
 
         [Fact]
