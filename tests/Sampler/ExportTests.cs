@@ -14,9 +14,9 @@ namespace SelviTix.Tests.Sampler
         {
             SamplerMap.License();
             var host = SamplerMap.Open();
-            host.CreateSamples(SamplerMap.Details("Mains review", SampleMethods.Absolute, 6, "ASSET_ID"), "Mains");
+            host.CreateSamples(SamplerMap.Details("Mains, review", SampleMethods.Absolute, 6, "ASSET_ID"), "Mains");
             var samples = host.Samples();
-            var sample = samples.GetSampleByName("Mains review");
+            var sample = samples.GetSampleByName("Mains, review");
             var row = sample.Rows.Single(r => r.ObjectId == 2);
             row.HasBeenVisited = true;
             row.ErrorsCount = 1;
@@ -29,7 +29,7 @@ namespace SelviTix.Tests.Sampler
             new SampleErrorsRepository(new RandomSamplerWorkspaceFactory().Create(host.Application)).Save(new SampleErrors
             {
                 SampleId = sample.Details.SampleId,
-                Errors = new[] { new SampleErrors.Error { SampleRowGuid = row.Guid, Comment = "Wrong material", ErrorType = "Attribute" } }
+                Errors = new[] { new SampleErrors.Error { SampleRowGuid = row.Guid, Comment = "Wrong\nmaterial", ErrorType = "Attribute" } }
             });
             samples.Unlock(sample.Details);
             var viewModel = new ManageSamplesViewModel(host.Application);
@@ -54,18 +54,15 @@ namespace SelviTix.Tests.Sampler
             Assert.Equal(
                 "Sample Name,DataSet,Errors,Visited,Further Action,Last User,Date,Comments,Identifier Field ,Identifier Value,Object ID,MATERIAL",
                 rows[0]);
-            Assert.Equal(6, rows.Skip(1).Count(l => l.StartsWith("Mains review,Mains,")));
-            Assert.Contains("Mains review,Mains,1,True,False,,,\"Leak, \"\"minor\"\"\",ASSET_ID,M-02,2,Ductile Iron", rows);
+            Assert.Equal(6, rows.Skip(1).Count(l => l.StartsWith("\"Mains, review\",Mains,")));
+            Assert.Contains("\"Mains, review\",Mains,1,True,False,,,\"Leak, \"\"minor\"\"\",ASSET_ID,M-02,2,Ductile Iron", rows);
             Assert.Equal(
-                new[]
-                {
-                    "Sample Name,DataSet,Identifier Field ,Identifier Value,Object ID,Error Type,Error Comments,MATERIAL",
-                    "Mains review,Mains,ASSET_ID,M-02,2,Attribute,Wrong material,Ductile Iron"
-                },
-                File.ReadAllLines(Path.Combine(folder, "Mains review_ErrorDetails.csv")));
+                "Sample Name,DataSet,Identifier Field ,Identifier Value,Object ID,Error Type,Error Comments,MATERIAL" + Environment.NewLine +
+                "\"Mains, review\",Mains,ASSET_ID,M-02,2,Attribute,\"Wrong\nmaterial\",Ductile Iron" + Environment.NewLine,
+                File.ReadAllText(Path.Combine(folder, "Mains review_ErrorDetails.csv")));
             var management = File.ReadAllLines(Path.Combine(folder, "ManagementViewExport.csv"));
             Assert.Equal("Sample Name,Sample Method,Locked,Last User,Size,Errors,Visited,% Complete,DataSet,Reviewer,Created,", management[0]);
-            Assert.StartsWith("Mains review,Absolute,False," + Environment.UserName + ",6,1,1,16.67,Mains,GIS Analyst,", management[1]);
+            Assert.StartsWith("\"Mains, review\",Absolute,False," + Environment.UserName + ",6,1,1,16.67,Mains,GIS Analyst,", management[1]);
             Assert.Empty(errors);
         }
     }
