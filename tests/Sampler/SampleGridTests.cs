@@ -37,7 +37,8 @@ namespace SelviTix.Tests.Sampler
                 Assert.Empty(messageBoxes.Texts);
             }
 
-            var reopened = OpenInGrid(SamplerMap.Open(gdbPath: host.GdbPath).Started(), "Hydrant review");
+            var reopenedHost = SamplerMap.Open(gdbPath: host.GdbPath).Started();
+            var reopened = OpenInGrid(reopenedHost, "Hydrant review");
             rows = reopened.Find<DataGridView>("sampleGridView");
             Assert.Equal(new object[] { true, true, false }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["visitedColumn"].Value));
             Assert.Equal(new object[] { 0, 1, 0 }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ErrorsCountColumn"].Value));
@@ -46,6 +47,14 @@ namespace SelviTix.Tests.Sampler
             reopened.Press("showErrorsButton");
             errors = reopened.Find<DataGridView>("errorsGridView");
             Assert.Equal(("Attribute", "No cap on the outlet"), ((string)errors.Rows[0].Cells["ErrorTypeColumn"].Value, (string)errors.Rows[0].Cells["CommentColumn"].Value));
+
+            // Opened again while the filter (Further Action) hides every row.
+            reopened.Find<ComboBox>("filterComboBox").SelectedIndex = 5;
+            using (var messageBoxes = new MessageBoxes())
+            {
+                OpenInGrid(reopenedHost, "Hydrant review");
+                Assert.Empty(messageBoxes.Texts);
+            }
         }
 
         [Fact]
