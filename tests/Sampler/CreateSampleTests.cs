@@ -82,6 +82,12 @@ namespace SelviTix.Tests.Sampler
                 (hydrants.Details.SampleMethod, hydrants.Details.SampleSelectionType, hydrants.Details.SampleSize));
             Assert.All(hydrants.Rows, r => Assert.InRange(r.ObjectId, 1, 8));
             Assert.Equal("Parcel check", grid.Find<Label>("sampleNameLabel").Text);
+
+            // Two samples drawn one right after the other are drawn apart.
+            host.CreateSamples(SamplerMap.Details("Parcels A", SampleMethods.Absolute, 5, "PARCEL_ID"), "Parcels");
+            host.CreateSamples(SamplerMap.Details("Parcels B", SampleMethods.Absolute, 5, "PARCEL_ID"), "Parcels");
+            Assert.NotEqual(host.Samples().GetSampleByName("Parcels A").Rows.Select(r => r.ObjectId).OrderBy(oid => oid),
+                host.Samples().GetSampleByName("Parcels B").Rows.Select(r => r.ObjectId).OrderBy(oid => oid));
         }
 
         [Fact]
