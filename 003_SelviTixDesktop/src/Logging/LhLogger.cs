@@ -1,99 +1,64 @@
 using System;
-using log4net;
-using log4net.Appender;
-using log4net.Repository.Hierarchy;
 
 namespace SelviTix.Desktop.Logging
 {
-    public class LhLoggerFactory
+    /// <summary>
+    /// Wraps a log4net logger and checks each level's enabled flag before writing, so disabled
+    /// levels skip the call and any formatting of the exception.
+    /// </summary>
+    class LhLogger : ILhLogger
     {
-        private static ILog log;
-
-        public LhLoggerFactory() { }
+        private readonly log4net.ILog log;
 
         /// <summary>
-        /// Uses the appender name "LogFileAppender" and the directory "log" under local application
-        /// data.
+        /// The log argument is stored without a null check; every method dereferences it.
         /// </summary>
-        public static ILhLogger Create(String configFilenamePath, String logFileName)
+        internal LhLogger(log4net.ILog log)
         {
-            return Create(configFilenamePath, logFileName, "LogFileAppender", "log");
+            this.log = log;
         }
 
-        /// <summary>
-        /// Configures log4net once per process. Later calls reuse the first logger and ignore their
-        /// own arguments, including a different logger name or path.
-        /// </summary>
-        public static ILhLogger Create(String configFilenamePath, String logFileName, String loggerName, String logDirectoryName)
+        public void Error(String message, Exception e)
         {
-            try
+            if (log.IsErrorEnabled)
             {
-                if (log == null)
-                {
-                    // A missing config file is reported here, but the catch below rewraps it, so
-                    // callers see the outer message with this text appended.
-                    if (!System.IO.File.Exists(configFilenamePath))
-                    {
-                        throw new LogFileException("Unable to find configuration file " + configFilenamePath + ".");
-                    }
-
-                    var logFileConfigInfo = new System.IO.FileInfo(configFilenamePath);
-
-                    log4net.Config.XmlConfigurator.Configure(logFileConfigInfo);
-                    log = LogManager.GetLogger(loggerName);
-
-                    string applicationDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                    string logDirectoryFilenamePath = System.IO.Path.Combine(logDirectoryName, logFileName);
-
-                    // For example, logFileName "addin.txt" with the default directory gives
-                    // "<LocalApplicationData>\log\addin.txt", replacing whatever file path the
-                    // config names.
-                    SetNewLogFilePath(System.IO.Path.Combine(applicationDataPath, logDirectoryFilenamePath));
-                }
-
-                return new Log4NetLogger(log);                
-            }
-            catch (Exception ex)
-            {
-                // The inner exception is dropped; only its message is carried over.
-                throw new LogFileException("Unable to complete configuration of logging artifacts. " + ex.Message);
+                log.Error(message, e);
             }
         }
 
-        public static ILhLogger Create(String configFilenamePath, String logFileName, String logDirectoryName)
-        {
-            return Create(configFilenamePath, logFileName, "LogFileAppender", logDirectoryName);
-        }
-
         /// <summary>
-        /// Only the first FileAppender on the root logger is redirected. Appenders attached to
-        /// named loggers keep their configured paths.
+        /// Null messages pass straight to log4net.
         /// </summary>
-        static void SetNewLogFilePath(string newLogFilePath)
+        public void Error(String message)
         {
-            var hierarchy = (Hierarchy)LogManager.GetRepository();
-
-            foreach (log4net.Appender.IAppender appender in hierarchy.Root.Appenders)
+            if (log.IsErrorEnabled)
             {
-                if (appender is FileAppender)
-                {
-                    var fileAppender = (FileAppender)appender;
-                    fileAppender.File = newLogFilePath;
-                    // ActivateOptions must run after File is set, or the appender keeps writing to
-                    // the old file.
-                    fileAppender.ActivateOptions();
-                    break;
-                }
+                log.Error(message);
             }
         }
-    }
 
-    public class LogFileException : LhException
-    {
-        public LogFileException(String message)
-            : base(message) { }
+        public void Info(String message)
+        {
+            if (log.IsInfoEnabled)
+            {
+                log.Info(message);
+            }
+        }
 
-        public LogFileException(String message, Exception innerException)
-            : base(message, innerException) { }
+        public void Debug(String message, Exception e)
+        {
+            if (log.IsDebugEnabled)
+            {
+                log.Debug(message, e);
+            }
+        }
+
+        public void Debug(String message)
+        {
+            if (log.IsDebugEnabled)
+            {
+                log.Debug(message);
+            }
+        }
     }
 }
