@@ -27,7 +27,7 @@ namespace SelviTix.Tests.Controllers
             SessionManager.Instance.GeodatabaseManager.Connect(GdbPath.Value, "");
         }
 
-        internal static IPrireBexbase Gdb => SessionManager.Instance.GeodatabaseManager.Db;
+        internal static ILhGeodatabase Gdb => SessionManager.Instance.GeodatabaseManager.Db;
 
         private static LhColumn[] Columns(params string[] names) =>
             names.Select(name => Gdb.AllColumns.Single(column => column.Name == name)).ToArray();

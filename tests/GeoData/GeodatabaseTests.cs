@@ -18,7 +18,7 @@ namespace SelviTix.Tests.GeoData
             TestGdb.InitializeLog();
         }
 
-        private static PrireBexbase Connect() => GeodatabaseFactory.Create(TestGdb.Create("water.sql"), "");
+        private static LhGeodatabase Connect() => GeodatabaseFactory.Create(TestGdb.Create("water.sql"), "");
 
         [Fact]
         public void Create_LoadsFeatureClassesTablesDomainsAndSubtypes()

@@ -25,7 +25,7 @@ namespace SelviTix.Tests.Sentry
         }
 
         /// <summary>Connects the session as the program does (coded domain and subtype tests read its domains).</summary>
-        private static IPrireBexbase Connect()
+        private static ILhGeodatabase Connect()
         {
             SessionManager.Instance.GeodatabaseManager.Connect(GdbPath.Value, "");
             return SessionManager.Instance.GeodatabaseManager.Db;

@@ -8,14 +8,14 @@ namespace SelviTix.GeoData.Sentry.Common
     /// </summary>
     public class GeodatabaseManager
     {
-        private PrireBexbase db;
+        private LhGeodatabase db;
     
         public GeodatabaseManager()
         {
 
         }
 
-        public PrireBexbase Db
+        public LhGeodatabase Db
         {
             get
             {

@@ -31,17 +31,17 @@ public class ResultRow
         }
     }
 
-    public ResultRow(IPrireBexbase geodatabase, Row row)
+    public ResultRow(ILhGeodatabase geodatabase, Row row)
         : this(geodatabase, row, new ReferenceColumn[0])
     {
     }
 
-    public ResultRow(IPrireBexbase geodatabase, Row row, ReferenceColumn[] referenceColumns)
+    public ResultRow(ILhGeodatabase geodatabase, Row row, ReferenceColumn[] referenceColumns)
         : this(geodatabase.GetDataset(row), row, referenceColumns)
     {
     }
 
-    public ResultRow(IPrireBexbase geodatabase, string tableName, Row row, ReferenceColumn[] referenceColumns)
+    public ResultRow(ILhGeodatabase geodatabase, string tableName, Row row, ReferenceColumn[] referenceColumns)
         : this(geodatabase.GetDataset(tableName), row, referenceColumns)
     {
         TableName = tableName;

@@ -50,7 +50,7 @@ namespace SelviTix.GeoData.Sentry.Reports
         }
 
         protected static ReportParametersFactory.SummaryInfo GetSummaryInfo(TestData testData,
-            IPrireBexbase geodatabase)
+            ILhGeodatabase geodatabase)
         {
             return testData.CreateReportParametersFactory().CreateSummaryInfo(geodatabase);
         }

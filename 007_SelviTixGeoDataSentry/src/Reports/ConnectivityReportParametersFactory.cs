@@ -33,7 +33,7 @@ namespace SelviTix.GeoData.Sentry.Reports
             return reportParameters;
         }
 
-        public override SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase)
+        public override SummaryInfo CreateSummaryInfo(ILhGeodatabase geodatabase)
         {
             _ = data.PresentationName;
             geodatabase.GetTestInfo(data.TableOne.Name, out string featureDataset, out string geometricNetwork);

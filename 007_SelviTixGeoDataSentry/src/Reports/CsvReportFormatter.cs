@@ -14,9 +14,9 @@ namespace SelviTix.GeoData.Sentry.Reports
     {
         public const string CsvFileName = "summary.csv";
 
-        private IPrireBexbase _gdb;
+        private ILhGeodatabase _gdb;
         
-        public CsvReportFormatter(IPrireBexbase db)
+        public CsvReportFormatter(ILhGeodatabase db)
         {
             _gdb = db;
         }
@@ -73,7 +73,7 @@ namespace SelviTix.GeoData.Sentry.Reports
 
         private static void WriteTestOutput(QueueRunResult runResult,
             TextWriter writer,
-            IPrireBexbase geodatabase)
+            ILhGeodatabase geodatabase)
         {
             // Rows is the last column and has no trailing comma, so the header has the same number
             // of cells as each data row.

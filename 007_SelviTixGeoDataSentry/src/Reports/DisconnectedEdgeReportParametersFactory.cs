@@ -32,7 +32,7 @@ namespace SelviTix.GeoData.Sentry.Reports
             return parameters.ToArray();
         }
 
-        public override SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase)
+        public override SummaryInfo CreateSummaryInfo(ILhGeodatabase geodatabase)
         {
             string testName = data.PresentationName;
             string tableName = data.TableOne.Name;

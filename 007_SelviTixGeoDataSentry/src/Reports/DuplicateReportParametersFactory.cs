@@ -28,7 +28,7 @@ namespace SelviTix.GeoData.Sentry.Reports
             }.ToArray();
         }
 
-        public override SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase)
+        public override SummaryInfo CreateSummaryInfo(ILhGeodatabase geodatabase)
         {
             string testName = data.PresentationName;
             string tableName = data.TableOne.Name;

@@ -20,10 +20,10 @@ namespace SelviTix.GeoData.Sentry.Reports
     /// </summary>
     public class ExcelReportFormatter : AbstractReportFormatter
     {
-        private IPrireBexbase _gdb;
+        private ILhGeodatabase _gdb;
         private IEnumerable<ErrorInfo> _errorDetails;
 
-        public ExcelReportFormatter(IPrireBexbase gdb, IEnumerable<ErrorInfo> errorDetails)
+        public ExcelReportFormatter(ILhGeodatabase gdb, IEnumerable<ErrorInfo> errorDetails)
         {
             _gdb = gdb;
             _errorDetails = errorDetails;

@@ -82,7 +82,7 @@ namespace SelviTix.GeoData.Sentry.Reports
         }
 
         public abstract ReportParameter[] CreateReportParameters();
-        public abstract SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase);
+        public abstract SummaryInfo CreateSummaryInfo(ILhGeodatabase geodatabase);
 
         /// <summary>
         /// Shared by every factory so the locator columns always appear under the same label.

@@ -31,7 +31,7 @@ namespace SelviTix.GeoData.Sentry.Reports
             return result;
         }
 
-        public override SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase)
+        public override SummaryInfo CreateSummaryInfo(ILhGeodatabase geodatabase)
         {
             var presentationName = data.PresentationName;
             var featureClass = data.TableOne.Name;

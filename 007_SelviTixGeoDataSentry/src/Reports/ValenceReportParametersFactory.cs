@@ -33,7 +33,7 @@ namespace SelviTix.GeoData.Sentry.Reports
             return parameters.ToArray();
         }
 
-        public override SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase)
+        public override SummaryInfo CreateSummaryInfo(ILhGeodatabase geodatabase)
         {
             var presentationName = data.PresentationName;
             var featureClass = data.TableOne.Name;

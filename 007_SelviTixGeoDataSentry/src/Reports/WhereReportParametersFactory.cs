@@ -34,7 +34,7 @@ namespace SelviTix.GeoData.Sentry.Reports
             return parameters.ToArray();
         }
 
-        public override SummaryInfo CreateSummaryInfo(IPrireBexbase geodatabase)
+        public override SummaryInfo CreateSummaryInfo(ILhGeodatabase geodatabase)
         {
             geodatabase.GetTestInfo(data.TableOne.Name, out string dataset, out string netName);
             return new SummaryInfo(dataset, netName, data.TableOne.Name, string.Join(",", data.TableOne.Columns));

@@ -34,7 +34,7 @@ namespace SelviTix.GeoData.Sentry.Runs
 
         private QueueRunResult runResult;
         private SuiteRun currentSuiteRun;
-        private IPrireBexbase geodatabase;
+        private ILhGeodatabase geodatabase;
         private int runNumberExecuting;
         private int index = 0;
         private int runQueueId = 0;
@@ -60,7 +60,7 @@ namespace SelviTix.GeoData.Sentry.Runs
             get { return runQueueId; }
         }
 
-        protected override void Execute(IPrireBexbase geodatabase)
+        protected override void Execute(ILhGeodatabase geodatabase)
         {
             this.geodatabase = geodatabase;
             var runQueueData = Data;

@@ -19,7 +19,7 @@ namespace SelviTix.GeoData.Sentry.Runs
         private readonly T data;
         private RunState state = RunState.Waiting;
         private RunResult result;
-        private IPrireBexbase geodatabase;
+        private ILhGeodatabase geodatabase;
 
         protected Run(T data)
         {
@@ -74,7 +74,7 @@ namespace SelviTix.GeoData.Sentry.Runs
             return res;
         }
 
-        public void Start(IPrireBexbase geodatabase)
+        public void Start(ILhGeodatabase geodatabase)
         {
             this.geodatabase = geodatabase;
             // Only a waiting run starts, so calling Start again does nothing. State becomes
@@ -91,9 +91,9 @@ namespace SelviTix.GeoData.Sentry.Runs
             }
         }
 
-        protected abstract void Execute(IPrireBexbase geodatabase);
+        protected abstract void Execute(ILhGeodatabase geodatabase);
 
-        public IPrireBexbase Geodatabase
+        public ILhGeodatabase Geodatabase
         {
             get
             {

@@ -171,7 +171,7 @@ namespace SelviTix.GeoData.Sentry.Runs
 					{
 						lock (sessionLock)
 						{
-							PrireBexbase geodatabase = GeodatabaseFactory.Create(SentrySettings.Default.LastConnection, SentrySettings.Default.DefaultOwnerLastSelection);
+							LhGeodatabase geodatabase = GeodatabaseFactory.Create(SentrySettings.Default.LastConnection, SentrySettings.Default.DefaultOwnerLastSelection);
 
 							LhDataCacheManager.Initialize();
 
@@ -197,7 +197,7 @@ namespace SelviTix.GeoData.Sentry.Runs
 
 		private void StartCurrentSynchronous()
 		{
-			PrireBexbase geodatabase = GeodatabaseFactory.Create(SentrySettings.Default.LastConnection, SentrySettings.Default.DefaultOwnerLastSelection);
+			LhGeodatabase geodatabase = GeodatabaseFactory.Create(SentrySettings.Default.LastConnection, SentrySettings.Default.DefaultOwnerLastSelection);
 
 			lock (sessionLock)
 			{

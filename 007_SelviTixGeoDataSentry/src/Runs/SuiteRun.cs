@@ -16,7 +16,7 @@ namespace SelviTix.GeoData.Sentry.Runs
 
         public delegate void OnTestCompletedHandler(object sender, TestCompletedEventArgs e);
 
-        private IPrireBexbase geodatabase;
+        private ILhGeodatabase geodatabase;
         private TestRun current;
         private int index = 0;
 
@@ -43,7 +43,7 @@ namespace SelviTix.GeoData.Sentry.Runs
             }
         }
 
-        protected override void Execute(IPrireBexbase geodatabase)
+        protected override void Execute(ILhGeodatabase geodatabase)
         {
             this.geodatabase = geodatabase;
             Result = new SuiteRunResult(Data);

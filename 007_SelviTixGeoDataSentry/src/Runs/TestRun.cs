@@ -44,7 +44,7 @@ namespace SelviTix.GeoData.Sentry.Runs
         /// Failures inside validation or the derived Execute are caught and stored in the result,
         /// so Completed and OnTestCompleted always run.
         /// </summary>
-        protected override void Execute(IPrireBexbase geodatabase)
+        protected override void Execute(ILhGeodatabase geodatabase)
         {
             //set the data
             var data = (TestData)Data;
@@ -107,7 +107,7 @@ namespace SelviTix.GeoData.Sentry.Runs
             }
         }
 
-        protected abstract void Execute(IPrireBexbase geodatabase, ref RunResult result);
+        protected abstract void Execute(ILhGeodatabase geodatabase, ref RunResult result);
 
         protected void OnTestErrorFound(ResultRow resultRow)
         {

@@ -44,7 +44,7 @@ namespace SelviTix.GeoData.Common.DataAccess
                 Field field = fields[i];
                 // Fields whose types IsFieldTypeValid rejects are dropped from Columns entirely.
                 // Asset-field detection and domain collection are also skipped for them.
-                if (PrireBexbase.IsFieldTypeValid(field))
+                if (LhGeodatabase.IsFieldTypeValid(field))
                 {
                     LhColumn lhColumn = new LhColumn(field.Name, field.FieldType);
                     lhColumns.Add(lhColumn);

@@ -16,7 +16,7 @@ namespace SelviTix.GeoData.Common.DataAccess
 		private static readonly IDictionary<string, GeodatabaseProperties> cachedProperties =
 			new Dictionary<string, GeodatabaseProperties>();
 
-		public static PrireBexbase Create(string connectionString, string user)
+		public static LhGeodatabase Create(string connectionString, string user)
 		{
 			try
 			{
@@ -31,7 +31,7 @@ namespace SelviTix.GeoData.Common.DataAccess
 					factory = new SdeWorkspaceFactory();
 				}
 
-				PrireBexbase gdb;
+				LhGeodatabase gdb;
 
 				// Plain concatenation means different pairs can form the same key, for example
 				// "ab"+"c" and "a"+"bc".
@@ -40,11 +40,11 @@ namespace SelviTix.GeoData.Common.DataAccess
 				{
 					// A clone is handed out so that changes made by this connection do not affect
 					// the cached copy.
-					gdb = new PrireBexbase(factory, cachedProperties[key].Clone());
+					gdb = new LhGeodatabase(factory, cachedProperties[key].Clone());
 				}
 				else
 				{
-					gdb = new PrireBexbase(factory);
+					gdb = new LhGeodatabase(factory);
 				}
 
 				gdb.Connect(connectionString, user);
@@ -62,7 +62,7 @@ namespace SelviTix.GeoData.Common.DataAccess
 			}
 		}
 
-		public static PrireBexbase Create(string connectionString)
+		public static LhGeodatabase Create(string connectionString)
 		{
 			return Create(connectionString, string.Empty);
 		}

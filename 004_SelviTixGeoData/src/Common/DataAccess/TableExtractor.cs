@@ -117,7 +117,7 @@ namespace SelviTix.GeoData.Common.DataAccess
                             for (int i = 0; i < fields.Count; i++)
                             {
                                 ArcGIS.Core.Data.Field field = fields[i];
-                                if (PrireBexbase.IsFieldTypeValid(field))
+                                if (LhGeodatabase.IsFieldTypeValid(field))
                                 {
                                     //set TableColumns
                                     columns.Add(new LhColumn(field.Name, field.FieldType));

@@ -228,7 +228,7 @@ namespace SelviTix.GeoData.Sentry.SpatialIndex
         /// Finds the class with the most rows under its where clause. If that count exceeds the
         /// per-class threshold, the class is split into grid cells.
         /// </summary>
-        public static IEnumerable<GridInfo> GetGridInfos(IPrireBexbase geodatabase, IEnumerable<Tuple<string, string>> filterFCs, int threshold)
+        public static IEnumerable<GridInfo> GetGridInfos(ILhGeodatabase geodatabase, IEnumerable<Tuple<string, string>> filterFCs, int threshold)
         {
             long maxCount = -1;
             string fcName = null;
@@ -272,7 +272,7 @@ namespace SelviTix.GeoData.Sentry.SpatialIndex
         /// A class compared with itself is counted once. Cells from both classes are built only
         /// when the larger count exceeds the threshold, and the list with more cells is used.
         /// </summary>
-        public static IEnumerable<GridInfo> GetGridInfos(IPrireBexbase geodatabase, LhFeatureClass lhFeatureClassOne,
+        public static IEnumerable<GridInfo> GetGridInfos(ILhGeodatabase geodatabase, LhFeatureClass lhFeatureClassOne,
             LhFeatureClass lhFeatureClassTwo, int threshold)
         {
             var featureClass1 = geodatabase.WorkspaceCache.OpenFeatureClass(lhFeatureClassOne);

@@ -17,7 +17,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 		/// <param name="gdb">the geodatabase from the geodatabase provider</param>
 		/// <param name="generatorData">the generator specific data</param>
 		/// <returns>a suite run data object</returns>
-		public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+		public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
 		{
 			// The cast throws InvalidCastException when any other GeneratorData subtype is passed,
 			// so callers must pair this generator with ColumnLengthGeneratorData.
@@ -38,7 +38,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 		private static
 
 			IEnumerable<WhereClauseData> CreateTestsFromFeatureClasses(
-			IPrireBexbase gdb, ColumnLengthGeneratorData singleValueGeneratorData)
+			ILhGeodatabase gdb, ColumnLengthGeneratorData singleValueGeneratorData)
 
 		{
 			var dataTests = new List<WhereClauseData>();
@@ -67,7 +67,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 		private static
 
 			IEnumerable<WhereClauseData> CreateTestsFromTables(
-			IPrireBexbase gdb, ColumnLengthGeneratorData singleValueGeneratorData)
+			ILhGeodatabase gdb, ColumnLengthGeneratorData singleValueGeneratorData)
 
 		{
 			var dataTests = new List<WhereClauseData>();

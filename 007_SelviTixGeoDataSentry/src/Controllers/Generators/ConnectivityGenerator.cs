@@ -102,7 +102,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 		protected static
 
 			void AddJunctionFeatureClassforEdgeRule(
-			IPrireBexbase gdb, DEGeometricNetworkConnectivityRule edgeRule,
+			ILhGeodatabase gdb, DEGeometricNetworkConnectivityRule edgeRule,
 			Dictionary<string, JunctionSubtypeWhere>
 				junctionWhereClauses)
 
@@ -184,7 +184,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
 		protected static
 			Dictionary<string, SubtypeWhere>
-			GetRulesByClassAndSubtype(IPrireBexbase gdb, FeatureClass featureClass,
+			GetRulesByClassAndSubtype(ILhGeodatabase gdb, FeatureClass featureClass,
 									  DEGeometricNetwork geometricNetwork, int subtypeCode)
 
 		{

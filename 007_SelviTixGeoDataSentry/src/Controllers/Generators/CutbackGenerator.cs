@@ -16,7 +16,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
 	public class CutbackGenerator : ISuiteGenerator
 	{
-		public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+		public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
 		{
 			var dataTests = new List<CutbackTestData>();
 			AddCutbackFromFeatureClasses(
@@ -32,7 +32,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 		}
 
 		private void AddCutbackFromFeatureClasses(
-			IPrireBexbase gdb, List<CutbackTestData> dataTests, double minLength)
+			ILhGeodatabase gdb, List<CutbackTestData> dataTests, double minLength)
 		{
 			foreach (var featureClassDef in gdb.FeatureClasses)
 			{

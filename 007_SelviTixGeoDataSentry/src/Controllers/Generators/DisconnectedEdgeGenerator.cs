@@ -29,7 +29,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 			return shortname;
 		}
 
-		public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+		public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
 		{
 			// Geometric network data is checked first, then utility network data; any other type
 			// ends in the exception below.

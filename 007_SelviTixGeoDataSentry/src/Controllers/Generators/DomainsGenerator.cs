@@ -20,7 +20,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <summary>
         /// Feature-class tests come before table tests, so the suite lists them in that order.
         /// </summary>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             List<WhereClauseData> dataTests = new List<WhereClauseData>();
             AddCodedDomainsFromFeatureClasses(generatorData, gdb, dataTests);
@@ -34,7 +34,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return suiteData;
         }
 
-        private static void AddCodedDomainsFromFeatureClasses(GeneratorData domainsGeneratorData, IPrireBexbase gdb,
+        private static void AddCodedDomainsFromFeatureClasses(GeneratorData domainsGeneratorData, ILhGeodatabase gdb,
             ICollection<WhereClauseData> dataTests)
         {
             foreach (KeyValuePair<string, LhFeatureClass> kv in gdb.FeatureClasses)
@@ -45,7 +45,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             }
         }
 
-        private static void AddCodedDomainsFromTables(GeneratorData domainsGeneratorData, IPrireBexbase gdb,
+        private static void AddCodedDomainsFromTables(GeneratorData domainsGeneratorData, ILhGeodatabase gdb,
             ICollection<WhereClauseData> dataTests)
         {
             foreach (KeyValuePair<string, LhTable> kv in gdb.Tables)
@@ -61,7 +61,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// A field whose domain name is in neither the coded nor the range list produces no test; a
         /// name in both is treated as coded only.
         /// </summary>
-        private static void AddDomainsFromFields(GeneratorData domainsGeneratorData, IPrireBexbase gdb,
+        private static void AddDomainsFromFields(GeneratorData domainsGeneratorData, ILhGeodatabase gdb,
             IEnumerable<Field> fields, string featureClassName, ICollection<WhereClauseData> dataTests)
         {
             foreach (Field field in fields)

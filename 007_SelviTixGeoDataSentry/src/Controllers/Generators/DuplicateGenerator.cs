@@ -16,7 +16,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// The generator data is not read here, so any GeneratorData, including GeneratorData.Null,
         /// gives the same suite.
         /// </summary>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             List<DuplicateTestData> dataTests = new List<DuplicateTestData>();
 
@@ -30,7 +30,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return suiteData;
         }
 
-        private void AddDuplicateFromFeatureClasses(IPrireBexbase gdb, List<DuplicateTestData> dataTests)
+        private void AddDuplicateFromFeatureClasses(ILhGeodatabase gdb, List<DuplicateTestData> dataTests)
         {
             foreach (KeyValuePair<string, LhFeatureClass> kv in gdb.FeatureClasses)
             {

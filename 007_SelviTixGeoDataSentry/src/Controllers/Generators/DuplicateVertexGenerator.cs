@@ -16,7 +16,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// The generator data is not read; a geodatabase with no edge classes yields an empty suite
         /// that still has its title and description.
         /// </summary>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             List<DuplicateVertexTestData> dataTests = new List<DuplicateVertexTestData>();
 
@@ -31,7 +31,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return suiteData;
         }
 
-        private void AddDuplicateFromFeatureClasses(IPrireBexbase gdb, List<DuplicateVertexTestData> dataTests)
+        private void AddDuplicateFromFeatureClasses(ILhGeodatabase gdb, List<DuplicateVertexTestData> dataTests)
         {
             foreach (KeyValuePair<string, LhFeatureClass> kv in gdb.FeatureClasses)
             {

@@ -96,7 +96,7 @@ using SelviTix.GeoData.Sentry.GDBDefinition.Model;
     public class EdgeToEdgeWithFilterGenerator : ConnectivityGenerator, ISuiteGenerator
     {
 
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             var interFeatClassData = new List<EdgeToEdgeJunctionGenerateData>();
             ConnectivityTestDataCollection dataTests = new ConnectivityTestDataCollection();

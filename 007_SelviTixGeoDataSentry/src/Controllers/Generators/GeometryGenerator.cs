@@ -14,7 +14,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <summary>
         /// The generator data is not read, so any GeneratorData gives the same suite.
         /// </summary>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             List<GeometryTestData> dataTests = new List<GeometryTestData>();
 
@@ -28,7 +28,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return suiteData;
         }
 
-        private void AddGeometryFromFeatureClasses(IPrireBexbase gdb, List<GeometryTestData> dataTests)
+        private void AddGeometryFromFeatureClasses(ILhGeodatabase gdb, List<GeometryTestData> dataTests)
         {
             foreach (KeyValuePair<string, LhFeatureClass> kv in gdb.FeatureClasses)
             {

@@ -8,6 +8,6 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
     /// </summary>
     public interface ISuiteGenerator
     {
-        SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData);
+        SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData);
     }
 }

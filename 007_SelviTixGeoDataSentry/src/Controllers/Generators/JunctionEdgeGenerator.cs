@@ -16,7 +16,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
     /// </summary>
     public class JunctionEdgeGenerator : ConnectivityGenerator, ISuiteGenerator
     {
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             var junctionToEdgeFilters = new List<JunctionToEdgeFilter>();
             var generatedTests = new ConnectivityTestDataCollection();
@@ -87,7 +87,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// Fills filterList with one filter per junction subtype and related edge class, then adds
         /// filters for edge classes with no rule for that subtype.
         /// </summary>
-        private static void BuildJuntionToEdgeFilters(IPrireBexbase gdb, DEGeometricNetwork gnDef, IEnumerable<DEFeatureClassInfo> junctionFCInfos, IEnumerable<DEFeatureClassInfo> featureClassInfos, ICollection<JunctionToEdgeFilter> filterList)
+        private static void BuildJuntionToEdgeFilters(ILhGeodatabase gdb, DEGeometricNetwork gnDef, IEnumerable<DEFeatureClassInfo> junctionFCInfos, IEnumerable<DEFeatureClassInfo> featureClassInfos, ICollection<JunctionToEdgeFilter> filterList)
         {
             foreach (var fcInfo in junctionFCInfos)
             {
@@ -172,7 +172,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// Adds a filter for every edge class that has no rule entry for this junction subtype; the
         /// edge side gets no where clause, so every edge in that class is included.
         /// </summary>
-        private static void AddOtherEdges(IPrireBexbase gdb, DEGeometricNetwork geometricNetwork, FeatureClass junctionFeatureClass,
+        private static void AddOtherEdges(ILhGeodatabase gdb, DEGeometricNetwork geometricNetwork, FeatureClass junctionFeatureClass,
             int subtypeCode, IDictionary<string, SubtypeWhere> edgeWhereClauses, ICollection<JunctionToEdgeFilter> filterList,
             IEnumerable<DEFeatureClassInfo> edgeFCs)
         {

@@ -15,7 +15,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
     /// </summary>
     public class MinimumLengthGenerator : ISuiteGenerator
     {
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             var data = (MinimumLengthGeneratorData)generatorData;
            
@@ -37,7 +37,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return suiteRunData;
         }
 
-        private void AddMinLengthFromFeatureClasses(IPrireBexbase gdb, List<MinimumLengthTestData> duplicateTestsSet,
+        private void AddMinLengthFromFeatureClasses(ILhGeodatabase gdb, List<MinimumLengthTestData> duplicateTestsSet,
             double minLength)
         {
             foreach (var kvp in gdb.FeatureClasses)

@@ -17,7 +17,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
     /// </summary>
     public class NonStandardValuesGenerator: ISuiteGenerator
     {
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             var data = (NonStandardValuesGeneratorData)generatorData;
 
@@ -40,7 +40,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return suiteRunData;
         }
 
-        private IEnumerable<ValidListData> CreateTestsFromFeatureClasses(IPrireBexbase gdb, NonStandardValuesGeneratorData nonStandardValuesGeneratorData)
+        private IEnumerable<ValidListData> CreateTestsFromFeatureClasses(ILhGeodatabase gdb, NonStandardValuesGeneratorData nonStandardValuesGeneratorData)
         {
             var listDataList = new List<ValidListData>();
             foreach (var kvp in gdb.FeatureClasses)
@@ -70,7 +70,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return listDataList.ToArray();
         }
 
-        private static IEnumerable<ValidListData> CreateTestsFromTables(IPrireBexbase gdb, NonStandardValuesGeneratorData nonStandardValuesGeneratorData)
+        private static IEnumerable<ValidListData> CreateTestsFromTables(ILhGeodatabase gdb, NonStandardValuesGeneratorData nonStandardValuesGeneratorData)
         {
             var listDataList = new List<ValidListData>();
             foreach (var kvp in gdb.Tables)

@@ -35,7 +35,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
     /// </summary>
     public class NullGenerator : SuiteGeneratorFactory, ISuiteGenerator
     {
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             var data = (NullGeneratorData)generatorData;
 
@@ -61,7 +61,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
 
             return suiteRunData;
         }
-        private static void AddUniquesFromFeatureClasses(IPrireBexbase gdb, IEnumerable<LhColumn> allColumns, NullDataType[] nullDataTypes, List<NullData> nullDataCollection)
+        private static void AddUniquesFromFeatureClasses(ILhGeodatabase gdb, IEnumerable<LhColumn> allColumns, NullDataType[] nullDataTypes, List<NullData> nullDataCollection)
         {
             foreach (var kvp in gdb.FeatureClasses)
             {
@@ -89,7 +89,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             }
         }
 
-        private static void AddUniquesFromTables(IPrireBexbase gdb, IEnumerable<LhColumn> selectedColumns, NullDataType[] nullDataTypes,
+        private static void AddUniquesFromTables(ILhGeodatabase gdb, IEnumerable<LhColumn> selectedColumns, NullDataType[] nullDataTypes,
             List<NullData> nullDataCollection)
         {
             foreach (var kvp in gdb.Tables)

@@ -18,7 +18,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="gdb"></param>
         /// <param name="generatorData"></param>
         /// <returns></returns>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             // The cast throws InvalidCastException when the caller passes any other GeneratorData
             // subtype; this generator only accepts RelationshipGeneratorData.
@@ -61,7 +61,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="relationshipGeneratorData">Relationship Generator Data</param>
         /// <param name="gdb">Geodatabase</param>
         /// <param name="relationships">A set containing all <see cref="RelationshipData"/>classes</param>
-        private static void ExtractAllRelationships(RelationshipGeneratorData relationshipGeneratorData, IPrireBexbase gdb, ICollection<RelationshipData> relationships)
+        private static void ExtractAllRelationships(RelationshipGeneratorData relationshipGeneratorData, ILhGeodatabase gdb, ICollection<RelationshipData> relationships)
         {
             foreach (var relationship in gdb.Workspace.GetDefinitions<RelationshipClassDefinition>())
             {
@@ -76,7 +76,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="gdb"></param>
         /// <param name="relationship"></param>
         /// <param name="relationships"></param>
-        private static void ExtractRelationship(RelationshipGeneratorData relationshipGeneratorData, IPrireBexbase gdb, RelationshipClassDefinition relationship, ICollection<RelationshipData> relationships)
+        private static void ExtractRelationship(RelationshipGeneratorData relationshipGeneratorData, ILhGeodatabase gdb, RelationshipClassDefinition relationship, ICollection<RelationshipData> relationships)
         {
             // Attachment relationships are skipped, as are relationships unless the geodatabase
             // owns both the origin and the destination class.

@@ -28,7 +28,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="gdb"></param>
         /// <param name="generatorData"></param>
         /// <returns></returns>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             // Throws InvalidCastException unless the caller passes SingleValueGeneratorData.
             var singleValueGeneratorData = (SingleValueGeneratorData)generatorData;
@@ -52,12 +52,12 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         }
 
         /// <summary>
-        /// Creates tests from all <see cref="LhTable"/> in the provided <see cref="IPrireBexbase"/>
+        /// Creates tests from all <see cref="LhTable"/> in the provided <see cref="ILhGeodatabase"/>
         /// </summary>
-        /// <param name="gdb">The <see cref="IPrireBexbase"/> with the <see cref="LhTable"/> to create tests from</param>
+        /// <param name="gdb">The <see cref="ILhGeodatabase"/> with the <see cref="LhTable"/> to create tests from</param>
         /// <param name="singleValueGeneratorData"></param>
         /// <returns>An array of <see cref="WhereClauseData"/> tests</returns>
-        private static IEnumerable<WhereClauseData> CreateTestsFromTables(IPrireBexbase gdb, SingleValueGeneratorData singleValueGeneratorData)
+        private static IEnumerable<WhereClauseData> CreateTestsFromTables(ILhGeodatabase gdb, SingleValueGeneratorData singleValueGeneratorData)
         {
             var tests = new List<WhereClauseData>();
 
@@ -86,12 +86,12 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         }
 
         /// <summary>
-        /// Creats tests from all <see cref="LhFeatureClass"/> in the provided <see cref="IPrireBexbase"/>
+        /// Creats tests from all <see cref="LhFeatureClass"/> in the provided <see cref="ILhGeodatabase"/>
         /// </summary>
         /// <param name="gdb"></param>
         /// <param name="singleValueGeneratorData"></param>
         /// <returns></returns>
-        private static IEnumerable<WhereClauseData> CreateTestsFromFeatureClasses(IPrireBexbase gdb, SingleValueGeneratorData singleValueGeneratorData)
+        private static IEnumerable<WhereClauseData> CreateTestsFromFeatureClasses(ILhGeodatabase gdb, SingleValueGeneratorData singleValueGeneratorData)
         {
             var tests = new List<WhereClauseData>();
 

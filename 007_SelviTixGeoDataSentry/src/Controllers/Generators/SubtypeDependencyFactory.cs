@@ -13,7 +13,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
     internal class SubtypeDependencyFactory : ISubtypeDependencyFactory
     {
 
-        internal SubtypeDependencyFactory(IPrireBexbase geodatabase)
+        internal SubtypeDependencyFactory(ILhGeodatabase geodatabase)
         {
             Geodatabase = geodatabase;
         }
@@ -21,7 +21,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <summary>
         /// Geodatabase
         /// </summary>
-        internal IPrireBexbase Geodatabase { get; set; }
+        internal ILhGeodatabase Geodatabase { get; set; }
 
 
         /// <summary>

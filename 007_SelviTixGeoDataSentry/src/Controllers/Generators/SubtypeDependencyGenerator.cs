@@ -17,7 +17,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="gdb"></param>
         /// <param name="generatorData"></param>
         /// <returns></returns>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             // Feature classes come before tables, which sets the order of the generated checks.
             List<LhDataset> datasets =

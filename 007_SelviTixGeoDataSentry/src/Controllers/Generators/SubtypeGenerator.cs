@@ -31,7 +31,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="gdb"></param>
         /// <param name="generatorData"></param>
         /// <returns></returns>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             List<WhereClauseData> dataTests = [];
 
@@ -48,7 +48,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return retVal;
         }
 
-        private static void AddSubtypesFromFeatureClasses(IPrireBexbase gdb, ICollection<WhereClauseData> dataTests)
+        private static void AddSubtypesFromFeatureClasses(ILhGeodatabase gdb, ICollection<WhereClauseData> dataTests)
         {
             foreach (var featureClassKvp in gdb.FeatureClasses)
             {
@@ -74,7 +74,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             }
         }
 
-        private static void AddSubtypesFromTables(IPrireBexbase gdb, ICollection<WhereClauseData> dataTests)
+        private static void AddSubtypesFromTables(ILhGeodatabase gdb, ICollection<WhereClauseData> dataTests)
         {
             foreach (var tableKvp in gdb.Tables)
             {

@@ -27,7 +27,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="gdb"></param>
         /// <param name="generatorData"></param>
         /// <returns></returns>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             // Locator columns and the null setting are applied after the wrapped generator has
             // built its checks, so every generator type gets them.
@@ -64,7 +64,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return result;
         }
 
-        private static void FillLocatorColumns(IPrireBexbase gdb, TableTestData data, IEnumerable<string> columnNames)
+        private static void FillLocatorColumns(ILhGeodatabase gdb, TableTestData data, IEnumerable<string> columnNames)
         {
             // The lookup uses the short table name stored in the test data.
             var lhDataset = gdb.GetDataset(data.Name);

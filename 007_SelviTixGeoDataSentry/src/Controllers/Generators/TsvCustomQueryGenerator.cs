@@ -33,7 +33,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         /// <param name="gdb">Geodatabase</param>
         /// <param name="generatorData">Should contain Tsv generator data( path to generated tab separated text file on local file system)</param>
         /// <returns>Supplied Suite Run Data</returns>
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             // Throws InvalidCastException unless the caller passes TsvGeneratorData.
             var tsvGenData = (TsvGeneratorData)generatorData;

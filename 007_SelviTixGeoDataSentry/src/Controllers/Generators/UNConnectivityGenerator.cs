@@ -19,7 +19,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
     internal class UNConnectivityGenerator : ISuiteGenerator
     {
        
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             var connectivityTestDataCollection = new ConnectivityTestDataCollection();
 

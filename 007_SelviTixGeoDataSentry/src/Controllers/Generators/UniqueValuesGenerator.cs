@@ -25,7 +25,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
         {
         }
 
-        public SuiteRunData Generate(IPrireBexbase gdb, GeneratorData generatorData)
+        public SuiteRunData Generate(ILhGeodatabase gdb, GeneratorData generatorData)
         {
             // Throws InvalidCastException if a different GeneratorData subtype is passed.
             var data = (UniqueValuesGeneratorData)generatorData;
@@ -48,7 +48,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             return suiteTestData;
         }
 
-        private static void AddUniquesFromFeatureClasses(IPrireBexbase gdb, IEnumerable<LhColumn> allColumns,
+        private static void AddUniquesFromFeatureClasses(ILhGeodatabase gdb, IEnumerable<LhColumn> allColumns,
             ICollection<WhereClauseData> whereClauseDatas)
         {
             foreach (var f in gdb.FeatureClasses)
@@ -70,7 +70,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
             }
         }
 
-        private static void AddUniquesFromTables(IPrireBexbase gdb, IEnumerable<LhColumn> selectedColumns, 
+        private static void AddUniquesFromTables(ILhGeodatabase gdb, IEnumerable<LhColumn> selectedColumns, 
             ICollection<WhereClauseData> whereClauseDatas)
         {
             foreach (var t in gdb.Tables)

@@ -46,7 +46,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// <param name="result">
         /// The result.
         /// </param>
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             // Progress is set before and after the run so the bar moves even when there are no
             // rows and no grid advances it.
@@ -56,7 +56,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
 
-        protected void ExecuteNew(IPrireBexbase geodatabase, ref RunResult result)
+        protected void ExecuteNew(ILhGeodatabase geodatabase, ref RunResult result)
         {
             // These ids are only placeholders for the ref arguments of GetListOfRows;
             // ProcessErrors resets both to -1 before it returns.
@@ -286,7 +286,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// Compare id = junctionId
         /// report id = edgeid
         /// </summary>
-        private Results GetListOfRows(IPrireBexbase geodatabase, FeatureClass compareFc, QueryFilter compareFilter, ConnectivityTestData connectivityData,
+        private Results GetListOfRows(ILhGeodatabase geodatabase, FeatureClass compareFc, QueryFilter compareFilter, ConnectivityTestData connectivityData,
             ref int edgeId, IEnumerable<long> filteredIds, ref int junctionId, int numberOfErrors, FeatureClass reportFc)
         {
             this.LogDebug("Start process Errors -  Count: " + numberOfErrors);
@@ -300,7 +300,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// Each id is looked up in the feature class passed as reportFc and matched spatially
         /// against compareFc. The count of errors goes up once per id that is not exempt.
         /// </summary>
-        private Results ProcessErrors(IPrireBexbase geodatabase, ConnectivityTestData connectivityData, FeatureClass compareFc, QueryFilter compareFilter, IEnumerable<long> reportIds,
+        private Results ProcessErrors(ILhGeodatabase geodatabase, ConnectivityTestData connectivityData, FeatureClass compareFc, QueryFilter compareFilter, IEnumerable<long> reportIds,
                                              FeatureClass reportFc, out int reportId, out int compareId, int numberOfErrors)
         {
             var rows = new Results();
@@ -425,7 +425,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// file geodatabase and for JunctionToEdge in any geodatabase. Everything else uses
         /// Touches.
         /// </summary>
-        private static SpatialQueryFilter GetCompareErrorsFilter(Geometry featureGeometry, IPrireBexbase geodatabase, TestData connectivityData, FeatureClass compareFc)
+        private static SpatialQueryFilter GetCompareErrorsFilter(Geometry featureGeometry, ILhGeodatabase geodatabase, TestData connectivityData, FeatureClass compareFc)
         {
             SpatialQueryFilter filter;
             if (geodatabase.GeodatabaseType == GeodatabaseType.File && connectivityData.TestDataType == TestDataType.EdgeToEdge ||
@@ -464,7 +464,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// </returns>
         protected List<long> RemoveFilteredFromIdSet(
             ConnectivityFilter[] filters,
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             IEnumerable<Vertex> allVertices,
             FeatureClass featureClass,
             double xyTolerance,
@@ -541,7 +541,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// reads that field for every row.
         /// </summary>
         internal static ResultRow.ReferenceColumn[] CreateReferenceColumns(
-            IPrireBexbase geodatabase, TestData data, Row featureClassOneRow, FeatureClass featureClassOne)
+            ILhGeodatabase geodatabase, TestData data, Row featureClassOneRow, FeatureClass featureClassOne)
         {
             var referenceColumns = new List<ResultRow.ReferenceColumn>();
 
@@ -560,7 +560,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
         internal static ResultRow.ReferenceColumn[] CreateReferenceColumns(
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             TestData data,
             Row featureClassOneRow,
             FeatureClassDefinition featureClassOne,
@@ -591,7 +591,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
         internal static void AddReferenceColumns(
-            IPrireBexbase geodatabase, Row row,
+            ILhGeodatabase geodatabase, Row row,
             TableTestData table,
             List<ResultRow.ReferenceColumn> referenceColumns,
             TableDefinition subType)
@@ -613,7 +613,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
             Row row,
             TableDefinition tableDef,
             ICollection<ResultRow.ReferenceColumn> referenceColumns,
-            IPrireBexbase geodatabase)
+            ILhGeodatabase geodatabase)
         {
 
             // A blank column name is skipped, and a column not present on the row adds no entry at
@@ -680,7 +680,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
         private static void AddReferenceColumns(
-            IPrireBexbase geodatabase, Row row, TableTestData table, ICollection<ResultRow.ReferenceColumn> referenceColumns)
+            ILhGeodatabase geodatabase, Row row, TableTestData table, ICollection<ResultRow.ReferenceColumn> referenceColumns)
         {
             foreach (var referenceColumn in table.Columns)
             {
@@ -697,7 +697,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// Version for classes without subtypes. A null value is passed to GetColumnValue as it
         /// stands, not replaced by an empty string.
         /// </summary>
-        private static void AddReferenceColumn(IPrireBexbase geodatabase, ICollection<ResultRow.ReferenceColumn> referenceColumns, string referenceColumn, Row row, TableTestData table)
+        private static void AddReferenceColumn(ILhGeodatabase geodatabase, ICollection<ResultRow.ReferenceColumn> referenceColumns, string referenceColumn, Row row, TableTestData table)
         {
             var referenceColumnFieldIndex = row.FindField(referenceColumn);
             if (referenceColumnFieldIndex != -1)

@@ -22,7 +22,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 
 		}
 
-		protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+		protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
 		{
 			SetProgress(null);
 			var OverlapData = (OverlapData)Data;
@@ -66,7 +66,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 			result.TotalRowsTested = totalRowsTested;
 		}
 
-		private IEnumerable<Failure> Overlap(IPrireBexbase geodatabase,
+		private IEnumerable<Failure> Overlap(ILhGeodatabase geodatabase,
 			OverlapData data,
 			LhFeatureClass lhFeatureClassOne,
 			LhFeatureClass lhFeatureClassTwo,
@@ -143,7 +143,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 			return errors.Distinct(new FailureComparer());
 		}
 
-		private OverlapFailure[] FindOverlaps(IPrireBexbase geodatabase,
+		private OverlapFailure[] FindOverlaps(ILhGeodatabase geodatabase,
 			OverlapData OverlapData,
 			LhFeatureClass lhFeatureClassOne,
 			LhFeatureClass lhFeatureClassTwo,
@@ -323,7 +323,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 			return overlaps.ToArray();
 		}
 
-		private ResultRow[] CreateRows(IPrireBexbase geodatabase,
+		private ResultRow[] CreateRows(ILhGeodatabase geodatabase,
 			LhFeatureClass lhFeatureClassOne,
 			LhFeatureClass lhFeatureClassTwo,
 			OverlapData OverlapData,

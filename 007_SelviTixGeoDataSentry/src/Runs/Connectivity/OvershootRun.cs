@@ -18,7 +18,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         {
         }
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             // With no second table, layer one is compared against itself.
             OvershootData overshootData = (OvershootData)Data;
@@ -43,7 +43,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
             result.TotalRowsTested = totalFeatureCount;
         }
 
-        private OvershootFailure[] FindOvershoots(IPrireBexbase geodatabase, OvershootData overshootData, LhFeatureClass lhFeatureClassOne, LhFeatureClass lhFeatureClassTwo, out long totalFeatureCount)
+        private OvershootFailure[] FindOvershoots(ILhGeodatabase geodatabase, OvershootData overshootData, LhFeatureClass lhFeatureClassOne, LhFeatureClass lhFeatureClassTwo, out long totalFeatureCount)
         {
             FeatureClass featureClassOne = geodatabase.WorkspaceCache.OpenFeatureClass(lhFeatureClassOne);
             FeatureClass featureClassTwo = geodatabase.WorkspaceCache.OpenFeatureClass(lhFeatureClassTwo);
@@ -216,7 +216,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
             return overshoots.ToArray();
         }
 
-        private ResultRow[] CreateRows(IPrireBexbase geodatabase, LhFeatureClass lhFeatureClassOne, LhFeatureClass lhFeatureClassTwo, OvershootData overshootData, OvershootFailure[] oids)
+        private ResultRow[] CreateRows(ILhGeodatabase geodatabase, LhFeatureClass lhFeatureClassOne, LhFeatureClass lhFeatureClassTwo, OvershootData overshootData, OvershootFailure[] oids)
         {
             List<ResultRow> results = new List<ResultRow>();
 

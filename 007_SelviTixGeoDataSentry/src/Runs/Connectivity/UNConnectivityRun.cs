@@ -22,7 +22,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		{
 		}
 
-		protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+		protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
 		{
 			// Progress is cleared before and after the run so a new run starts from an empty bar
 			// and a finished run leaves none behind.
@@ -31,7 +31,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 			this.SetProgress(null);
 		}
 
-		protected void ExecuteNew(IPrireBexbase geodatabase, ref RunResult result)
+		protected void ExecuteNew(ILhGeodatabase geodatabase, ref RunResult result)
 		{
 			var connectivityTestData = (UNConnectivityTestData)Data;
 			foreach (string name in connectivityTestData.EdgeFeatureClasses)
@@ -365,7 +365,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		/// still counted and, when ExportAllErrors is set, raised as events, but they are not kept
 		/// in the returned rows.
 		/// </summary>
-		private Results GetListOfRows(IPrireBexbase geodatabase,
+		private Results GetListOfRows(ILhGeodatabase geodatabase,
 				ArcGIS.Core.Data.FeatureClass reportFC, ArcGIS.Core.Data.FeatureClass compareFC,
 				UNConnectivityTestData connectivityData, Dictionary<long, IEnumerable<long>> failureIds)
 		{
@@ -403,7 +403,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		}
 
 
-		private Results GetListOfRowsOld(IPrireBexbase geodatabase, FeatureClass compareFc, QueryFilter compareFilter, UNConnectivityTestData connectivityData, ref int edgeId, IEnumerable<long> filteredIds, ref int junctionId, int numberOfErrors, FeatureClass reportFc)
+		private Results GetListOfRowsOld(ILhGeodatabase geodatabase, FeatureClass compareFc, QueryFilter compareFilter, UNConnectivityTestData connectivityData, ref int edgeId, IEnumerable<long> filteredIds, ref int junctionId, int numberOfErrors, FeatureClass reportFc)
 		{
 			LogDebug("Start process Errors -  Count: " + numberOfErrors.ToString());
 			Results result = ProcessErrors(geodatabase, connectivityData, compareFc, compareFilter,
@@ -413,7 +413,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		}
 
 		private Results ProcessErrors(
-			IPrireBexbase geodatabase,
+			ILhGeodatabase geodatabase,
 			UNConnectivityTestData connectivityData, FeatureClass compareFc, QueryFilter compareFilter,
 			IEnumerable<long> reportIds,
 			FeatureClass reportFc, out int reportId, out int compareId,
@@ -528,7 +528,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		}
 
 		private static SpatialQueryFilter GetCompareErrorsFilter(Geometry featureGeometry,
-			IPrireBexbase geodatabase, TestData connectivityData, ArcGIS.Core.Data.FeatureClass compareFc)
+			ILhGeodatabase geodatabase, TestData connectivityData, ArcGIS.Core.Data.FeatureClass compareFc)
 		{
 			SpatialQueryFilter edgeFilter;
 			// Because && binds tighter than ||, JunctionToEdge data always uses Intersects, while
@@ -547,7 +547,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 			return edgeFilter;
 		}
 
-		protected List<long> RemoveFilteredFromIdSet(ConnectivityFilter[] filters, IPrireBexbase geodatabase,
+		protected List<long> RemoveFilteredFromIdSet(ConnectivityFilter[] filters, ILhGeodatabase geodatabase,
 			IEnumerable<Vertex> allVertices, ArcGIS.Core.Data.FeatureClass featureClass,
 			double xyTolerance,
 			Envelope extent, out bool failed)
@@ -610,7 +610,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		}
 
 		internal static ResultRow.ReferenceColumn[] CreateReferenceColumns(
-		IPrireBexbase geodatabase,
+		ILhGeodatabase geodatabase,
 		Data.TestData data,
 		Row featureClassOneRow,
 		FeatureClass featureClassOne)
@@ -631,7 +631,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		}
 
 		internal static ResultRow.ReferenceColumn[] CreateReferenceColumns(
-		IPrireBexbase geodatabase,
+		ILhGeodatabase geodatabase,
 		Data.TestData data,
 		Row featureClassOneRow,
 		FeatureClassDefinition featureClassOne,
@@ -659,7 +659,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		}
 
 		internal static void AddReferenceColumns(
-		IPrireBexbase geodatabase,
+		ILhGeodatabase geodatabase,
 		Row row,
 		TableTestData table,
 		List<ResultRow.ReferenceColumn> referenceColumns,
@@ -681,7 +681,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		Row row,
 		TableDefinition tableDef,
 		ICollection<ResultRow.ReferenceColumn> referenceColumns,
-		IPrireBexbase geodatabase)
+		ILhGeodatabase geodatabase)
 		{
 			if (!String.IsNullOrEmpty(referenceColumn))
 			{
@@ -757,7 +757,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 		}
 
 		private static void AddReferenceColumns(
-		IPrireBexbase geodatabase,
+		ILhGeodatabase geodatabase,
 		Row row,
 		TableTestData table,
 		ICollection<ResultRow.ReferenceColumn> referenceColumns)
@@ -772,7 +772,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 				AddReferenceColumn(geodatabase, referenceColumns, column, row, table);
 			}
 		}
-		private static void AddReferenceColumn(IPrireBexbase geodatabase, ICollection<ResultRow.ReferenceColumn> referenceColumns, string referenceColumn, Row row,
+		private static void AddReferenceColumn(ILhGeodatabase geodatabase, ICollection<ResultRow.ReferenceColumn> referenceColumns, string referenceColumn, Row row,
 			TableTestData table)
 		{
 			int referenceColumnFieldIndex = row.FindField(referenceColumn);

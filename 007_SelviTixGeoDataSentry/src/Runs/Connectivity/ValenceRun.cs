@@ -22,7 +22,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         {
         }
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             Results? results = null;
             var valenceTestData = (ValenceTestData) Data;            
@@ -189,7 +189,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 
         private Results GetListOfRows(
             ValenceTestData valenceTestData,
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             IEnumerable<long> errorIds,
             int numberOfErrors,
             FeatureClass reportFeatureClass,
@@ -206,7 +206,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         /// leaving out rows flagged as exceptions.
         /// </summary>
         private Results ProcessErrors(
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             ValenceTestData valenceTestData,
             IEnumerable<long> errorList,
             FeatureClass reportFeatureClass,
@@ -310,7 +310,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
         internal static ResultRow.ReferenceColumn[] CreateReferenceColumns(
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             TestData data,
             Row featureClassOneRow,
             FeatureClassDefinition featureClassOne)
@@ -331,7 +331,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
         internal static void AddReferenceColumns(
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             Row row,
             TableTestData table,
             List<ResultRow.ReferenceColumn> referenceColumns,
@@ -354,7 +354,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
             Row row,
             TableDefinition tableDef,
             ICollection<ResultRow.ReferenceColumn> referenceColumns,
-            IPrireBexbase geodatabase)
+            ILhGeodatabase geodatabase)
         {
             // Blank column names and names missing from the row are skipped and add no column at
             // all. A null value still adds an empty entry.
@@ -424,7 +424,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
         private static void AddReferenceColumns(
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             Row row,
             TableTestData table,
             ICollection<ResultRow.ReferenceColumn> referenceColumns)
@@ -441,7 +441,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
         }
 
         private static void AddReferenceColumn(
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             ICollection<ResultRow.ReferenceColumn> referenceColumns,
             string referenceColumn,
             Row row,

@@ -20,7 +20,7 @@ public class CutbackRun : ProgressableTestRun
     public CutbackRun(CutbackTestData data) : base(data)
     { }
 
-    protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+    protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
     {
         // Progress is reset before and after the run so no stale value shows.
         SetProgress(null);
@@ -30,7 +30,7 @@ public class CutbackRun : ProgressableTestRun
         SetProgress(null);
     }
 
-    protected virtual void ExecuteRun(CutbackTestData cutbackData, FeatureClass reportFeatureClass, IPrireBexbase geodatabase, ref RunResult result)
+    protected virtual void ExecuteRun(CutbackTestData cutbackData, FeatureClass reportFeatureClass, ILhGeodatabase geodatabase, ref RunResult result)
     {
         var testDataset = geodatabase.GetDataset(reportFeatureClass.DatasetName());
 

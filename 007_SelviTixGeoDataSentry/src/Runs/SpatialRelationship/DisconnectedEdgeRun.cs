@@ -37,14 +37,14 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         {
         }
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             SetProgress(null);
             ExecuteRun((DisconnectedEdgeTestData)Data, geodatabase, ref result);
             SetProgress(null);
         }
 
-        protected virtual void ExecuteRun(DisconnectedEdgeTestData disconnectedEdgeData, IPrireBexbase geodatabase, ref RunResult result)
+        protected virtual void ExecuteRun(DisconnectedEdgeTestData disconnectedEdgeData, ILhGeodatabase geodatabase, ref RunResult result)
         {
             var dePropDictionary = new Dictionary<Int16, DEProps>();
             Int16 idNumber = 0;
@@ -254,7 +254,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             GC.Collect();
         }
 
-        private Results ProcessErrors(IPrireBexbase geodatabase, DisconnectedEdgeTestData disconnectedEdgeData, IEnumerable<Int64> reportIds, FeatureClass reportFc, String reportFCName, ref Int32 currentErrorCount)
+        private Results ProcessErrors(ILhGeodatabase geodatabase, DisconnectedEdgeTestData disconnectedEdgeData, IEnumerable<Int64> reportIds, FeatureClass reportFc, String reportFCName, ref Int32 currentErrorCount)
         {
             var results = new Results();
             var rows = new List<ResultRow>();
@@ -324,7 +324,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             return results;
         }
 
-        private static ResultRow.ReferenceColumn[] CreateReferenceColumns(IPrireBexbase geodatabase, DisconnectedEdgeTestData data, Row featureClassOneRow, FeatureClass featureClass)
+        private static ResultRow.ReferenceColumn[] CreateReferenceColumns(ILhGeodatabase geodatabase, DisconnectedEdgeTestData data, Row featureClassOneRow, FeatureClass featureClass)
         {
             var results = new List<ResultRow.ReferenceColumn>();
 

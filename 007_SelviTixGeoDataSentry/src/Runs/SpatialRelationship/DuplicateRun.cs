@@ -21,14 +21,14 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         {
         }
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             SetProgress();
             FeatureClass reportFeatureClass = geodatabase.FeatureClasses[((DuplicateTestData)Data).TableOne.Name].OpenFeatureClass(geodatabase.WorkspaceCache);
             ExecuteRun((DuplicateTestData)Data, reportFeatureClass, geodatabase, ref result);
         }
 
-        protected virtual void ExecuteRun(DuplicateTestData duplicateData, FeatureClass reportFeatureClass, IPrireBexbase geodatabase, ref RunResult result)
+        protected virtual void ExecuteRun(DuplicateTestData duplicateData, FeatureClass reportFeatureClass, ILhGeodatabase geodatabase, ref RunResult result)
         {
             FeatureClassDefinition fcDef = reportFeatureClass.GetDefinition();
             var dataset = geodatabase.GetDataset(reportFeatureClass.DatasetName());
@@ -444,7 +444,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             }
         }
 
-        protected virtual void ProcessErrors(IPrireBexbase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
+        protected virtual void ProcessErrors(ILhGeodatabase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
         {
             Results errorRecordAttributes = ProcessErrors((TestData)whereData, table, filter);
 
@@ -461,7 +461,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             }
         }
 
-        protected void ProcessErrorsFile(IPrireBexbase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
+        protected void ProcessErrorsFile(ILhGeodatabase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
         {
             Results errorRecordAttributes = ProcessErrorsFile((TestData)whereData, table, filter);
 

@@ -58,14 +58,14 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         {
         }
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             SetProgress(null);
             var reportFeatureClass = geodatabase.FeatureClasses[((DuplicateVertexTestData)Data).TableOne.Name].OpenFeatureClass(geodatabase.WorkspaceCache);
             ExecuteRun((DuplicateVertexTestData)Data, reportFeatureClass, geodatabase, ref result);
         }
 
-        protected virtual void ExecuteRun(DuplicateVertexTestData duplicateData, FeatureClass reportFeatureClass, IPrireBexbase geodatabase, ref RunResult result)
+        protected virtual void ExecuteRun(DuplicateVertexTestData duplicateData, FeatureClass reportFeatureClass, ILhGeodatabase geodatabase, ref RunResult result)
         {
             var lhFeatureClassDefinition = reportFeatureClass.GetDefinition();
             var subfields = EsriUtil.GetSubfields(duplicateData.TableOne.Columns, duplicateData.TableOne.ReferenceColumns, reportFeatureClass, geodatabase.GetDataset(reportFeatureClass.DatasetName()), SentrySettings.Default.IsExceptionEnabled, SentrySettings.Default.ExceptionColumn, null);
@@ -447,7 +447,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             }
         }
 
-        protected virtual void ProcessErrors(IPrireBexbase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
+        protected virtual void ProcessErrors(ILhGeodatabase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
         {
             var results = ProcessErrors(whereData, table, filter);
             // TotalRowsTested here is the unfiltered table count, while the failures come from the
@@ -464,7 +464,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             result.CompletionCode = CompletionCode.Passed;
         }
 
-        protected void ProcessErrorsFile(IPrireBexbase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
+        protected void ProcessErrorsFile(ILhGeodatabase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
         {
             var results = ProcessErrorsFile(whereData, table, filter);
             result.TotalRowsTested = GetTotalRows(table);

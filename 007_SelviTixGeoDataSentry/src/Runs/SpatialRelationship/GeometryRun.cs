@@ -27,7 +27,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         /// <summary>
         /// Runs the test.
         /// </summary>
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             // Opens the feature class named by TableOne through the shared workspace cache. The
             // run reads only this one feature class.
@@ -36,7 +36,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             ExecuteRun((GeometryTestData)Data, fc, geodatabase, ref result);
         }
 
-        protected virtual void ExecuteRun(GeometryTestData geometryTestData, FeatureClass reportFeatureClass, IPrireBexbase geodatabase, ref RunResult result)
+        protected virtual void ExecuteRun(GeometryTestData geometryTestData, FeatureClass reportFeatureClass, ILhGeodatabase geodatabase, ref RunResult result)
         {
             // The subfield list covers the test columns, the reference columns and, when
             // exceptions are enabled, the exception column. ProcessError and the reference-column

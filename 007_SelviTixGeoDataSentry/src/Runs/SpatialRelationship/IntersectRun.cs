@@ -30,7 +30,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         /// <summary>
         /// Executes the test.
         /// </summary>
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             // The constructor accepts any RunData, but this run needs IntersectTestData.
             IntersectTestData connectivityData = (IntersectTestData)Data;
@@ -202,7 +202,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
             return result;
         }
 
-        protected List<long> RemoveFilteredFromIdSet(ConnectivityFilter[] filters, IPrireBexbase geodatabase, IEnumerable<Vertex> allVertexes, FeatureClass featureClass, double xyTolerance)
+        protected List<long> RemoveFilteredFromIdSet(ConnectivityFilter[] filters, ILhGeodatabase geodatabase, IEnumerable<Vertex> allVertexes, FeatureClass featureClass, double xyTolerance)
         {
             List<long> filteredVertices = new List<long>();
 

@@ -22,7 +22,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         }
 
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
 
             FeatureClass reportFeatureClass = geodatabase.FeatureClasses[((MinimumLengthTestData)Data).TableOne.Name].OpenFeatureClass(geodatabase.WorkspaceCache);
@@ -30,7 +30,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
         }
 
         protected virtual void ExecuteRun(MinimumLengthTestData minLenData,
-            FeatureClass reportFeatureClass, IPrireBexbase geodatabase, ref RunResult result)
+            FeatureClass reportFeatureClass, ILhGeodatabase geodatabase, ref RunResult result)
         {
             LhDataset ds = geodatabase.GetDataset(reportFeatureClass.DatasetName());
 

@@ -21,7 +21,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         /// </summary>
         /// <param name="geodatabase"></param>
         /// <param name="data"></param>
-        public CodedDomainWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data)
+        public CodedDomainWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

@@ -17,7 +17,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         private const string FileBasedLengthKeyWord = "CHAR_LENGTH";
         private const string OracleLengthKeyWord = "LENGTH";
         private const string LengthKeyWord = "LEN";      
-        public ColumnLengthWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data)
+        public ColumnLengthWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

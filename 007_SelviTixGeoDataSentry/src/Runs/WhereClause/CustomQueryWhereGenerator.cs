@@ -5,7 +5,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class CustomQueryWhereGenerator : WhereGenerator
     {
-        public CustomQueryWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data)
+        public CustomQueryWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

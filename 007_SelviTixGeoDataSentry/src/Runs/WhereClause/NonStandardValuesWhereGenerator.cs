@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class NonStandardValuesWhereGenerator : WhereGenerator
     {
-        public NonStandardValuesWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data)
+        public NonStandardValuesWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class NonStandardValuesWhereGeneratorFilebase : WhereGenerator
     {
-        public NonStandardValuesWhereGeneratorFilebase(IPrireBexbase geodatabase, WhereClauseData data)
+        public NonStandardValuesWhereGeneratorFilebase(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

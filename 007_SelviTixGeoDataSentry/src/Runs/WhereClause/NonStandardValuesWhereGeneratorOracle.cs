@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class NonStandardValuesWhereGeneratorOracle : WhereGenerator
     {
-        public NonStandardValuesWhereGeneratorOracle(IPrireBexbase geodatabase, WhereClauseData data)
+        public NonStandardValuesWhereGeneratorOracle(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

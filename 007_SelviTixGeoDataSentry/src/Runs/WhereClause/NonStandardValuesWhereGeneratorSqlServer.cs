@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class NonStandardValuesWhereGeneratorSqlServer : WhereGenerator
     {
-        public NonStandardValuesWhereGeneratorSqlServer(IPrireBexbase geodatabase, WhereClauseData data)
+        public NonStandardValuesWhereGeneratorSqlServer(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

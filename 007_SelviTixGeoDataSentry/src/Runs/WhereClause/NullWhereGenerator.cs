@@ -28,7 +28,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             BlankAndZeroType    
         }
 
-        public NullWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data)
+        public NullWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

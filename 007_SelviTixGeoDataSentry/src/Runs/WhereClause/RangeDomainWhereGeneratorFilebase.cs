@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class RangeDomainWhereGeneratorFilebase : WhereGenerator
     {
-        public RangeDomainWhereGeneratorFilebase(IPrireBexbase geodatabase, WhereClauseData data)
+        public RangeDomainWhereGeneratorFilebase(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

@@ -7,7 +7,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class RangeDomainWhereGeneratorOracle : WhereGenerator
     {
-        public RangeDomainWhereGeneratorOracle(IPrireBexbase geodatabase, WhereClauseData data)
+        public RangeDomainWhereGeneratorOracle(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

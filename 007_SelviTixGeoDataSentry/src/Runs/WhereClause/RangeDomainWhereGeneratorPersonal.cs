@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class RangeDomainWhereGeneratorPersonal : WhereGenerator
     {
-        public RangeDomainWhereGeneratorPersonal(IPrireBexbase geodatabase, WhereClauseData data)
+        public RangeDomainWhereGeneratorPersonal(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

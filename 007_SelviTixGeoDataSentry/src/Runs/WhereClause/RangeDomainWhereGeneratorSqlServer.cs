@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class RangeDomainWhereGeneratorSqlServer : WhereGenerator
     {
-        public RangeDomainWhereGeneratorSqlServer(IPrireBexbase geodatabase, WhereClauseData data)
+        public RangeDomainWhereGeneratorSqlServer(ILhGeodatabase geodatabase, WhereClauseData data)
             : base(geodatabase, data)
         {
 

@@ -13,7 +13,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         /// Min and Max, and IsDate records which pair is valid.
         /// </summary>
         internal static void SetMinAndMaxFromDomain(
-            IPrireBexbase gdb,
+            ILhGeodatabase gdb,
             RangeDomainData data)
         {
             var domain = gdb.Domains.RangeDomains[data.DomainName];

@@ -18,7 +18,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         }
 
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             var dataset = geodatabase.GetDataset(((WhereClauseData)Data).TableOne.Name);
             var table = dataset.OpenTable(geodatabase.WorkspaceCache);
@@ -27,7 +27,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         }
 
 
-        protected void ExecuteRun(WhereClauseData whereData, Table table,LhDataset dataset, IPrireBexbase geodatabase, ref RunResult overallResult)
+        protected void ExecuteRun(WhereClauseData whereData, Table table,LhDataset dataset, ILhGeodatabase geodatabase, ref RunResult overallResult)
         {
             var data = (RelationshipData)whereData;
             var result = new RelationshipResult(data);
@@ -59,7 +59,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         /// <summary>
         /// Need to reverse the direction to source to destination, and also reverse the source and destination tables. 
         /// </summary>
-        private RunResult ExecuteBackwards(RelationshipData relationshipData, LhDataset dataset, IPrireBexbase geodatabase)
+        private RunResult ExecuteBackwards(RelationshipData relationshipData, LhDataset dataset, ILhGeodatabase geodatabase)
         {
             RelationshipData backwardData = new RelationshipData(relationshipData.DestinationTable, relationshipData.SourceTable, RelationshipDirection.SourceToDestination);
 
@@ -71,14 +71,14 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             return queryResult;
         }
 
-        private RunResult ExecuteForward(RelationshipData relationshipData, Table table, LhDataset dataset, IPrireBexbase geodatabase)
+        private RunResult ExecuteForward(RelationshipData relationshipData, Table table, LhDataset dataset, ILhGeodatabase geodatabase)
         {
             var queryResult = new RunResult(relationshipData);
             ExecuteRelationshipRun(relationshipData, table, dataset, geodatabase, ref queryResult);
             return queryResult;
         }
 
-        private static string ConcatTableAndOwner( IPrireBexbase gdb,string tableName, string value)
+        private static string ConcatTableAndOwner( ILhGeodatabase gdb,string tableName, string value)
         {
             var result = value;
             if (!String.IsNullOrEmpty(gdb.DbOwner))
@@ -88,7 +88,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             return result;
         }
 
-        public static string ConcatOwner(IPrireBexbase gdb,string value)
+        public static string ConcatOwner(ILhGeodatabase gdb,string value)
         {
             var result = value;
             if (!String.IsNullOrEmpty(gdb.DbOwner))
@@ -98,7 +98,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             return result;
         }
 
-        private void ExecuteRelationshipRun(WhereClauseData whereData, Table table, LhDataset dataset, IPrireBexbase geodatabase, ref RunResult result)
+        private void ExecuteRelationshipRun(WhereClauseData whereData, Table table, LhDataset dataset, ILhGeodatabase geodatabase, ref RunResult result)
         {
             var whereClauseGenerator = WhereGeneratorFactory.CreateGenerator(whereData, geodatabase);
 
@@ -129,7 +129,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             ProcessErrors(geodatabase, whereData, dataset, table, qd, result);
         }
 
-        protected virtual void ProcessErrors(IPrireBexbase geodatabase, WhereClauseData whereData, LhDataset dataset, Table table,QueryDef qd,RunResult result)
+        protected virtual void ProcessErrors(ILhGeodatabase geodatabase, WhereClauseData whereData, LhDataset dataset, Table table,QueryDef qd,RunResult result)
         {
             Results results =  ProcessErrors(whereData, geodatabase, dataset,table,qd);
             result.TotalRowsTested = GetTotalRows(table);
@@ -146,7 +146,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             }
         }
 
-        private Results ProcessErrors(TestData whereData, IPrireBexbase gdb, LhDataset dataset, Table table,QueryDef qd)
+        private Results ProcessErrors(TestData whereData, ILhGeodatabase gdb, LhDataset dataset, Table table,QueryDef qd)
         {
             Results results;
             using (var cursor = gdb.Workspace.Evaluate(qd, true))
@@ -231,14 +231,14 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         }
 
         private static ResultRow.ReferenceColumn[] CreateReferenceColumns(TestData data, Table table,
-            Row featureClassOneRow, IPrireBexbase gdb)
+            Row featureClassOneRow, ILhGeodatabase gdb)
         {
             var listOfReferenceColumns = new List<ResultRow.ReferenceColumn>();
             AddReferenceColumns(featureClassOneRow, table, data.TableOne,gdb, listOfReferenceColumns);
             return listOfReferenceColumns.ToArray();
         }
 
-        private static void AddReferenceColumns(Row row, Table table, TableTestData tableTestData, IPrireBexbase gdb, ICollection<ResultRow.ReferenceColumn> listOfReferenceColumns)
+        private static void AddReferenceColumns(Row row, Table table, TableTestData tableTestData, ILhGeodatabase gdb, ICollection<ResultRow.ReferenceColumn> listOfReferenceColumns)
         {
 
             foreach (var column in tableTestData.Columns)
@@ -253,7 +253,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         }
 
         private static void AddReferenceColumn(ICollection<ResultRow.ReferenceColumn> listOfReferenceColumns, string referenceColumn,
-            Table table, Row row, TableTestData tableTestData, IPrireBexbase gdb)
+            Table table, Row row, TableTestData tableTestData, ILhGeodatabase gdb)
         {
             int index = row.FindField(ConcatTableAndOwner(gdb,tableTestData.Name, referenceColumn));
             if (index != -1)

@@ -18,7 +18,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         private const string SdeGdbWhereClause = "{0}.{1} NOT IN (SELECT {2}.{3} FROM {2} WHERE {2}.{3} = {0}.{1})";
         private const string FilelGdbWhereClause = "{0}.{1} NOT IN (SELECT {2}.{3} FROM {2} )";
 
-        public RelationshipWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data) :
+        public RelationshipWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }

@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class SingleValuePersonalGdbWhereGenerator : WhereGenerator
     {
-        public SingleValuePersonalGdbWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data) :
+        public SingleValuePersonalGdbWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }

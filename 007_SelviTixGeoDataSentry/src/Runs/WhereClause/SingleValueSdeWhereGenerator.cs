@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class SingleValueSdeWhereGenerator : WhereGenerator
     {
-        public SingleValueSdeWhereGenerator(PrireBexbase geodatabase, WhereClauseData data) :
+        public SingleValueSdeWhereGenerator(LhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }

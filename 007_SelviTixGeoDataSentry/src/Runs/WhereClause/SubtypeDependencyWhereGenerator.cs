@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     public class SubtypeDependencyWhereGenerator : WhereGenerator
     {
-        public SubtypeDependencyWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data) :
+        public SubtypeDependencyWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }

@@ -9,7 +9,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         private const string EqualBlank = "= ' '";
         private const string EqualNull = " is NULL";
 
-        public SubtypeNullWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data) :
+        public SubtypeNullWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }

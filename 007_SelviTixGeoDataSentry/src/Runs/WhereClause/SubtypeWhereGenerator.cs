@@ -6,7 +6,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 {
     internal class SubtypeWhereGenerator : CodedDomainWhereGenerator
     {
-        public SubtypeWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data) :
+        public SubtypeWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }

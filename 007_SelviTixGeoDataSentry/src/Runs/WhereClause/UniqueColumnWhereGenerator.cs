@@ -10,7 +10,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
     /// </summary>
     public class UniqueColumnWhereGenerator : WhereGenerator
     {
-        public UniqueColumnWhereGenerator(IPrireBexbase geodatabase, WhereClauseData data) :
+        public UniqueColumnWhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }
@@ -58,7 +58,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
     public class UniqueColumnWhereGeneratorFile : WhereGenerator
     {
-        public UniqueColumnWhereGeneratorFile(IPrireBexbase geodatabase, WhereClauseData data) :
+        public UniqueColumnWhereGeneratorFile(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }
@@ -80,7 +80,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         public const string WhereClauseFormat =
             "({0}) IN (SELECT {1} FROM {2}.{3} GROUP BY {4} HAVING COUNT(*) > 1 )";
 
-        public UniqueColumnWhereGeneratorOracle(IPrireBexbase geodatabase, WhereClauseData data) :
+        public UniqueColumnWhereGeneratorOracle(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }
@@ -108,7 +108,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
     /// </summary>
     public class UniqueColumnWhereGeneratorSqlServer : WhereGenerator
     {
-        public UniqueColumnWhereGeneratorSqlServer(IPrireBexbase geodatabase, WhereClauseData data) :
+        public UniqueColumnWhereGeneratorSqlServer(ILhGeodatabase geodatabase, WhereClauseData data) :
             base(geodatabase, data)
         {
         }

@@ -21,7 +21,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         protected override void ExecuteRun(
             WhereClauseData whereData,
             Table table, LhDataset dataset,
-            IPrireBexbase geodatabase,
+            ILhGeodatabase geodatabase,
             ref RunResult result)
         {
             // The cast assumes this run was built with ValidListData; any other WhereClauseData
@@ -74,7 +74,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         /// Records each result after the base class fills it, so CompileResult can see every
         /// character's run.
         /// </summary>
-        protected override void ProcessErrors(IPrireBexbase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
+        protected override void ProcessErrors(ILhGeodatabase geodatabase, WhereClauseData whereData, Table table, QueryFilter filter, RunResult result)
         {
             base.ProcessErrors(geodatabase, whereData, table, filter, result);
 

@@ -18,7 +18,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
     {
         public WhereClauseRun(WhereClauseData data) : base(data) { }
 
-        protected override void Execute(IPrireBexbase geodatabase, ref RunResult result)
+        protected override void Execute(ILhGeodatabase geodatabase, ref RunResult result)
         {
             // Data must be WhereClauseData; the table is opened through the geodatabase's
             // workspace cache.
@@ -29,7 +29,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
         protected virtual void ExecuteRun(
             WhereClauseData whereData, Table table, LhDataset dataset,
-            IPrireBexbase geodatabase, ref RunResult result)
+            ILhGeodatabase geodatabase, ref RunResult result)
         {
             string whereClause = WhereGeneratorFactory.CreateGenerator(whereData, geodatabase).GenerateWhereClause();
             LogDebug($"where clause: {whereClause}");
@@ -74,7 +74,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
         /// Reports failures only when errors are found; an empty or null result counts as passed.
         /// TotalRowsTested is the whole table's count, not the filtered count.
         /// </summary>
-        protected virtual void ProcessErrors(IPrireBexbase geodatabase, WhereClauseData whereData, Table table,
+        protected virtual void ProcessErrors(ILhGeodatabase geodatabase, WhereClauseData whereData, Table table,
                                              QueryFilter filter, RunResult result)
         {
 
@@ -93,7 +93,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             }
         }
 
-        protected void ProcessErrorsFileUnique(WhereClauseData whereData, Table table, LhDataset dataset, QueryFilter filter, RunResult result, IPrireBexbase geodatabase)
+        protected void ProcessErrorsFileUnique(WhereClauseData whereData, Table table, LhDataset dataset, QueryFilter filter, RunResult result, ILhGeodatabase geodatabase)
         {
             Results errors = ProcessErrorsFileUnique(whereData, table, filter);
 
@@ -111,7 +111,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             }
         }
 
-        protected void ProcessErrorsFile(IPrireBexbase geodatabase,
+        protected void ProcessErrorsFile(ILhGeodatabase geodatabase,
                                         WhereClauseData whereData, Table table, QueryFilter filter,
                                         RunResult result)
         {

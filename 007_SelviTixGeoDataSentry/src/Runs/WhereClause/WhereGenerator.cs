@@ -10,9 +10,9 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
     public abstract class WhereGenerator
     {
         private readonly WhereClauseData data;
-        private readonly IPrireBexbase gdb;
+        private readonly ILhGeodatabase gdb;
 
-        public WhereGenerator(IPrireBexbase geodatabase, WhereClauseData data)
+        public WhereGenerator(ILhGeodatabase geodatabase, WhereClauseData data)
         {
             this.data = data;
             gdb = geodatabase;
@@ -41,7 +41,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
             get { return data; }
         }
 
-        public IPrireBexbase Gdb
+        public ILhGeodatabase Gdb
         {
             get { return gdb; }
         }

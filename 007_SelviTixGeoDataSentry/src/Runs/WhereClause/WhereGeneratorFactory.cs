@@ -11,7 +11,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
     public class WhereGeneratorFactory
     {
         public static WhereGenerator CreateGenerator(WhereClauseData data,
-                                                     IPrireBexbase geodatabase)
+                                                     ILhGeodatabase geodatabase)
         {
             WhereGenerator whereGenerator;
             TestDataType testDataType = data.TestDataType;

@@ -84,7 +84,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 			}
 		}
 
-		public override void InitializeControls(PrireBexbase gdb)
+		public override void InitializeControls(LhGeodatabase gdb)
 		{
 			UiUtil.PopulateComboBoxFeatureClassesAndTables(tablesComboBox, gdb.Tables, gdb.FeatureClasses);
 			// A geodatabase without tables leaves nothing selected and no columns to list.
@@ -92,7 +92,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 				UiUtil.PopulateDropDown(selectionLocatorListBox, UiUtil.GetColumns(tablesComboBox.SelectedItem.ToString(), gdb.Tables, gdb.FeatureClasses));
 		}
 
-		public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+		public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
 		{
 			UiUtil.PopulateComboBoxFeatureClassesAndTables(tablesComboBox, gdb.Tables, gdb.FeatureClasses);
 			// If the stored table is no longer in the list, the first listed table stays selected and

@@ -18,7 +18,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
     // ReSharper disable once InconsistentNaming
     public partial class ConnectivityControl : RunControl
     {
-        private PrireBexbase _gdb;
+        private LhGeodatabase _gdb;
 
         #region properties
 
@@ -110,14 +110,14 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 
         readonly ArrayList requiredItems = new ArrayList();
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             _gdb = gdb;
 
             PopulateDropDowns(gdb);
         }
 
-        private void PopulateDropDowns(IPrireBexbase gdb)
+        private void PopulateDropDowns(ILhGeodatabase gdb)
         {
             // The junction list offers Junction classes, and the line and filter lists offer Edge
             // classes.
@@ -135,7 +135,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             UpdateFeatureColumns(columnsListBox, (LhFeatureClass)junctionFeatureClassComboBox.SelectedItem);
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             // The drop-downs are filled first so the selections made below can find their items.
             InitializeControls(gdb);

@@ -140,7 +140,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             return isLegal;
         }
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             UiUtil.PopulateComboBoxFeatureClassesAndTables(tablesComboBox, gdb.Tables, gdb.FeatureClasses);
             // Columns are listed only when populating the combo box left an item selected.
@@ -152,7 +152,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             UiUtil.PopulateComboBoxFeatureClassesAndTables(tablesComboBox, gdb.Tables, gdb.FeatureClasses);
             // Yields -1 when the saved table name is not listed, which leaves nothing selected.

@@ -99,12 +99,12 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
         }
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             PopulateDropDowns(gdb);
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             // Fills the combo box first so the saved feature class can then be selected.
             InitializeControls(gdb);
@@ -127,7 +127,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             UiUtil.SelectItems(columnsListBox, columns);
         }
 
-        private void PopulateDropDowns(IPrireBexbase gdb)
+        private void PopulateDropDowns(ILhGeodatabase gdb)
         {
             // Only line feature classes are offered for this test.
             UiUtil.PopulateDropDown(featureClassComboBox, gdb.FeatureClasses, new[] { LhNetworkType.Line });

@@ -82,12 +82,12 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
         }
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             PopulateDropDowns(gdb);
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             InitializeControls(gdb);
             // Union reselects a column saved in either list, once.
@@ -117,7 +117,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             filterTestDataView.DataSource = connectivityFilterBindingSource;
         }
 
-        private void PopulateDropDowns(IPrireBexbase gdb)
+        private void PopulateDropDowns(ILhGeodatabase gdb)
         {
             featureClassColumn.PopulateDataGridComboBox(gdb.FeatureClasses,
                 new[] { LhNetworkType.PolygonNetwork, LhNetworkType.Topology });

@@ -77,12 +77,12 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
         }
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             PopulateDropDowns(gdb);
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             InitializeControls(gdb);
             featureWhereClauseTextBox.Text = OriginalData.TableOne.WhereClause;
@@ -97,7 +97,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         }
 
 
-        private void PopulateDropDowns(IPrireBexbase gdb)
+        private void PopulateDropDowns(ILhGeodatabase gdb)
         {
             // Only PolygonNetwork is passed as the network type here.
             UiUtil.PopulateDropDown(featureClassComboBox, gdb.FeatureClasses, new[] { LhNetworkType.PolygonNetwork }); 

@@ -73,12 +73,12 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
         }
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             PopulateDropDowns(gdb);
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             InitializeControls(gdb);
             featureWhereClauseTextBox.Text = OriginalData.TableOne.WhereClause;
@@ -93,7 +93,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             columnsListBox.SelectItems(columns);
         }
 
-        private void PopulateDropDowns(IPrireBexbase gdb)
+        private void PopulateDropDowns(ILhGeodatabase gdb)
         {
             // Every feature class can hold duplicates, so none is filtered out.
             UiUtil.PopulateDropDown(featureClassComboBox, gdb.FeatureClasses, new LhStringKeyDictionary<LhTable>());

@@ -75,13 +75,13 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
         }
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             // Populate the drop down combo boxes.
             PopulateDropDowns(gdb);
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             // Populate datasets
             InitializeControls(gdb);
@@ -103,7 +103,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             UiUtil.SelectItems(this.columnsListBox, totalColumns);
         }
 
-        private void PopulateDropDowns(IPrireBexbase gdb)
+        private void PopulateDropDowns(ILhGeodatabase gdb)
         {
             // Populate the feature classes and their columns.
             UiUtil.PopulateDropDown(this.featureClassComboBox, gdb.FeatureClasses, LhNetworkType.Simple);

@@ -85,13 +85,13 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
             }
         }
 
-        public override void InitializeControls(PrireBexbase gdb)
+        public override void InitializeControls(LhGeodatabase gdb)
         {
             // Populate the drop down combo boxes.
             PopulateDropDowns(gdb);
         }
 
-        public override void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public override void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
             // Populate datasets
             InitializeControls(gdb);
@@ -138,7 +138,7 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
         /// The main list offers Junction classes only, while the grid column offers both Simple and
         /// Junction classes.
         /// </summary>
-        private void PopulateDropDowns(IPrireBexbase gdb)
+        private void PopulateDropDowns(ILhGeodatabase gdb)
         {
             // Populate the feature classes and their columns.
             UiUtil.PopulateDropDown(this.featureClassComboBox, gdb.FeatureClasses, LhNetworkType.Junction);

@@ -33,11 +33,11 @@ namespace SelviTix.GeoData.Sentry.Ui.RunControls
 
         public virtual bool IsValid => false;
 
-        public virtual void InitializeControls(PrireBexbase gdb)
+        public virtual void InitializeControls(LhGeodatabase gdb)
         {
         }
 
-        public virtual void InitializeControlsWithOriginalData(PrireBexbase gdb, TestData originalData)
+        public virtual void InitializeControlsWithOriginalData(LhGeodatabase gdb, TestData originalData)
         {
         }
 

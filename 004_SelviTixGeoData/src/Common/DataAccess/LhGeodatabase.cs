@@ -8,7 +8,7 @@ using ArcGIS.Core.Data.Topology;
 
 namespace SelviTix.GeoData.Common.DataAccess
 {
-    public class PrireBexbase : IPrireBexbase, System.IDisposable
+    public class LhGeodatabase : ILhGeodatabase, System.IDisposable
     {
         /// <summary>
         /// Cache key for grid lookups. Two keys match only when table name, where clause and cutoff
@@ -52,7 +52,7 @@ namespace SelviTix.GeoData.Common.DataAccess
         /// </summary>
         private Dictionary<GridIndex, List<GridInfo>> _gridInfoCache = new Dictionary<GridIndex, List<GridInfo>>();
 
-        internal PrireBexbase(IWorkspaceFactory workspaceFactory)
+        internal LhGeodatabase(IWorkspaceFactory workspaceFactory)
             : this(workspaceFactory, null)
         {
             
@@ -62,7 +62,7 @@ namespace SelviTix.GeoData.Common.DataAccess
         /// Passing existing properties makes Connect a reconnect: it opens the workspace but skips
         /// loading feature classes, tables and domains.
         /// </summary>
-        internal PrireBexbase(IWorkspaceFactory workspaceFactory, GeodatabaseProperties gdbProperties)
+        internal LhGeodatabase(IWorkspaceFactory workspaceFactory, GeodatabaseProperties gdbProperties)
         {
             this.gdbProperties = gdbProperties;
             this.workspaceFactory = workspaceFactory;

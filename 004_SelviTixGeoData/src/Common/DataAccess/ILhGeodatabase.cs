@@ -9,7 +9,7 @@ namespace SelviTix.GeoData.Common.DataAccess
     /// Loaded view of one geodatabase: its datasets, columns and domains, and the cache used to
     /// open them.
     /// </summary>
-    public interface IPrireBexbase : IDisposable
+    public interface ILhGeodatabase : IDisposable
     {
         GeodatabaseProperties Properties { get; }
 
