@@ -217,7 +217,7 @@ namespace SelviTix.GeoData.Sentry.Runs
                 }
 
                 var suite = currentSuiteRun.Data;
-                string tblumName = string.Empty;
+                string tableName = string.Empty;
                 string description = string.Empty;
                 string testType = string.Empty;
                 if (e.Data is TestData)
@@ -225,7 +225,7 @@ namespace SelviTix.GeoData.Sentry.Runs
                     TestData data = (TestData)e.Data;
                     // The table name on the result row wins; the test's first table is used only
                     // when the row has none.
-                    tblumName = e.ResultRow.TableName ?? data.TableOne.Name;
+                    tableName = e.ResultRow.TableName ?? data.TableOne.Name;
                     description = CSVUtils.TestDescriptionFromTestType(data.TestDataType);
                     testType = data.PresentationName;
                 }
@@ -234,7 +234,7 @@ namespace SelviTix.GeoData.Sentry.Runs
                 {
                     _sqliteCacheManager.AddErrorInfo(new ErrorInfo()
                     {
-                        TableName = tblumName,
+                        TableName = tableName,
                         TestNum = e.Data.Id,
                         TestSuite = suite.Id,
                         TestType = testType,
@@ -275,7 +275,7 @@ namespace SelviTix.GeoData.Sentry.Runs
                     }
 
                     var row = new List<string>();
-                    row.Add(tblumName);
+                    row.Add(tableName);
                     row.Add(e.Data.Id);
                     row.Add(suite.Id);
                     row.Add(e.ResultRow.RowId);

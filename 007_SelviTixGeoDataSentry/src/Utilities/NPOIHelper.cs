@@ -159,9 +159,9 @@ namespace SelviTix.GeoData.Sentry.Utilities
                     {
                         if (o is NPOI.OpenXmlFormats.Vml.CT_Shapetype)
                         {
-                            var ctShapyType = (NPOI.OpenXmlFormats.Vml.CT_Shapetype)o;
-                            ctShapyType.filled = NPOI.OpenXmlFormats.Vml.ST_TrueFalse.f;
-                            ctShapyType.stroked = NPOI.OpenXmlFormats.Vml.ST_TrueFalse.f;
+                            var ctShapeType = (NPOI.OpenXmlFormats.Vml.CT_Shapetype)o;
+                            ctShapeType.filled = NPOI.OpenXmlFormats.Vml.ST_TrueFalse.f;
+                            ctShapeType.stroked = NPOI.OpenXmlFormats.Vml.ST_TrueFalse.f;
                         }
                     }
                 }

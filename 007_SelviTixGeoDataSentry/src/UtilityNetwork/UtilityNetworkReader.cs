@@ -141,8 +141,8 @@ namespace SelviTix.GeoData.Sentry.UtilityNetwork
 
                         // Union removes asset types that appear in more than one valid list, so
                         // each asset type gives at most one subnetwork asset per tier.
-                        IEnumerable<AssetType> unionAositems = unTier.ValidLines.Union(unTier.ValidDevices).Union(unTier.ValidJunctions).Union(unTier.ValidJunctionObjects).Union(unTier.ValidEdgeObjects);
-                        foreach (AssetType assType in unionAositems)
+                        IEnumerable<AssetType> validAssetTypes = unTier.ValidLines.Union(unTier.ValidDevices).Union(unTier.ValidJunctions).Union(unTier.ValidJunctionObjects).Union(unTier.ValidEdgeObjects);
+                        foreach (AssetType assType in validAssetTypes)
                         {
                             // Stays null unless the asset is a line. Null means "does not apply",
                             // not false.
