@@ -16,14 +16,14 @@ namespace SelviTix.Desktop.Util
             {
                 EnumFeatureGeometryClass enumeration = new EnumFeatureGeometryClass();
                 enumeration.BindGeometrySource(queryFilter, selectionSet);
-                ITopologicalOperator operator2 = new PolygonClass();
-                operator2.ConstructUnion(enumeration);
+                ITopologicalOperator topologicalOperator = new PolygonClass();
+                topologicalOperator.ConstructUnion(enumeration);
                 // Simplify runs before the emptiness test so the unioned rings are topologically
                 // consistent when checked and returned.
-                operator2.Simplify();
-                if (!((IPolygon)operator2).IsEmpty)
+                topologicalOperator.Simplify();
+                if (!((IPolygon)topologicalOperator).IsEmpty)
                 {
-                    return (IPolygon)operator2;
+                    return (IPolygon)topologicalOperator;
                 }
                 return null;
             }
@@ -39,12 +39,12 @@ namespace SelviTix.Desktop.Util
             {
                 EnumFeatureGeometryClass geometryClass = new EnumFeatureGeometryClass();
                 geometryClass.BindGeometrySource(queryFilter, featureClass);
-                ITopologicalOperator operator2 = new PolygonClass();
-                operator2.ConstructUnion(geometryClass);
-                operator2.Simplify();
-                if (!((IPolygon)operator2).IsEmpty)
+                ITopologicalOperator topologicalOperator = new PolygonClass();
+                topologicalOperator.ConstructUnion(geometryClass);
+                topologicalOperator.Simplify();
+                if (!((IPolygon)topologicalOperator).IsEmpty)
                 {
-                    return (IPolygon)operator2;
+                    return (IPolygon)topologicalOperator;
                 }
                 return null;
             }
@@ -72,8 +72,8 @@ namespace SelviTix.Desktop.Util
         /// </summary>
         public static IGeometry BufferGeometry(IGeometry geometry, double distance)
         {
-            ITopologicalOperator operator2 = (ITopologicalOperator)geometry;
-            return operator2.Buffer(distance);
+            ITopologicalOperator topologicalOperator = (ITopologicalOperator)geometry;
+            return topologicalOperator.Buffer(distance);
         }
 
         /// <summary>
@@ -105,8 +105,8 @@ namespace SelviTix.Desktop.Util
             double distanceMeters = converter.ConvertUnits(distance, ESRI.ArcGIS.esriSystem.esriUnits.esriFeet, ESRI.ArcGIS.esriSystem.esriUnits.esriMeters);
             //----- Convert meters to source spatial reference
             distanceMeters /= sourceToWebMercatorFactor;
-            ITopologicalOperator operator2 = (ITopologicalOperator)geometry;
-            IGeometry bufferedGeometry = operator2.Buffer(distanceMeters);
+            ITopologicalOperator topologicalOperator = (ITopologicalOperator)geometry;
+            IGeometry bufferedGeometry = topologicalOperator.Buffer(distanceMeters);
             return bufferedGeometry;
         }
 

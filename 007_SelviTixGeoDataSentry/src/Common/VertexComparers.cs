@@ -66,7 +66,7 @@ namespace SelviTix.GeoData.Sentry.Common
 
         public bool Equals(Vertex a, Vertex b)
         {
-            return Equals2(a, b, tolerance);
+            return EqualsWithinTolerance(a, b, tolerance);
         }
 
         public int GetHashCode(Vertex vertex)
@@ -74,7 +74,7 @@ namespace SelviTix.GeoData.Sentry.Common
             return ComparerXY.CellHash(vertex.X, vertex.Y, cellWidth, cellHeight);
         }
 
-        public static bool Equals2(Vertex a, Vertex b, double tolerance)
+        public static bool EqualsWithinTolerance(Vertex a, Vertex b, double tolerance)
         {
             return ComparerXY.Within(a.X, a.Y, b.X, b.Y, tolerance);
         }

@@ -301,8 +301,8 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 										// coincides with the vertex and the distance from the
 										// point to the segment is below the gap tolerance. One
 										// failure is recorded per feature pair.
-										if (!ComparerVertex.Equals2(compLines[j], vertex, xyTolerance)
-											&& !ComparerVertex.Equals2(compLines[j + 1], vertex, xyTolerance)
+										if (!ComparerVertex.EqualsWithinTolerance(compLines[j], vertex, xyTolerance)
+											&& !ComparerVertex.EqualsWithinTolerance(compLines[j + 1], vertex, xyTolerance)
 											&& VertexUtils.LineToPointDistance2D(
 												new double[] { compLines[j].X, compLines[j].Y },
 												new double[] { compLines[j + 1].X, compLines[j + 1].Y },

@@ -188,7 +188,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
                                         // Segments touching the endpoint within tolerance are
                                         // joins, not overshoots; only segments the endpoint lies
                                         // near but does not share count.
-                                        if (ComparerVertex.Equals2(vertices[i], unconnectedVertex, xyTolerance) == false && ComparerVertex.Equals2(vertices[i + 1], unconnectedVertex, xyTolerance) == false)
+                                        if (ComparerVertex.EqualsWithinTolerance(vertices[i], unconnectedVertex, xyTolerance) == false && ComparerVertex.EqualsWithinTolerance(vertices[i + 1], unconnectedVertex, xyTolerance) == false)
                                         {
                                             if (VertexUtils.LineToPointDistance2D(new double[] { vertices[i].X, vertices[i].Y }, new double[] { vertices[i + 1].X, vertices[i + 1].Y }, new double[] { unconnectedVertex.X, unconnectedVertex.Y }) < overshootData.GapTolerance)
                                             {
