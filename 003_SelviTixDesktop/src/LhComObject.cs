@@ -51,7 +51,7 @@ namespace SelviTix.Desktop
                 // object see an empty shape rather than stale coordinates.
                 if (item is IGeometry) 
                 { 
-                    ((IGeometry)(object)item).SetEmpty();
+                    ((IGeometry)item).SetEmpty();
                 }
                 EsriUtil.ReleaseComObject(item);
             }

@@ -579,7 +579,7 @@ namespace SelviTix.GeoData.Sentry.Reports
       // of an exception.
       double percentage = (double)failures / (double)totalRows;
       // The format shows at most two decimals of a percent. For example, 0.12345 becomes "12.35%".
-      return string.Format("{0:0.##%}",(object)percentage);
+      return string.Format("{0:0.##%}",percentage);
     }
 
     private static string ExceptioFilterEnabledString()

@@ -230,7 +230,7 @@ namespace SelviTix.GeoData.Sentry.Runs
 				// Unhooked first so later updates from this run don't write the reports again.
 				run.UpdateEvent -= RunUpdateHandler;
 
-				Report report = new Report((QueueRunResult)(object)run.Result);
+				Report report = new Report((QueueRunResult)run.Result);
 
 				try
 				{
@@ -247,7 +247,7 @@ namespace SelviTix.GeoData.Sentry.Runs
 				}
 				catch (Exception ex)
 				{
-					((QueueRunResult)(object)run.Result).ReportUrl = SentrySettings.Default.FailedReportText;
+					((QueueRunResult)run.Result).ReportUrl = SentrySettings.Default.FailedReportText;
 					Logger.Error(ex);
 					run.UpdateListeners();
 				}

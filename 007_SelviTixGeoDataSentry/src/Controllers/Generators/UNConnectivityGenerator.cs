@@ -93,9 +93,8 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
                         }
 
                         var terminalName = filter.Key.Terminal;
-                        var terminalId = 0;
                         // A terminal name not found in any configuration gives terminal id 0.
-                        terminalId = terminals.FirstOrDefault(w => w.Name == terminalName)?.ID ?? 0;
+                        var terminalId = terminals.FirstOrDefault(w => w.Name == terminalName)?.ID ?? 0;
 
                         terminalFilters.Add(new TerminalConnectivityFilter
                         {
@@ -122,8 +121,7 @@ namespace SelviTix.GeoData.Sentry.Controllers.Generators
                         var toAssetType = unDefinition.GetAssetTypeID(domainNetworkName, (UNFeatureClass)filter.ToFeatureClass, filter.ToAssetGroup, filter.ToAssetType);
 
                         var terminalName = filter.ViaTerminal;
-                        var terminalId = 0;
-                        terminalId = terminals.FirstOrDefault(w => w.Name == terminalName)?.ID ?? 0;
+                        var terminalId = terminals.FirstOrDefault(w => w.Name == terminalName)?.ID ?? 0;
 
                         connectivityFilterPairs.Add(new ConnectivityFilterPair
                         {

@@ -407,7 +407,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
                                     var value = row[index];
                                     if (value != null)
                                     {
-                                        var stringValue = ((object)value).ToString();
+                                        var stringValue = value.ToString();
                                         // The comparison is on the exact string form of the value,
                                         // with ordinal, case-sensitive equality.
                                         if (SentrySettings.Default.ExceptionValue == stringValue)
@@ -593,7 +593,7 @@ namespace SelviTix.GeoData.Sentry.Runs.SpatialRelationship
                                     var value = row[index];
                                     if (value != null)
                                     {
-                                        var stringValue = ((object)value).ToString();
+                                        var stringValue = value.ToString();
                                         if (SentrySettings.Default.ExceptionValue == stringValue)
                                         {
                                             addRow = false;
