@@ -469,8 +469,8 @@ namespace ESRI.ArcGIS.DataSourcesGDB
 {
     using ESRI.ArcGIS.Geodatabase;
 
-    /// <summary>Opens a .gdb folder of the stand-in storage. Its class ID is the one the project tests for.</summary>
-    [Guid("DD48C96A-D92A-11D1-AA81-00C04FA33A15")]
+    /// <summary>Opens a .gdb folder of the stand-in storage, under the file geodatabase factory's class ID.</summary>
+    [Guid("71FE75F0-EA0C-4406-873E-B7D53748AE7E")]
     public class FileGDBWorkspaceFactoryClass : IWorkspaceFactory
     {
         public UID GetClassID() => new UIDClass { Value = GetType().GUID.ToString("B").ToUpperInvariant() };

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
@@ -69,6 +70,12 @@ namespace SelviTix.Tests.Desktop
                 Assert.Equal(new[] { 2 }, Oids(cursor.Item));
             }
             Assert.Equal("", FilterUtil.CreateSimpleWhereClause(Parcels, "SHAPE", "POINT (1 1)"));
+
+            var roads = (IFeatureClass)workspace.OpenTable("Roads");
+            using (var cursor = SearchUtil.Instance.Search(roads, FilterUtil.CreateQueryFilter(FilterUtil.CreateSimpleWhereClause(roads, "BUILT", new DateTime(2024, 3, 5)))))
+            {
+                Assert.Equal(new[] { 1 }, Oids(cursor.Item));
+            }
         }
 
         [Fact]

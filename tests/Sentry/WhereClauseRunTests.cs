@@ -189,6 +189,7 @@ namespace SelviTix.Tests.Sentry
             Assert.Equal(poles, result.SourceToDestinationResult.Rows.Select(r => r.RowId));
             Assert.Equal(poles.Select(PoleGlobalId), result.SourceToDestinationResult.Rows.Select(r => r.GlobalId));
             Assert.Equal(owners, result.DestinationToSourceResult.Rows.Select(r => r.RowId));
+            Assert.Equal(poles.Concat(owners), result.Rows.Select(r => r.RowId));
             Assert.Equal(poles.Length + owners.Length, result.FailuresCount);
         }
 

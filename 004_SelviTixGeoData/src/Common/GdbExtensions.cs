@@ -333,8 +333,7 @@ namespace SelviTix.GeoData.Common
             using (RowCursor cursor = table.Search(filter, false))
             {
                 cursor.MoveNext();
-                // The "as Feature" cast yields null for rows of a non-spatial table.
-                return cursor.Current as Feature;
+                return cursor.Current;
             }
         }
 

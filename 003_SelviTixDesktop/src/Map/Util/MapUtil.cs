@@ -388,13 +388,13 @@ namespace SelviTix.Desktop.Map.Util
         }
 
         /// <summary>
-        /// Throws when layer is null, which happens when the name lookup in GetWorkspace(map,
+        /// Null when layer is null, which happens when the name lookup in GetWorkspace(map,
         /// layerName) finds nothing. The cast to IDataset assumes the layer class implements it.
         /// </summary>
         public static IWorkspace GetWorkspace(ILayer layer)
         {
             IWorkspace workspace = null;
-            if (layer.Valid)
+            if (layer != null && layer.Valid)
             {
                 workspace = ((IDataset)layer).Workspace;
             }
@@ -615,13 +615,13 @@ namespace SelviTix.Desktop.Map.Util
             {
                 string pfgCLSID = "{DD48C96A-D92A-11D1-AA81-00C04FA33A15}";
 
-                // A local database workspace is classed as File when its factory class ID matches
-                // this value; every other local database workspace is treated as Personal.
+                // A local database workspace is classed as Personal when its factory class ID
+                // matches this value; every other local database workspace is treated as File.
                 if (workspace.WorkspaceFactory.GetClassID().Value.ToString() == pfgCLSID)
                 {
-                    return GeodatabaseType.File;
+                    return GeodatabaseType.Personal;
                 }
-                return GeodatabaseType.Personal;
+                return GeodatabaseType.File;
             }
             esriConnectionDBMS dbType = ((IDatabaseConnectionInfo2)workspace).ConnectionDBMS;
             if (dbType == esriConnectionDBMS.esriDBMS_Oracle)

@@ -331,7 +331,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 
                     if (tgtExceptionId != -1)
                     {
-                        var tgtExceptionValue = reportFeature[tgtExceptionId].ToString();
+                        var tgtExceptionValue = reportFeature[tgtExceptionId]?.ToString();
                         if (SentrySettings.Default.ExceptionValue == tgtExceptionValue)
                         {
                             failure = false;

@@ -441,7 +441,7 @@ namespace SelviTix.GeoData.Sentry.Runs.Connectivity
 					int exceptionFieldIndex = reportFeat.FindField(SentrySettings.Default.ExceptionColumn);
 					if (exceptionFieldIndex != -1)
 					{
-						string checkValue = reportFeat[exceptionFieldIndex].ToString();
+						string checkValue = reportFeat[exceptionFieldIndex]?.ToString();
 						if (SentrySettings.Default.ExceptionValue == checkValue)
 						{
 							addToErrors = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SelviTix.GeoData.Sentry.Data;
 using SelviTix.GeoData.Sentry.Data.Sentry;
 
@@ -102,6 +103,7 @@ namespace SelviTix.GeoData.Sentry.Runs.WhereClause
 
         private void SetAttributes(RunResult sourceToDestinationResult,RunResult destinationToSourceResult)
         {
+            this.Rows = sourceToDestinationResult.Rows.Concat(destinationToSourceResult.Rows).ToArray();
             this.FailuresCount = sourceToDestinationResult.FailuresCount + destinationToSourceResult.FailuresCount;
             this.RunDate = sourceToDestinationResult.RunDate;
             SetStopDate(destinationToSourceResult.StopDate);

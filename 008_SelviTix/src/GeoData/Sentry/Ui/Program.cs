@@ -26,8 +26,7 @@ namespace SelviTix.GeoData.Sentry.Ui
         [STAThread]
         private static void Main()
         {
-            // A missing install throws here and is swallowed below, so the application exits
-            // without showing any message.
+            // A missing install throws here; its message is shown below before the application exits.
             try
             {
                 // Detect ArcGIS Pro install location from registry
@@ -63,8 +62,9 @@ namespace SelviTix.GeoData.Sentry.Ui
                     License.KeyManager.UnRegister();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, @"GeoData Sentry");
             }
         }
 
